@@ -1,0 +1,17 @@
+namespace PririRio.Composition.Interfaces
+{
+    using Initialization.Interfaces;
+    using Microsoft.Practices.Unity;
+
+    public static class IDependencyManagerExtensions
+    {
+        /// <summary>
+        /// Resolves the startup component through this resolver and runs its initialization.
+        /// </summary>
+        public static void Initialize(this IDependencyManager dependencyManager)
+        {
+            var initializationManaer = dependencyManager.Resolve<IInitializationManager>();
+            initializationManaer.Initialize();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using FluentValidation;
+using PririRio.DataContracts;
+
+namespace PririRio.ConfigurationService.Validation
+{
+    public class PublisherInfoValidator : AbstractValidator<PublisherInfo>
+    {
+        public PublisherInfoValidator()
+        {
+            this.RuleFor(x => x.Id)
+                .NotNull();
+
+            this.RuleFor(x => x.Id)
+                .NotEmpty();
+
+            // Each publisher must carry at least one receive port entry.
+            this.RuleFor(x => x.InfoDictionary)
+                .NotNull();
+
+            this.RuleFor(x => x.InfoDictionary)
+                .NotEmpty();
+
+            // Only the dictionary values are checked; the keys are not checked.
+            this.RuleFor(x => x.InfoDictionary.Values)
+                .SetCollectionValidator(new ReceivePortInfoValidator());
+        }
+    }
+}

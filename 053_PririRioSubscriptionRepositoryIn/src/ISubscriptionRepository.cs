@@ -1,0 +1,39 @@
+using PririRio.DataContracts;
+
+namespace PririRio.SubscriptionRepository.Interfaces
+{
+    /// <summary>
+    /// Subscriber and publisher settings are kept and cleared separately; clearing one side leaves
+    /// the other untouched.
+    /// </summary>
+    public interface ISubscriptionRepository
+    {
+        void AddOrUpdateSubscriberConfiguration(AddOrUpdateSubscriberConfigurationRequest request);
+
+        void RemoveSubscribers(RemoveSubscribersRequest request);
+
+        void RemoveSubscriptions(RemoveSubscriptionsRequest request);
+
+        void RemoveAllSubscribers();
+
+        /// <summary>
+        /// Returns the whole subscriber configuration in one object, not one subscriber.
+        /// </summary>
+        SubscriberConfiguration GetSubscriberConfiguration();
+
+        // publisher
+
+        void AddOrUpdatePublisherConfiguration(AddOrUpdatePublisherConfigurationRequest request);
+
+        void RemovePublishers(RemovePublishersRequest request);
+
+        void RemoveAdvertisements(RemoveAdvertisementsRequest request);
+
+        void RemoveAllPublishers();
+
+        /// <summary>
+        /// Returns the whole publisher configuration in one object, not one publisher.
+        /// </summary>
+        PublisherConfiguration GetPublisherConfiguration();
+    }
+}

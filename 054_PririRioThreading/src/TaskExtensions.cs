@@ -49,5 +49,22 @@ namespace PririRio.Threading
             foreach (var t in tasks)
                 yield return t.WaitForCompletionStatus();
         }
+
+        /// <summary>
+        /// Waits until the task is finished, whatever its outcome, and returns its final status.
+        /// </summary>
+        public static TaskStatus WaitForCompletionStatus(this Task task)
+        {
+            ((System.IAsyncResult)task).AsyncWaitHandle.WaitOne();
+            return task.Status;
+        }
+
+        /// <summary>
+        /// Gives the task, known by its base type, as the task of its result type.
+        /// </summary>
+        public static Task<T> GetTaskWithResult<T>(this Task task)
+        {
+            return (Task<T>)task;
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using PririRio.DataContracts;
+using PririRio.Transport.Interfaces;
 
 namespace PririRio.ConfigurationService.Interfaces
 {

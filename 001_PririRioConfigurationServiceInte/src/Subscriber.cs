@@ -38,7 +38,7 @@ namespace PririRio.ConfigurationService.Interfaces
 
         public SubscriberInfo CreateSubscriberInfo()
         {
-            var subscriberInfo = new SubscriberInfo {Id = Id};
+            var subscriberInfo = new SubscriberInfo(Id);
 
             foreach (var ns in Namespaces)
             {
@@ -59,25 +59,24 @@ namespace PririRio.ConfigurationService.Interfaces
                     subscriberInfo.FilterInfoDictionary.Add(filter.Id,filter);
                 }
 
-                var subscriptionDetail = new SubscriptionDetail { Id = subscription.Id, Paused = subscription.Paused, ExpiryDateTimeUtc = subscription.ExpiryDateTimeUtc};
-                var subscriptionInfo = new SubscriptionInfo(subscriberInfo, subscriptionDetail);
                 // Each subscription references exactly one endpoint, named by its EndpointId.
-                subscriptionInfo.EndpointIds.Add(subscription.EndpointId);
+                var subscriptionDetail = new SubscriptionDetail(Id, subscription.Id, null, subscription.EndpointId, false, subscription.Paused, subscription.ExpiryDateTimeUtc);
+                var subscriptionInfo = new SubscriptionInfo(subscriberInfo, subscriptionDetail);
                 // With ActionAndXPath set, the subscription references only SubscriptionFilter;
                 // otherwise it references all of its SubscriberFilters.
                 if (subscription.ActionAndXPath)
                 {
-                    subscriptionInfo.FilterIds.Add(subscription.SubscriptionFilter.Id);
+                    subscriptionInfo.AddFilterIds(subscription.SubscriptionFilter.Id);
                 }
                 else
                 {
                     foreach (var filter in subscription.SubscriberFilters)
                     {
-                        subscriptionInfo.FilterIds.Add(filter.Id);
+                        subscriptionInfo.AddFilterIds(filter.Id);
                     }
                 }
                 // A repeated subscription Id is skipped, keeping the first subscription.
-                subscriberInfo.SubscriptionInfoDictionary.TryAdd(subscriptionInfo.SubscriptionDetail.Id, subscriptionInfo);
+                subscriberInfo.InfoDictionary.TryAdd(subscriptionInfo.Detail.Id, subscriptionInfo);
             }
 
             return subscriberInfo;

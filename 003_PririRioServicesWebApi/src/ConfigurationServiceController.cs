@@ -1,6 +1,7 @@
 using System.Web.Http;
 using PririRio.ConfigurationService.Interfaces;
 using PririRio.DataContracts;
+using PririRio.Transport.Interfaces;
 
 namespace PririRio.Services.WebApi
 {

@@ -7,8 +7,8 @@ using System.Transactions;
 namespace PririRio.Routing.Interfaces {
 	public interface IReceivePort {
 		/// <summary>
-		/// The exchange type defaults to InboundRequest when not given.
+		/// The exchange type defaults to OneWay when not given.
 		/// </summary>
-		Task<Message> ProcessMessage(Message message, Transaction transaction, ExchangeTypeEnum exchangeType = ExchangeTypeEnum.InboundRequest);
+		Task<Message> ProcessMessage(Message message, Transaction transaction, ExchangeTypeEnum exchangeType = ExchangeTypeEnum.OneWay);
 	}
 }

@@ -10,6 +10,7 @@ namespace PririRio.Logging.Interfaces
 		/// </summary>
 		Received,
 		DeliveryStarted,
-		DeliveryCompleted
+		DeliveryCompleted,
+		Info
 	}
 }

@@ -54,7 +54,7 @@ namespace PririRio.Routing
 		#endregion
 
         public MessageProcessorEnum ProcessingStep
-        { get { return MessageProcessorEnum.Evaluate; }}
+        { get { return MessageProcessorEnum.EvaluationManager; }}
         public void ProcessMessage(IMessageContext                messageContext)
         {
             // Order matters: normalization reads the routing headers that evaluation sets on the
@@ -235,8 +235,8 @@ namespace PririRio.Routing
             // only the original context is queued, marked Discard.
             switch (messageContext.ProcessingData.PublisherExchangeType)
             {
-                case ExchangeTypeEnum.SyncRequestResponse:
-                case ExchangeTypeEnum.AsyncRequestResponse:
+                case ExchangeTypeEnum.TwoWayRequestResponse:
+                case ExchangeTypeEnum.TwoWayAckRequestResponse:
                     // Persistent Subscribers
                     if (persistentRoutingHeaders.Count > 0)
                     {
@@ -280,8 +280,8 @@ namespace PririRio.Routing
 
                     break;
 
-                case ExchangeTypeEnum.SyncOneWay:
-                case ExchangeTypeEnum.AsyncOneWay:
+                case ExchangeTypeEnum.TwoWayAck:
+                case ExchangeTypeEnum.OneWay:
                     #region Persistent - Sync or Async
 
                     // hasPersistentTcs means a persistent request-response subscriber exists; this
@@ -324,7 +324,7 @@ namespace PririRio.Routing
                     #endregion
                     break;
 
-                case ExchangeTypeEnum.SyncDuplex:
+                case ExchangeTypeEnum.OneWayRequestResponse:
                     // A duplex publisher waits on a reply only when some subscriber is
                     // request-response; otherwise the original context is discarded like a one-way
                     // send.

@@ -46,11 +46,11 @@ namespace PririRio.Logging.Log4Net
 				case LogLevelEnum.Warning:
 					Log4NetLog.Warn(logData.Text);
 					break;
-				case LogLevelEnum.Information:
+				case LogLevelEnum.Info:
 					Log4NetLog.Info(logData.Text);
 					break;
 				case LogLevelEnum.Debug:
-				case LogLevelEnum.Trace:
+				case LogLevelEnum.Verbose:
 					Log4NetLog.Debug(logData.Text);
 					break;
 			}
@@ -85,7 +85,7 @@ namespace PririRio.Logging.Log4Net
                             Log4NetLog.Warn(text);
 					}
 					break;
-				case LogLevelEnum.Information:
+				case LogLevelEnum.Info:
 					if (Log4NetLog.IsInfoEnabled)
 					{
                         text = FormatLogText(currentMethod, text);
@@ -96,8 +96,8 @@ namespace PririRio.Logging.Log4Net
 					}
 					break;
 				case LogLevelEnum.Debug:
-				// Trace shares log4net's Debug level, so both switch on and off together.
-				case LogLevelEnum.Trace:
+				// Verbose shares log4net's Debug level, so both switch on and off together.
+				case LogLevelEnum.Verbose:
 					if (Log4NetLog.IsDebugEnabled)
 					{
                         text = FormatLogText(currentMethod, text);
@@ -126,7 +126,7 @@ namespace PririRio.Logging.Log4Net
 		}
 		public void LogInfo(MethodBase currentMethod, string text, params object[] args)
 		{
-			Log(currentMethod, LogLevelEnum.Information, text, args);
+			Log(currentMethod, LogLevelEnum.Info, text, args);
 		}
 		public void LogDebug(MethodBase currentMethod, string text, params object[] args)
 		{
@@ -134,7 +134,7 @@ namespace PririRio.Logging.Log4Net
 		}
 		public void LogVerbose(MethodBase currentMethod, string text, params object[] args)
 		{
-			Log(currentMethod, LogLevelEnum.Trace, text, args);
+			Log(currentMethod, LogLevelEnum.Verbose, text, args);
 		}
 
 		public void Log(MethodBase currentMethod, LogLevelEnum logLevel, Transaction transaction)

@@ -24,15 +24,10 @@ namespace PririRio.PerformanceCounters
             Logger = logger;
             Configuration = performanceCounterConfiguration;
 
-            // Throws if the category or the uptime counter is not installed, because the
-            // constructor does not install it.
-            _upTimeCounter = new PerformanceCounter(Configuration.CategoryName, UpTimeCounterName, Configuration.InstanceName, false);
-            // Ticks every UpdateIntervalMs; the first tick also waits one interval, so uptime
-            // reads zero until then.
-            _updateTimer = new Timer(UpdateTimerCallback, null, Configuration.UpdateIntervalMs, Configuration.UpdateIntervalMs);
-            _category = new PerformanceCounterCategory(Configuration.CategoryName);
-
-            IsInitialised = true;
+            // Installs the category in the background; until then operation counters are
+            // placeholders.
+            InitializationTask = EnsurePerformanceCounterInstallationAsync();
+            InitializationTask.ContinueWith(PostInitialization);
         }
 
 

@@ -48,7 +48,7 @@ namespace PririRio.Initialization
                 return;
             }
 
-            this.Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Trace, "Subscribing Logger to TaskScheduler.UnobservedTaskException.");
+            this.Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, "Subscribing Logger to TaskScheduler.UnobservedTaskException.");
 
             try
             {

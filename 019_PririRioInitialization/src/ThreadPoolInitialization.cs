@@ -48,11 +48,11 @@ namespace PririRio.Initialization
                 return;
             }
 
-            this.Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Trace, "Applying ThreadPoolSettings.");
+            this.Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, "Applying ThreadPoolSettings.");
             // The result is only passed to the log format below, so its string form is what gets
             // recorded.
             var ext = ThreadPoolHelper.ApplyThreadPoolConfiguration(false);
-            this.Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Trace, "ThreadPoolSettings: {0}", ext);
+            this.Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, "ThreadPoolSettings: {0}", ext);
         }
 
     }

@@ -31,6 +31,8 @@ namespace PririRio.PipelineComponent.Xml
         public XmlReader CreateValidatingReader(Message message, IPipelineContext pipelineContext)
         {
             var messageBodyReader = message.GetReaderAtBodyContents();
+            // Mono hands the body reader out before its first node; ReadSubtree needs the element.
+            messageBodyReader.MoveToContent();
             // ReadSubtree limits validation to the body element the reader is positioned on.
             var validatingReader = XmlReader.Create(messageBodyReader.ReadSubtree(), Settings);
             return validatingReader;

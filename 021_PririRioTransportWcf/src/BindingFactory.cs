@@ -24,29 +24,29 @@ namespace PririRio.Transport.Wcf
     {
       this.BindingTypeMap = new Dictionary<EndpointNameEnum, Type> 
       { 
-        { EndpointNameEnum.BasicHttp, typeof(BasicHttpBinding) },
-        { EndpointNameEnum.NetMsmq , typeof(NetMsmqBinding) },
-        { EndpointNameEnum.NetNamedPipe , typeof(NetNamedPipeBinding) },
-        { EndpointNameEnum.NetTcp , typeof(NetTcpBinding) },
-        { EndpointNameEnum.WSHttp , typeof(WSHttpBinding) },
-        { EndpointNameEnum.Metro , typeof(MetroBinding) },
-        { EndpointNameEnum.WebLogic , typeof(WebLogicBinding) },
-        { EndpointNameEnum.WebSphere , typeof(WebSphereBinding) },
-        { EndpointNameEnum.WSO2 , typeof(Wso2InteropBinding) }
+        { EndpointNameEnum.BasicHttpEndpoint, typeof(BasicHttpBinding) },
+        { EndpointNameEnum.NetMsmqEndpoint , typeof(NetMsmqBinding) },
+        { EndpointNameEnum.NetNamedPipeEndpoint , typeof(NetNamedPipeBinding) },
+        { EndpointNameEnum.NetTcpEndpoint , typeof(NetTcpBinding) },
+        { EndpointNameEnum.WsHttpEndpoint , typeof(WSHttpBinding) },
+        { EndpointNameEnum.MetroEndpoint , typeof(MetroBinding) },
+        { EndpointNameEnum.WebLogicEndpoint , typeof(WebLogicBinding) },
+        { EndpointNameEnum.WebSphereEndpoint , typeof(WebSphereBinding) },
+        { EndpointNameEnum.Wso2InteropEndpoint , typeof(Wso2InteropBinding) }
       };
       // Several kinds share "http", so a scheme alone cannot tell WSHttp from BasicHttp or the
       // interop bindings.
       this.SchemeMap = new Dictionary<EndpointNameEnum, string> 
       { 
-        { EndpointNameEnum.BasicHttp, "http" },
-        { EndpointNameEnum.NetMsmq , "net.msmq" },
-        { EndpointNameEnum.NetNamedPipe , "net.pipe" },
-        { EndpointNameEnum.NetTcp , "net.tcp" },
-        { EndpointNameEnum.WSHttp , "http" },
-        { EndpointNameEnum.Metro , "http" },
-        { EndpointNameEnum.WebLogic , "http" },
-        { EndpointNameEnum.WebSphere , "http" },
-        { EndpointNameEnum.WSO2 , "http" }
+        { EndpointNameEnum.BasicHttpEndpoint, "http" },
+        { EndpointNameEnum.NetMsmqEndpoint , "net.msmq" },
+        { EndpointNameEnum.NetNamedPipeEndpoint , "net.pipe" },
+        { EndpointNameEnum.NetTcpEndpoint , "net.tcp" },
+        { EndpointNameEnum.WsHttpEndpoint , "http" },
+        { EndpointNameEnum.MetroEndpoint , "http" },
+        { EndpointNameEnum.WebLogicEndpoint , "http" },
+        { EndpointNameEnum.WebSphereEndpoint , "http" },
+        { EndpointNameEnum.Wso2InteropEndpoint , "http" }
       };
     }
 
@@ -61,38 +61,38 @@ namespace PririRio.Transport.Wcf
 
       switch (endpointName)
       {
-        case EndpointNameEnum.NetMsmq:
+        case EndpointNameEnum.NetMsmqEndpoint:
           // The security enums are cast by numeric value, so this relies on SecurityMode and
           // NetMsmqSecurityMode values lining up; a mode with no counterpart yields an undefined
           // enum value.
           binding = new NetMsmqBinding((NetMsmqSecurityMode)defaultSecurityMode);
           break;
-        case EndpointNameEnum.NetNamedPipe:
+        case EndpointNameEnum.NetNamedPipeEndpoint:
           binding = new NetNamedPipeBinding((NetNamedPipeSecurityMode)defaultSecurityMode);
           break;
-        case EndpointNameEnum.NetTcp:
+        case EndpointNameEnum.NetTcpEndpoint:
           binding = new NetTcpBinding(defaultSecurityMode);
           break;
-        case EndpointNameEnum.BasicHttp:
+        case EndpointNameEnum.BasicHttpEndpoint:
           binding = new BasicHttpBinding((BasicHttpSecurityMode)defaultSecurityMode);
           break;
-        case EndpointNameEnum.WSHttp:
+        case EndpointNameEnum.WsHttpEndpoint:
           binding = new WSHttpBinding(defaultSecurityMode);
           break;
         // Custom endpoints take their binding from configuration only, so asking for a default
         // here is treated as a configuration error.
         case EndpointNameEnum.Custom:
           throw new System.Configuration.ConfigurationErrorsException("Cannot create default Binding for Custom endpoints.");
-        case EndpointNameEnum.WebSphere:
+        case EndpointNameEnum.WebSphereEndpoint:
           binding = new WebSphereBinding(defaultSecurityMode);
           break;
-        case EndpointNameEnum.WebLogic:
+        case EndpointNameEnum.WebLogicEndpoint:
           binding = new WebLogicBinding(defaultSecurityMode);
           break;
-        case EndpointNameEnum.Metro:
+        case EndpointNameEnum.MetroEndpoint:
           binding = new MetroBinding(defaultSecurityMode);
           break;
-        case EndpointNameEnum.WSO2:
+        case EndpointNameEnum.Wso2InteropEndpoint:
           // This binding takes no security mode, so defaultSecurityMode is ignored for WSO2.
           binding = new Wso2InteropBinding();
           break;

@@ -9,7 +9,18 @@ namespace PririRio.Transport.Wcf
         /// <summary>
         /// Security mode falls back to None when the caller does not supply one.
         /// </summary>
-        ServiceEndpoint CreateServiceEndpoint(EndpointInfo endpointInfo,
+        ServiceEndpoint CreateDynamicServiceEndpoint(ServiceHost serviceHost, EndpointInfo endpointInfo,
                                               SecurityMode defaultSecurityMode = SecurityMode.None);
+
+        ServiceEndpoint CreateDynamicServiceEndpoint(ServiceHost serviceHost, EndpointInfo endpointInfo, System.Uri[] baseAddresses,
+                                              SecurityMode defaultSecurityMode = SecurityMode.None);
+
+        System.Uri GetAbsoluteUri(EndpointInfo endpointInfo, System.Uri[] serviceHostBaseAddresses);
+
+        string GetBindingConfigurationName(EndpointInfo endpointInfo);
+
+        ContractDescription GetContractDescription(EndpointInfo endpointInfo);
+
+        System.Type GetContractType(EndpointInfo endpointInfo);
     }
 }

@@ -147,31 +147,31 @@ namespace PririRio.Transport.Wcf
       string bindingConfigurationName = null;
       switch (endpointInfo.EndpointName)
       {
-        case EndpointNameEnum.NetMsmq:
+        case EndpointNameEnum.NetMsmqEndpoint:
           bindingConfigurationName = "netMsmqBinding";
           break;
-        case EndpointNameEnum.NetNamedPipe:
+        case EndpointNameEnum.NetNamedPipeEndpoint:
           bindingConfigurationName = "netNamedPipeBinding";
           break;
-        case EndpointNameEnum.NetTcp:
+        case EndpointNameEnum.NetTcpEndpoint:
           bindingConfigurationName = "netTcpBinding";
           break;
-        case EndpointNameEnum.BasicHttp:
+        case EndpointNameEnum.BasicHttpEndpoint:
           bindingConfigurationName = "basicHttpBinding";
           break;
-        case EndpointNameEnum.WSHttp:
+        case EndpointNameEnum.WsHttpEndpoint:
           bindingConfigurationName = "wsHttpBinding";
           break;
-        case EndpointNameEnum.WebSphere:
+        case EndpointNameEnum.WebSphereEndpoint:
           bindingConfigurationName = "webSphereBinding";
           break;
-        case EndpointNameEnum.WebLogic:
+        case EndpointNameEnum.WebLogicEndpoint:
           bindingConfigurationName = "webLogicBinding";
           break;
-        case EndpointNameEnum.Metro:
+        case EndpointNameEnum.MetroEndpoint:
           bindingConfigurationName = "metroBinding";
           break;
-        case EndpointNameEnum.WSO2:
+        case EndpointNameEnum.Wso2InteropEndpoint:
           bindingConfigurationName = "wso2InteropBinding";
           break;
         case EndpointNameEnum.Custom:
@@ -185,18 +185,18 @@ namespace PririRio.Transport.Wcf
     /// </summary>
     public ContractDescription GetContractDescription(EndpointInfo endpointInfo)
     {
-      // None is grouped with Request and sent one way; an unlisted exchange type returns null.
+      // OneWayRequestResponse is grouped with OneWay and sent one way; an unlisted exchange type returns null.
       ContractDescription cd = null;
 
       switch(endpointInfo.ExchangeType)
       {
-        case ExchangeTypeEnum.None:
-        case ExchangeTypeEnum.Request:
+        case ExchangeTypeEnum.OneWay:
+        case ExchangeTypeEnum.OneWayRequestResponse:
             cd = ContractDescriptionHelper<IOneWay>.GetContractDescription();
             break;
-        case ExchangeTypeEnum.Response:
-        case ExchangeTypeEnum.RequestResponse:
-        case ExchangeTypeEnum.TwoWay:
+        case ExchangeTypeEnum.TwoWayAck:
+        case ExchangeTypeEnum.TwoWayAckRequestResponse:
+        case ExchangeTypeEnum.TwoWayRequestResponse:
             cd = ContractDescriptionHelper<ITwoWay>.GetContractDescription();
             break;
       }
@@ -215,13 +215,13 @@ namespace PririRio.Transport.Wcf
 
       switch (endpointInfo.ExchangeType)
       {
-        case ExchangeTypeEnum.None:
-        case ExchangeTypeEnum.Request:
+        case ExchangeTypeEnum.OneWay:
+        case ExchangeTypeEnum.OneWayRequestResponse:
           cd = typeof(IOneWay);
           break;
-        case ExchangeTypeEnum.Response:
-        case ExchangeTypeEnum.RequestResponse:
-        case ExchangeTypeEnum.TwoWay:
+        case ExchangeTypeEnum.TwoWayAck:
+        case ExchangeTypeEnum.TwoWayAckRequestResponse:
+        case ExchangeTypeEnum.TwoWayRequestResponse:
           cd = typeof(ITwoWay);
           break;
       }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ServiceModel;
 using PririRio.DataContracts;
 using System.ServiceModel.Description;
@@ -35,11 +36,9 @@ namespace PririRio.Transport.Wcf
       }
     }
 
-    public ServiceHost CreateServiceHost(IEnumerable<EndpointInfo> endpointInfos)
+    public ServiceHost CreateServiceHost<T>(IEnumerable<EndpointInfo> endpointInfos)
     {
-      // Resolves to this same overload and recurses with no end, ending in a
-      // StackOverflowException.
-      return this.CreateServiceHost(endpointInfos);
+      return this.CreateServiceHost<T>(endpointInfos.ToArray());
     }
 
     public ServiceHost CreateServiceHost<T>(params EndpointInfo[] endpointInfos) 

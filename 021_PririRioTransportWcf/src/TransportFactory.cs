@@ -29,7 +29,7 @@ namespace PririRio.Transport.Wcf
     public string TransportName
     {
       // The name is the enum member's text.
-      get { return TransportTypeEnum.Wcf.ToString(); }
+      get { return TransportTypeEnum.WcfTransport.ToString(); }
     }
 
     public ITransport CreateTransport(EndpointInfo key)
@@ -40,12 +40,12 @@ namespace PririRio.Transport.Wcf
       // contract; an unlisted exchange type returns null.
       switch(key.ExchangeType)
       {
-        case ExchangeTypeEnum.None:
-        case ExchangeTypeEnum.Request:
+        case ExchangeTypeEnum.OneWay:
+        case ExchangeTypeEnum.OneWayRequestResponse:
           return this.CreateOneWayTransport(key);
-        case ExchangeTypeEnum.Response:
-        case ExchangeTypeEnum.RequestResponse:
-        case ExchangeTypeEnum.TwoWay:
+        case ExchangeTypeEnum.TwoWayAck:
+        case ExchangeTypeEnum.TwoWayAckRequestResponse:
+        case ExchangeTypeEnum.TwoWayRequestResponse:
           return this.CreateTwoWayTransport(key);  
       }
       return null;

@@ -25,7 +25,7 @@ namespace PririRio.Transport.Wcf
 
     public System.ServiceModel.Channels.MessageVersion MessageVersion { get; private set; }
 
-    public Task<Message> StartTransportMessage(Message message)
+    public Task<Message> StartTransportMessage(Message message, TransactionInfo transactionInfo = null)
     {
       // The cast means this transport only works with a OneWayClient; any other IOneWay throws
       // InvalidCastException.
@@ -35,7 +35,7 @@ namespace PririRio.Transport.Wcf
       };
 
       Logger.LogDebug(MethodBase.GetCurrentMethod(), "Transporting message with action {0}", message.Headers.Action);
-      Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Transporting, Transaction.Current);
+      Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, Transaction.Current);
 
       // The call's Begin goes through the client wrapper while End uses the Contract in the state;
       // both reach the same channel. AttachedToParent makes a parent task wait for this send.
@@ -47,7 +47,7 @@ namespace PririRio.Transport.Wcf
 
     private Message EndProcessMessage(IAsyncResult asyncResult)
     {
-      Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Transporting, Transaction.Current);
+      Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, Transaction.Current);
       var callContext = asyncResult.AsyncState as CallContext<IOneWay>;
 
       callContext.Client.EndProcessMessage(asyncResult);

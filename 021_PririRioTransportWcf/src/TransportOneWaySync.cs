@@ -23,10 +23,10 @@ namespace PririRio.Transport.Wcf
 
         public MessageVersion MessageVersion { get; private set; }
 
-        public Task StartTransportMessage(Message message, TransactionInfo transactionInfo)
+        public Task<Message> StartTransportMessage(Message message, TransactionInfo transactionInfo)
         {
             // The returned task finishes when the send does, or faults if it throws.
-            return Task.Factory.StartNew(() => TransportMessage(message, transactionInfo));
+            return Task.Factory.StartNew(() => { TransportMessage(message, transactionInfo); return (Message)null; });
         }
 
         #endregion
@@ -41,7 +41,7 @@ namespace PririRio.Transport.Wcf
                 {
                     Logger.LogDebug(MethodBase.GetCurrentMethod(), "Transporting message with action {0}",
                                     message.Headers.Action);
-                    Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Trace, transactionInfo.Transaction);
+                    Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, transactionInfo.Transaction);
 
                     Client.ProcessMessage(message);
                     // Reached only if the send did not throw; an exception leaves the scope

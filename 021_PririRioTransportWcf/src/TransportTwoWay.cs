@@ -23,7 +23,7 @@ namespace PririRio.Transport.Wcf
 
     public System.ServiceModel.Channels.MessageVersion MessageVersion { get; private set; }
 
-    public Task<Message> StartTransportMessage(Message message)
+    public Task<Message> StartTransportMessage(Message message, TransactionInfo transactionInfo = null)
     {
       // The cast means this transport only works with a TwoWayClient.
       var callContext = new CallContext<ITwoWay>
@@ -33,7 +33,7 @@ namespace PririRio.Transport.Wcf
 
       Logger.LogDebug(MethodBase.GetCurrentMethod(), "Transporting message with action {0}", message.Headers.Action);
             
-      Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Transporting, Transaction.Current);
+      Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, Transaction.Current);
 
       var task = Task<Message>.Factory.FromAsync(
         this.Client.BeginProcessRequest, EndProcessRequest, message, callContext, TaskCreationOptions.AttachedToParent);
@@ -43,7 +43,7 @@ namespace PririRio.Transport.Wcf
 
     private Message EndProcessRequest(IAsyncResult asyncResult)
     {
-        Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Transporting, Transaction.Current);
+        Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, Transaction.Current);
         Message response = null;
 
         try

@@ -23,10 +23,9 @@ namespace PririRio.Transport.Wcf
 
         public MessageVersion MessageVersion { get; private set; }
 
-        public Task StartTransportMessage(Message message, TransactionInfo transactionInfo)
+        public Task<Message> StartTransportMessage(Message message, TransactionInfo transactionInfo)
         {
-            // Runs on a background task; the reply message is discarded because the returned Task
-            // carries no result.
+            // Runs on a background task; the returned task carries the reply message.
             return Task.Factory.StartNew(() => TransportMessage(message, transactionInfo));
         }
 
@@ -42,7 +41,7 @@ namespace PririRio.Transport.Wcf
                 {
                     Logger.LogDebug(MethodBase.GetCurrentMethod(), "Transporting message with action {0}",
                                     message.Headers.Action);
-                    Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Trace, transactionInfo.Transaction);
+                    Logger.Log(MethodBase.GetCurrentMethod(), LogLevelEnum.Verbose, transactionInfo.Transaction);
 
                     var returnMessage = Client.ProcessRequest(message);
                     // Complete is reached only when the call returns without throwing; on an

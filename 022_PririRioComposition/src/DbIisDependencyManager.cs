@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using PririRio.Hosting;
 using PririRio.Hosting.Interfaces;
 using PririRio.Hosting.Web;

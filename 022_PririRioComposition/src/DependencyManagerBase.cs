@@ -1,4 +1,6 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
+using Unity.Injection;
 using Microsoft.Practices.Unity.Configuration;
 using System.Configuration;
 using PririRio.Configuration;
@@ -175,13 +177,12 @@ namespace PririRio.Composition
         
         protected virtual void FillContainerWithSqlDbMessageRepository(IUnityContainer container)
         {
-            // The empty InjectionConstructor makes Unity use the parameterless constructor of
-            // WcfBufferManager instead of the longest one.
-            container.RegisterType<BufferManager.Interfaces.IBufferManagerConfiguration, BufferManager.BufferManagerConfiguration>(new ContainerControlledLifetimeManager())
-                     .RegisterType<BufferManager.Interfaces.IBufferManager, BufferManager.WcfBufferManager>(new ContainerControlledLifetimeManager(), new InjectionConstructor())
+            // The buffer manager configuration is read under the "DbMessageTransport" key.
+            container.RegisterType<BufferManager.Interfaces.IBufferManagerConfiguration, BufferManager.BufferManagerConfiguration>(new ContainerControlledLifetimeManager(), new InjectionConstructor("DbMessageTransport"))
+                     .RegisterType<BufferManager.Interfaces.IBufferManager, BufferManager.WcfBufferManager>(new ContainerControlledLifetimeManager())
                      .RegisterType<PririRio.Transport.Db.IDbTransportConfiguration, PririRio.Transport.Db.DbTransportConfigurationImpl>(new ContainerControlledLifetimeManager())
                      .RegisterType<MessageRepository.Interfaces.IDbMessageRepositoryConfiguration, MessageRepository.Db.DbMessageRepositoryConfiguration>(new ContainerControlledLifetimeManager())
-                     .RegisterType<MessageRepository.Interfaces.IMessageRepository, MessageRepository.Db.MessageRepository>(new ContainerControlledLifetimeManager(), new InjectionConstructor("DbMessageTransport"));
+                     .RegisterType<MessageRepository.Interfaces.IMessageRepository, MessageRepository.Db.MessageRepository>(new ContainerControlledLifetimeManager());
         }
 
         protected virtual void FillContainerWithHostingDependencies(IUnityContainer container)

@@ -1,7 +1,7 @@
 namespace PririRio.Composition.Interfaces
 {
     using System;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.Unity.Configuration;
 
     public class DependencyManager

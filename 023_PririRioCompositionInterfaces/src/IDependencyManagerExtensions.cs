@@ -1,7 +1,7 @@
 namespace PririRio.Composition.Interfaces
 {
     using Initialization.Interfaces;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     public static class IDependencyManagerExtensions
     {

@@ -13,8 +13,8 @@ namespace PririRio.Logging.Trace
 
         protected override void WriteTrace(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string message, System.Guid? relatedActivityId, object[] data)
         {
-            traceFormatter.Format(
-                Template, this, eventCache, source, eventType, id, message, relatedActivityId, data);
+            Debugger.Log(0, source, traceFormatter.Format(
+                Template, this, eventCache, source, eventType, id, message, relatedActivityId, data) + System.Environment.NewLine);
         }
 
         /// <summary>

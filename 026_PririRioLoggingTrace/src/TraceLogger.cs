@@ -45,7 +45,7 @@ namespace PririRio.Logging.Trace
                 case LogLevelEnum.Warning:
                     LogWarning(currentMethod, logData.Text);
                     break;
-                case LogLevelEnum.Standard:
+                case LogLevelEnum.Info:
                     LogInfo(currentMethod, logData.Text);
                     break;
                 case LogLevelEnum.Debug:
@@ -72,7 +72,7 @@ namespace PririRio.Logging.Trace
                     _trace.TraceEvent(TraceEventType.Warning, 0, text, args);
                     break;
 
-                case LogLevelEnum.Standard:
+                case LogLevelEnum.Info:
                     _trace.TraceEvent(TraceEventType.Information, 0, text, args);
                     break;
 
@@ -108,7 +108,7 @@ namespace PririRio.Logging.Trace
 
         public void LogInfo(MethodBase currentMethod, string text, params object[] args)
         {
-            Log(currentMethod, LogLevelEnum.Standard, text, args);
+            Log(currentMethod, LogLevelEnum.Info, text, args);
         }
 
         public void LogDebug(MethodBase currentMethod, string text, params object[] args)

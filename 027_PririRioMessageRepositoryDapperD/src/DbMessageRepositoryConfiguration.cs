@@ -1,7 +1,7 @@
 using System.Configuration;
 using PririRio.MessageRepository.Interfaces;
 
-namespace PririRio.MessageRepository.Dapper.Db
+namespace PririRio.MessageRepository.Db
 {
     public class DbMessageRepositoryConfiguration : IDbMessageRepositoryConfiguration
     {

@@ -12,7 +12,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Transactions;
 
-namespace PririRio.MessageRepository.Dapper.Db
+namespace PririRio.MessageRepository.Db
 {
     public class MessageRepository : IMessageRepository
     {

@@ -1,7 +1,7 @@
 using System.Configuration;
 using PririRio.SubscriptionRepository.Interfaces;
 
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     public class DbSubscriptionRepositoryConfiguration : IDbSubscriptionRepositoryConfiguration
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PririRio.DataContracts;
 
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     public class FilterInfoComparerForFilterReferences : IComparer<FilterInfo>
     {

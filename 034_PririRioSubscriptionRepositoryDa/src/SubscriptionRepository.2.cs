@@ -10,7 +10,7 @@ using PririRio.Logging.Interfaces;
 using System.Data.SqlClient;
 
 
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     public partial class SubscriptionRepository : ISubscriptionRepository
     {

@@ -5,7 +5,7 @@ using PririRio.DataContracts;
 using PririRio.Logging.Interfaces;
 using PririRio.SubscriptionRepository.Interfaces;
 
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     public partial class SubscriptionRepository : ISubscriptionRepository
     {

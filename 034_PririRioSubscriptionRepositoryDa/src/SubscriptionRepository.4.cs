@@ -1,4 +1,4 @@
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     using System.Net;
     using PririRio.SubscriptionRepository.Interfaces;

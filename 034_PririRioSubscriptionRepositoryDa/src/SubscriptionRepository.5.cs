@@ -8,7 +8,7 @@ using PririRio.DataContracts;
 using PririRio.SubscriptionRepository.Interfaces;
 using Dapper;
 
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
   public partial class SubscriptionRepository  : ISubscriptionRepository
   {
@@ -48,7 +48,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Db
     /// </summary>
     private long PublisherInsertUpdate(IDbConnection dbConn, string publisherId)
     {
-      var publisherDbId = ClientInsertUpdate(dbConn, publisherId);
+      var publisherDbId = ClientInsertUpdate(dbConn, publisherId, 1L);
       
       // This update sets the key to its own value, so it changes no data. It only counts whether a
       // Publisher row already exists for this client key.

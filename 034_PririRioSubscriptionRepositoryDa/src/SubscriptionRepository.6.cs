@@ -5,7 +5,7 @@ using Dapper;
 using System.Data.SqlClient;
 using System.Data;
 using System.Transactions;
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     public partial class SubscriptionRepository : Interfaces.ISubscriptionRepository
     {

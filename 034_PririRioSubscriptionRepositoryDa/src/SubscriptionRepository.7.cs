@@ -7,7 +7,7 @@ using PririRio.SubscriptionRepository.Interfaces;
 using PririRio.DataContracts.ConfigurationService;
 using Dapper;
 
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     public partial class SubscriptionRepository : ISubscriptionRepository
     {

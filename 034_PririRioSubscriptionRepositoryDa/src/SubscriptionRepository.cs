@@ -9,7 +9,7 @@ using PririRio.DataContracts;
 using PririRio.Logging.Interfaces;
 using PririRio.SubscriptionRepository.Interfaces;
 
-namespace PririRio.SubscriptionRepository.Dapper.Db
+namespace PririRio.SubscriptionRepository.Db
 {
     public partial class SubscriptionRepository : ISubscriptionRepository
     {
@@ -44,7 +44,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Db
                                         from Client c
                                         where c.ClientTypeDbId = 0 ";
 
-            // ClientTypeDbId 0 selects the clients written by ClientInsertUpdate, that is, the
+            // ClientTypeDbId 0 selects the clients written by SubscriberInsertUpdate, that is, the
             // subscribers.
             IEnumerable<long> clientDbIds = dbConn.Query<long>(
                 sqlGetClientDbIds);
@@ -224,7 +224,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Db
 
         private long SubscriberInsertUpdate(IDbConnection dbConn, string subscriberId)
         {
-            long clientDbId = ClientInsertUpdate(dbConn, subscriberId);
+            long clientDbId = ClientInsertUpdate(dbConn, subscriberId, 0L);
 
             // The update changes no values; it only checks whether a Subscriber row exists. A
             // count of 0 means the row is inserted, so calling this again for the same client adds
@@ -252,12 +252,12 @@ namespace PririRio.SubscriptionRepository.Dapper.Db
             return clientDbId;
         }
 
-        private long ClientInsertUpdate(IDbConnection dbConn, string subscriberId)
+        private long ClientInsertUpdate(IDbConnection dbConn, string subscriberId, long clientTypeDbId)
         {
             // This is an upsert keyed on Id: try the update first and insert only when no row
             // matched. Setting Id to itself only makes the statement touch the row, and the row
-            // count tells the two cases apart. Type 0 is the value RemoveAllSubscribers selects
-            // on, so an existing client with the same Id becomes type 0.
+            // count tells the two cases apart. The type is 0 for subscribers and 1 for publishers,
+            // the values the Remove/Get methods select on.
             const string sqlUpdate = @"update Client
                                         set Id                      = @Id
                                         ,ClientTypeDbId          = @ClientTypeDbId
@@ -267,7 +267,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Db
             object sqlUpdateParameters = new
             {
                 Id = subscriberId,
-                ClientTypeDbId = 0L,
+                ClientTypeDbId = clientTypeDbId,
             };
 
             var nbrAffectedRows = dbConn.Execute(sqlUpdate, sqlUpdateParameters);
@@ -528,7 +528,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Db
             // Filter1Id and Filter2Id in idMap, so the sort has to put every referenced filter
             // ahead of the filters that use it. If a referenced filter has not been written yet,
             // the lookup throws KeyNotFoundException.
-            Array.Sort(orderedFilterInfoArray, new FilterInfoComparerForFilterReferences(waitingToResolve: true));
+            Array.Sort(orderedFilterInfoArray, new FilterInfoComparerForFilterReferences(asc: true));
 
             IDictionary<string, long> filterIdMap = new Dictionary<string, long>();
             foreach (FilterInfo fi in orderedFilterInfoArray)

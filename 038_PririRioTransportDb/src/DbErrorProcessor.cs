@@ -25,7 +25,7 @@ namespace PririRio.Transport.Db
 
         public MessageProcessorEnum ProcessingStep
         {
-            get { return MessageProcessorEnum.ErrorRouting; }
+            get { return MessageProcessorEnum.ErrorManager; }
         }
 
         public void ProcessMessage(IMessageContext messageContext)

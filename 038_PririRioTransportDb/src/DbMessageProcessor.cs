@@ -39,7 +39,7 @@ namespace PririRio.Transport.Db
 
         public MessageProcessorEnum ProcessingStep
         {
-            get { return MessageProcessorEnum.Persists; }
+            get { return MessageProcessorEnum.PersistenceSendPort; }
         }
 
         public void ProcessMessage(IMessageContext messageContext)
@@ -73,7 +73,7 @@ namespace PririRio.Transport.Db
 
             // A response that came back through the queue finishes here: its entry is marked
             // complete in a transaction and nothing is stored again.
-            if (MessageDirectionEnum.Response == messageContext.ProcessingData.MessageDirection)
+            if (MessageDirectionEnum.End == messageContext.ProcessingData.MessageDirection)
             {
                 if (queueEntryId.HasValue)
                 {
@@ -121,7 +121,7 @@ namespace PririRio.Transport.Db
 
                 // The direction is flipped before handing back to the queue manager, so the next
                 // pass through this step takes the response branch.
-                messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.Response;
+                messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
                 QueueManager.ProcessMessage(messageContext);
             }
             catch

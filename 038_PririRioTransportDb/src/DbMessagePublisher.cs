@@ -31,6 +31,12 @@ namespace PririRio.Transport.Db
         bool _enabled;
         int _runningGuard;
 
+        static DbMessagePublisher()
+        {
+            // Mono's MessageVersion has no TypeConverter (.NET's has): ProcessQueueEntry needs one to read the stored version.
+            System.ComponentModel.TypeDescriptor.AddAttributes(typeof(MessageVersion), new System.ComponentModel.TypeConverterAttribute(typeof(System.ServiceModel.Configuration.MessageVersionConverter)));
+        }
+
         public DbMessagePublisher(
             ILogger logger,
             IPerformanceCounterFactory performanceCounterFactory,
@@ -159,7 +165,7 @@ namespace PririRio.Transport.Db
             try
             {
                 // extract the messageVersion
-                var messageVersion = qe.MessageVersion.ConvertWithTypeConverter<string, MessageVersion>();
+                var messageVersion = Conversions.ConvertWithTypeConverter<string, MessageVersion>(qe.MessageVersion);
 
                 // create the dechunking/dequeuing stream
                 var stream = new ReadableDechunkingStream(

@@ -65,7 +65,7 @@ namespace PririRio.Transport.File
         /// </summary>
         /// <param name="message">The message.</param>
         /// <returns></returns>
-        public Task<Message> StartTransportMessage(Message message)
+        public Task<Message> StartTransportMessage(Message message, TransactionInfo transactionInfo = null)
         {
             // The write runs on the thread pool. An IO or serialization failure surfaces through
             // the returned task, not to the caller directly.

@@ -16,7 +16,7 @@ namespace PririRio.Transport.File
         /// <value>
         /// The name of the transport.
         /// </value>
-        public string TransportName { get { return TransportTypeEnum.File.ToString(); } }
+        public string TransportName { get { return TransportTypeEnum.FileTransport.ToString(); } }
 
         /// <summary>
         /// Creates the transport.
@@ -29,8 +29,8 @@ namespace PririRio.Transport.File
             // here, when the transport is created, not when a message is sent.
             switch (endpointInfo.ExchangeType)
             {
-                case ExchangeTypeEnum.OneWayEvent:
-                case ExchangeTypeEnum.OneWayFireForget:
+                case ExchangeTypeEnum.OneWay:
+                case ExchangeTypeEnum.OneWayRequestResponse:
                     return new FileTransport(endpointInfo);
 
                 default:

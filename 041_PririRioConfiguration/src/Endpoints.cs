@@ -286,9 +286,9 @@ namespace PririRio.Configuration
             return new EndpointInfo
             {
                 Id = Id,
-                TransportType = TransportType,
-                ExchangeType = ExchangeType,
-                EndpointName = EndpointName,
+                TransportType = (PririRio.DataContracts.TransportTypeEnum)TransportType,
+                ExchangeType = (PririRio.DataContracts.ExchangeTypeEnum)ExchangeType,
+                EndpointName = (PririRio.DataContracts.EndpointNameEnum)EndpointName,
                 CustomEndpointName = CustomEndpointName,
                 Address = Address,
                 TransactionScopeOption = (System.Transactions.TransactionScopeOption)TransactionScopeOption,

@@ -241,7 +241,7 @@ namespace PririRio.Configuration
             return new FilterInfo
             {
                 Id = Id,
-                FilterType = FilterType,
+                FilterType = (PririRio.DataContracts.FilterTypeEnum)FilterType,
                 FilterData = FilterData,
                 Filter1Id = Filter1Id,
                 Filter2Id = Filter2Id,

@@ -168,11 +168,11 @@ namespace PririRio.Configuration
         {
             get
             {
-                return ((string)(this[IdPropertyName]));
+                return ((string)(base[IdPropertyName]));
             }
             set
             {
-                this[IdPropertyName] = value;
+                base[IdPropertyName] = value;
             }
         }
 

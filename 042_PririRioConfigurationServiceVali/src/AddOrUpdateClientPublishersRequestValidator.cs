@@ -13,7 +13,7 @@ namespace PririRio.ConfigurationService.Validation
         {
             RuleFor(x => x.Publishers).NotNull();
             RuleFor(x => x.Publishers).NotEmpty();
-            RuleFor(x => x.Publishers).SetCollectionValidator(new PublisherValidator());
+            RuleForEach(x => x.Publishers).SetValidator(new PublisherValidator());
         }
     }
 }

@@ -13,7 +13,7 @@ namespace PririRio.ConfigurationService.Validation
         {
             RuleFor(x => x.Subscribers).NotNull();
             RuleFor(x => x.Subscribers).NotEmpty();
-            RuleFor(x => x.Subscribers).SetCollectionValidator(new SubscriberValidator());
+            RuleForEach(x => x.Subscribers).SetValidator(new SubscriberValidator());
         }
     }
 }

@@ -17,8 +17,8 @@ namespace PririRio.ConfigurationService.Validation
                 .NotEmpty();
 
             // Each entry gets its own validator; a failure in any entry fails the whole request.
-            this.RuleFor(x => x.Publishers)
-                .SetCollectionValidator(new PublisherInfoValidator());
+            this.RuleForEach(x => x.Publishers)
+                .SetValidator(new PublisherInfoValidator());
         }
     }
 }

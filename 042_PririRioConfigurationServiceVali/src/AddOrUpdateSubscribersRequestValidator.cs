@@ -17,8 +17,8 @@ namespace PririRio.ConfigurationService.Validation
                 .NotEmpty();
 
             // Nested failures from any single subscriber fail the whole request.
-            this.RuleFor(x => x.Subscribers)
-                .SetCollectionValidator(new SubscriberInfoValidator());
+            this.RuleForEach(x => x.Subscribers)
+                .SetValidator(new SubscriberInfoValidator());
         }
     }
 }

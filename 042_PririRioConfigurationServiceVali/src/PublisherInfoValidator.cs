@@ -21,8 +21,8 @@ namespace PririRio.ConfigurationService.Validation
                 .NotEmpty();
 
             // Only the dictionary values are checked; the keys are not checked.
-            this.RuleFor(x => x.InfoDictionary.Values)
-                .SetCollectionValidator(new ReceivePortInfoValidator());
+            this.RuleForEach(x => x.InfoDictionary.Values)
+                .SetValidator(new ReceivePortInfoValidator());
         }
     }
 }

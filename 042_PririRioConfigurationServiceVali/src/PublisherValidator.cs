@@ -15,7 +15,7 @@ namespace PririRio.ConfigurationService.Validation
             RuleFor(x => x.Id).NotEmpty();
             RuleFor(x => x.Advertisements).NotNull();
             RuleFor(x => x.Advertisements).NotEmpty();
-            RuleFor(x => x.Advertisements).SetCollectionValidator(new ClientAdvertisementInfoValidator());
+            RuleForEach(x => x.Advertisements).SetValidator(new ClientAdvertisementInfoValidator());
         }
     }
 }

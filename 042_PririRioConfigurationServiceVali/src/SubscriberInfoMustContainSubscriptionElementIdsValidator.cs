@@ -65,7 +65,7 @@ namespace PririRio.ConfigurationService.Validation
 
             if (CustomStateProvider != null)
             {
-                error.CustomState = CustomStateProvider(context.Instance);
+                error.CustomState = CustomStateProvider(context);
             }
 
             return error;

@@ -14,11 +14,11 @@ namespace PririRio.ConfigurationService.Validation
             RuleFor(x => x.EndpointInfoDictionary).NotEmpty();
             // Every endpoint value is validated separately, so one bad endpoint reports its own
             // failure.
-            RuleFor(x => x.EndpointInfoDictionary.Values).SetCollectionValidator(new EndpointInfoValidator());
+            RuleForEach(x => x.EndpointInfoDictionary.Values).SetValidator(new EndpointInfoValidator());
 
             RuleFor(x => x.InfoDictionary).NotNull();
             RuleFor(x => x.InfoDictionary).NotEmpty();
-            RuleFor(x => x.InfoDictionary.Values).SetCollectionValidator(new SubscriptionInfoValidator());
+            RuleForEach(x => x.InfoDictionary.Values).SetValidator(new SubscriptionInfoValidator());
             // Each subscription's Detail.EndpointId must be a key of EndpointInfoDictionary; one
             // missing key fails the whole collection with a single message.
             RuleFor(x => x.InfoDictionary.Values).Must((sub, subs) => ReferToExistingEndpoints(sub,subs)).WithMessage("At least one SubscriptionInfo.EndpointId does not exist in the SubscriberInfo.EndpointInfoDictionary.");

@@ -13,10 +13,10 @@ namespace PririRio.ConfigurationService.Validation
             RuleFor(x => x.Id).NotEmpty();
             RuleFor(x => x.Endpoints).NotNull();
             RuleFor(x => x.Endpoints).NotEmpty();
-            RuleFor(x => x.Endpoints).SetCollectionValidator(new EndpointInfoValidator());
+            RuleForEach(x => x.Endpoints).SetValidator(new EndpointInfoValidator());
             RuleFor(x => x.Subscriptions).NotNull();
             RuleFor(x => x.Subscriptions).NotEmpty();
-            RuleFor(x => x.Subscriptions).SetCollectionValidator(new ClientSubscriptionInfoValidator());
+            RuleForEach(x => x.Subscriptions).SetValidator(new ClientSubscriptionInfoValidator());
             // Each subscription must name an endpoint that this same subscriber declares.
             RuleFor(x => x.Subscriptions).Must((sub, subs) => ReferToExistingEndpoints(sub, subs))
                 .WithMessage("A Subscription EndpointId does not exist in the Subscriber's list of endpoints.");

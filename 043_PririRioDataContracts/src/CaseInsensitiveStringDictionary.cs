@@ -23,5 +23,17 @@ namespace PririRio.DataContracts
                     this[kvp.Key] = kvp.Value;
                 }
         }
+
+        /// <summary>
+        /// Adds the entry unless the key is already present, in which case the existing value stays
+        /// and false is returned.
+        /// </summary>
+        public bool TryAdd(string key, TValue value)
+        {
+            if (ContainsKey(key))
+                return false;
+            Add(key, value);
+            return true;
+        }
     }
 }

@@ -65,7 +65,7 @@ namespace PririRio.DataContracts
     /// case-insensitively.
     /// </summary>
     [DataContract(Namespace = "http://priririo.codeplex.com/")]
-    public abstract class EvaluationElement
+    public abstract class EvaluationElement : IEvaluationElement
     {
         protected EvaluationElement()
         {
@@ -81,7 +81,7 @@ namespace PririRio.DataContracts
             Id = id;
             IsStatic = isStatic;
 
-            // With no value given the time stays at DateTime's default.
+            // With no value given the time stays null.
             if (modificationDateTimeUtc != null)
                 ModificationDateTimeUtc = modificationDateTimeUtc.Value;
 
@@ -186,7 +186,7 @@ namespace PririRio.DataContracts
         public bool IsStatic { get; private set; }
 
         [DataMember]
-        public DateTime ModificationDateTimeUtc { get; set; }
+        public DateTime? ModificationDateTimeUtc { get; set; }
 
         [DataMember]
         public CaseInsensitiveStringDictionary<NamespaceInfo> NamespaceInfoDictionary { get; set; }
@@ -199,5 +199,50 @@ namespace PririRio.DataContracts
 
         [DataMember]
         public CaseInsensitiveStringDictionary<PipelineInfo> PipelineInfoDictionary { get; set; }
+    }
+
+    /// <summary>
+    /// Element that also holds its infos (subscriptions or receive ports), keyed case-insensitively
+    /// by Id.
+    /// </summary>
+    [DataContract(Namespace = "http://priririo.codeplex.com/")]
+    public abstract class EvaluationElement<TInfo, TDetail> : EvaluationElement
+        where TInfo : EvaluationElementInfoBase<TDetail>
+        where TDetail : Detail
+    {
+        protected EvaluationElement()
+        {
+            InfoDictionary = new CaseInsensitiveStringDictionary<TInfo>();
+        }
+
+        /// <summary>
+        /// The infos go in with Add, so a duplicate Id (ignoring case) throws.
+        /// </summary>
+        protected EvaluationElement(string id, bool isStatic, IEnumerable<NamespaceInfo> namespaceInfos = null, IEnumerable<FilterInfo> filterInfos = null, IEnumerable<EndpointInfo> endpointInfos = null, IEnumerable<PipelineInfo> pipelineInfos = null, IEnumerable<TInfo> infos = null, DateTime? modificationDateTimeUtc = null)
+            : base(id, isStatic, namespaceInfos, filterInfos, endpointInfos, pipelineInfos, modificationDateTimeUtc)
+        {
+            InfoDictionary = new CaseInsensitiveStringDictionary<TInfo>();
+
+            if (infos != null)
+            {
+                foreach (var info in infos)
+                    InfoDictionary.Add(info.Id, info);
+            }
+        }
+
+        [OnDeserialized]
+        void OnDeserialized(StreamingContext context)
+        {
+            if (InfoDictionary == null)
+                InfoDictionary = new CaseInsensitiveStringDictionary<TInfo>();
+        }
+
+        [DataMember]
+        public CaseInsensitiveStringDictionary<TInfo> InfoDictionary { get; set; }
+
+        /// <summary>
+        /// Removes the infos whose expiry is before utcNow.
+        /// </summary>
+        public abstract void PurgeExpired(DateTime utcNow);
     }
 }

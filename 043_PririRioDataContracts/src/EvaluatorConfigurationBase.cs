@@ -11,13 +11,25 @@ namespace PririRio.DataContracts
     /// such sets by key and modification time.
     /// </summary>
     [DataContract(Namespace = "http://priririo.codeplex.com/")]
-    public abstract class EvaluatorConfigurationBase<TEvaluationElement> : ICloneable where TEvaluationElement : class, IEvaluationElement
+    public abstract class EvaluatorConfigurationBase<TEvaluationElement, TInfo, TDetail> : ICloneable
+        where TEvaluationElement : EvaluationElement<TInfo, TDetail>
+        where TInfo : EvaluationElementInfoBase<TDetail>
+        where TDetail : Detail
     {
         #region Constructors
 
         protected EvaluatorConfigurationBase()
         {
-            EvaluationElementDictionary = new ConcurrentDictionary<string, TEvaluationElement>();
+            EvaluationElementDictionary = new CaseInsensitiveStringDictionary<TEvaluationElement>();
+        }
+
+        /// <summary>
+        /// The elements go in with Add, so a duplicate Id (ignoring case) throws.
+        /// </summary>
+        protected EvaluatorConfigurationBase(IEnumerable<TEvaluationElement> evaluationElements) : this()
+        {
+            foreach (var evaluationElement in evaluationElements)
+                EvaluationElementDictionary.Add(evaluationElement.Id, evaluationElement);
         }
 
         #endregion Constructors
@@ -25,7 +37,7 @@ namespace PririRio.DataContracts
         #region Properties
 
         [DataMember]
-        public ConcurrentDictionary<string, TEvaluationElement> EvaluationElementDictionary { get; set; }
+        public CaseInsensitiveStringDictionary<TEvaluationElement> EvaluationElementDictionary { get; set; }
 
         #endregion Properties
 
@@ -78,13 +90,13 @@ namespace PririRio.DataContracts
         /// A null other leaves this set as it is; keys found in other overwrite ours, and keys
         /// found only here are kept.
         /// </summary>
-        public void Merge(EvaluatorConfigurationBase<TEvaluationElement> other)
+        public void Merge(EvaluatorConfigurationBase<TEvaluationElement, TInfo, TDetail> other)
         {
             if (other != null)
             {
                 foreach (KeyValuePair<string, TEvaluationElement> kvp in other.EvaluationElementDictionary)
                 {
-                    EvaluationElementDictionary.AddOrUpdate(kvp.Key, kvp.Value, (si1, si2) => { return kvp.Value; });
+                    EvaluationElementDictionary[kvp.Key] = kvp.Value;
                 }
             }
         }
@@ -105,7 +117,7 @@ namespace PririRio.DataContracts
         /// Returns each key that exists on only one side, or whose element here is newer than in
         /// other; a null other reports every key here.
         /// </summary>
-        public IList<string> DetectChanges(EvaluatorConfigurationBase<TEvaluationElement> other)
+        public IList<string> DetectChanges(EvaluatorConfigurationBase<TEvaluationElement, TInfo, TDetail> other)
         {
             List<string> changedValues = new List<string>();
 
@@ -144,6 +156,29 @@ namespace PririRio.DataContracts
             }
 
             return changedValues;
+        }
+
+        /// <summary>
+        /// Removes from every element the infos whose expiry is before utcNow; the elements stay.
+        /// </summary>
+        public void PurgeExpired(DateTime utcNow)
+        {
+            foreach (var evaluationElement in EvaluationElementDictionary.Values)
+                evaluationElement.PurgeExpired(utcNow);
+        }
+
+        /// <summary>
+        /// Every element's pipelines keyed by (element Id, pipeline Id).
+        /// </summary>
+        public Dictionary<Tuple<string, string>, PipelineInfo> CreatePipelineInfoDictionary()
+        {
+            var pipelineInfoDictionary = new Dictionary<Tuple<string, string>, PipelineInfo>();
+            foreach (var evaluationElement in EvaluationElementDictionary.Values)
+            {
+                foreach (var pipelineInfo in evaluationElement.PipelineInfoDictionary.Values)
+                    pipelineInfoDictionary.Add(new Tuple<string, string>(evaluationElement.Id, pipelineInfo.Id), pipelineInfo);
+            }
+            return pipelineInfoDictionary;
         }
 
         #endregion Serialization Properties and Methods

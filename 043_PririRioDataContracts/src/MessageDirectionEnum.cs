@@ -37,6 +37,11 @@ namespace PririRio.DataContracts
         /// Reached at end
         /// </summary>
         [EnumMember]
-        End
+        End,
+        /// <summary>
+        /// Dropped without delivery (no subscriber)
+        /// </summary>
+        [EnumMember]
+        Discard
     }
 }

@@ -47,7 +47,7 @@ namespace PririRio.Routing.SendPorts
 		{
 			get
 			{
-				return MessageProcessorEnum.Deliver;
+				return MessageProcessorEnum.DeliverySendPort;
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace PririRio.Routing.SendPorts
 				if(endpoint == null)
 				{
 					// no destination, so we are at the final stop in the bus:
-					messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.Complete;
+					messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
 					QueueManager.ProcessMessage(messageContext);
 					return;
 				}
@@ -78,9 +78,9 @@ namespace PririRio.Routing.SendPorts
 				{
 					// A message with a destination must not be in the Request, Reply or Complete
 					// direction at this point. Those states are handled by the persistence ports.
-					if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.Request
-					   || messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.Reply
-					   || messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.Complete)
+					if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.InboundRequest
+					   || messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.InboundResponse
+					   || messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.End)
 						throw new RoutingException("Unexpected MessageDirection of message being delivered by DeliverySendPort.");
 				}
 
@@ -151,7 +151,7 @@ namespace PririRio.Routing.SendPorts
 				                  			else
 				                  			{
 				                  				// no response, so we are at the final stop in the bus:
-					                  			messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.Complete;
+					                  			messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
 					                  			QueueManager.ProcessMessage(messageContext);
 				                  			}
 				                  		}	

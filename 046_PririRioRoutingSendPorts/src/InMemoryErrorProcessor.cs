@@ -21,7 +21,7 @@ namespace PririRio.Routing.SendPorts
 		{
 			get
 			{
-				return MessageProcessorEnum.ErrorDelivery;
+				return MessageProcessorEnum.ErrorManager;
 			}
 		}
 

@@ -38,7 +38,7 @@ namespace PririRio.Routing.SendPorts
 		{
 			get
 			{
-				return MessageProcessorEnum.Subscribe;
+				return MessageProcessorEnum.PersistenceSendPort;
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace PririRio.Routing.SendPorts
 			try
 			{
 				// A completed message has nothing left to persist.
-				if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.Complete)
+				if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.End)
 					return; 
 
 				// A message that already failed goes to retry instead of being fanned out again.
@@ -87,7 +87,7 @@ namespace PririRio.Routing.SendPorts
 
 				// Marked Complete only after every copy has been queued. An exception part-way
 				// leaves the original in its incremented direction.
-				messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.Complete;
+				messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
 
 				QueueManager.ProcessMessage(messageContext);
 			}

@@ -50,9 +50,9 @@ namespace PririRio.Routing.SendPorts
 		{
 			switch(messageContext.ProcessingData.MessageDirection)
 			{
-				case MessageDirectionEnum.Request:
+				case MessageDirectionEnum.InboundRequest:
 					return Configuration.RequestEndpoint;
-				case MessageDirectionEnum.Reply:
+				case MessageDirectionEnum.InboundResponse:
 					return Configuration.ReplyEndpoint;
 				default:
 					throw new ArgumentException("Invalid MessageDirection.");
@@ -63,7 +63,7 @@ namespace PririRio.Routing.SendPorts
 		{
 			get
 			{
-				return MessageProcessorEnum.Subscribe;
+				return MessageProcessorEnum.PersistenceSendPort;
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace PririRio.Routing.SendPorts
 				return;
 			}
 
-			if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.Complete)
+			if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.End)
 					return; 
 
 			var oc = PerformanceCounterFactory.CreateOperationCounter(PersistenceSendPort.OperationCounterName);
@@ -121,7 +121,7 @@ namespace PririRio.Routing.SendPorts
 				                                         		// The message becomes Complete only when every send
 				                                         		// succeeded. One failure sends the whole context to
 				                                         		// exception handling.
-				                                         		messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.Complete;
+				                                         		messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
 				                                         
 				                                         		QueueManager.ProcessMessage(messageContext);
 				                                         	}

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using System.ServiceModel.Channels;
+using PririRio.BufferManager.Interfaces;
 using PririRio.Logging.Interfaces;
 using PririRio.ServiceModel.BufferManagerConfiguration;
 

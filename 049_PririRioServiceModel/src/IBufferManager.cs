@@ -1,6 +1,4 @@
-using PririRio.ServiceModel.BufferManagerConfiguration;
-
-namespace PririRio.ServiceModel
+namespace PririRio.BufferManager.Interfaces
 {
     /// <summary>
     /// Callers must hand back each taken buffer at most once and stop using it afterwards, since

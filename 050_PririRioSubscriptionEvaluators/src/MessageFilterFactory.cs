@@ -31,12 +31,12 @@ namespace PririRio.Subscription.Evaluators
                 case FilterTypeEnum.Action:
                     return new WildCardActionMessageFilter(filterInfo.FilterData);
 
-                case FilterTypeEnum.Address:
+                case FilterTypeEnum.EndpointAddress:
                     // The false argument means the address match ignores host name comparison mode
                     // rather than requiring exact host names.
                     return new EndpointAddressMessageFilter(new EndpointAddress(filterInfo.FilterData), false);
 
-                case FilterTypeEnum.AddressPrefix:
+                case FilterTypeEnum.PrefixEndpointAddress:
                     return new PrefixEndpointAddressMessageFilter(new EndpointAddress(filterInfo.FilterData), false);
 
                 // Both sub-filter ids must exist in filters or the lookup throws; a filter

@@ -1,4 +1,5 @@
 using System.Transactions;
+using PririRio.DataContracts;
 
 namespace PririRio.Subscription.Interfaces
 {

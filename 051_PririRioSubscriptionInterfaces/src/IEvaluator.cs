@@ -1,3 +1,6 @@
+using PririRio.DataContracts;
+using PririRio.Messages.Interfaces;
+
 namespace PririRio.Subscription.Interfaces
 {
     /// <summary>
@@ -17,19 +20,14 @@ namespace PririRio.Subscription.Interfaces
         void Initialize(TEvaluatorConfiguration configuration);
 
         /// <summary>
-        ///     Update the evaluator using the configuration.
-        /// </summary>
-        /// <param name="configurationUpdate">
-        ///     Specific evaluator configuration update.
-        /// </param>
-        void Update(EvaluatorConfigurationUpdate<TEvaluatorConfiguration> configurationUpdate);
-
-        /// <summary>
         ///     Evaluate criteria.
         /// </summary>
-        /// <param name="evaluationResult">
-        ///     Evaluation result and source criteria.
+        /// <param name="messageWrapper">
+        ///     The message evaluated.
         /// </param>
-        void Evaluate(EvaluationResult evaluationResult);
+        /// <param name="evaluationResult">
+        ///     Evaluation result the matches are added to.
+        /// </param>
+        void Evaluate(IMessage messageWrapper, EvaluationResult evaluationResult);
     }
 }

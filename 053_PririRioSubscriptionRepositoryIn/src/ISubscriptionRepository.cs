@@ -8,13 +8,13 @@ namespace PririRio.SubscriptionRepository.Interfaces
     /// </summary>
     public interface ISubscriptionRepository
     {
-        void AddOrUpdateSubscriberConfiguration(AddOrUpdateSubscriberConfigurationRequest request);
+        void AddOrUpdateSubscriberConfiguration(SubscriberConfiguration subscriberConfiguration);
 
         void RemoveSubscribers(RemoveSubscribersRequest request);
 
         void RemoveSubscriptions(RemoveSubscriptionsRequest request);
 
-        void RemoveAllSubscribers();
+        void RemoveAllSubscribers(RemoveAllSubscribersRequest request);
 
         /// <summary>
         /// Returns the whole subscriber configuration in one object, not one subscriber.
@@ -23,13 +23,13 @@ namespace PririRio.SubscriptionRepository.Interfaces
 
         // publisher
 
-        void AddOrUpdatePublisherConfiguration(AddOrUpdatePublisherConfigurationRequest request);
+        void AddOrUpdatePublisherConfiguration(PublisherConfiguration publisherConfiguration);
 
         void RemovePublishers(RemovePublishersRequest request);
 
-        void RemoveAdvertisements(RemoveAdvertisementsRequest request);
+        void RemoveReceivePorts(RemoveReceivePortsRequest request);
 
-        void RemoveAllPublishers();
+        void RemoveAllPublishers(RemoveAllPublishersRequest request);
 
         /// <summary>
         /// Returns the whole publisher configuration in one object, not one publisher.

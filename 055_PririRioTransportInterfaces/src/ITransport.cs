@@ -23,9 +23,9 @@ namespace PririRio.Transport.Interfaces
         /// </summary>
         /// <param name="message">Message to send.</param>
         /// <param name="transactionInfo">Transaction options to use during transport.</param>
-        /// <returns>A task that represents the asynchronous transport job.</returns>
-        Task StartTransportMessage(
+        /// <returns>A task that represents the asynchronous transport job and gives the reply, if any.</returns>
+        Task<Message> StartTransportMessage(
             Message message,
-            TransactionInfo transactionInfo);
+            TransactionInfo transactionInfo = null);
     }
 }

@@ -1,3 +1,4 @@
+using PririRio.BufferManager.Interfaces;
 using PririRio.ServiceModel.BufferManagerConfiguration.Internal;
 
 namespace PririRio.ServiceModel.BufferManagerConfiguration

@@ -1,4 +1,4 @@
-namespace PririRio.ServiceModel.BufferManagerConfiguration
+namespace PririRio.BufferManager.Interfaces
 {
     /// <summary>
     /// Limits for the pool: MaxBufferPoolSize caps the total bytes kept, and MaxBufferSize caps the

@@ -1,0 +1,58 @@
+using System;
+using System.ServiceModel;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace PririRio.ServiceModel
+{
+    public static class ServiceHostExtensions
+    {
+        /// <summary>
+        /// Opens the host on a pool thread; true once it is open. A failed open faults the task.
+        /// </summary>
+        public static Task<bool> TryOpenAsync(this ServiceHostBase serviceHost, int timeoutMs)
+        {
+            return Task.Factory.StartNew(() =>
+            {
+                serviceHost.Open(TimeSpan.FromMilliseconds(timeoutMs));
+                return serviceHost.State == CommunicationState.Opened;
+            });
+        }
+
+        /// <summary>
+        /// Closes the host on a pool thread with the synchronous Close (BeginClose fails on Mono);
+        /// a host that does not close in time or faults is aborted and gives false.
+        /// </summary>
+        public static Task<bool> TryCloseAsync(this ServiceHostBase serviceHost, int timeoutMs)
+        {
+            return Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    serviceHost.Close(TimeSpan.FromMilliseconds(timeoutMs));
+                    return true;
+                }
+                catch (Exception)
+                {
+                    serviceHost.Abort();
+                    return false;
+                }
+            });
+        }
+
+        /// <summary>
+        /// The service name and description, then one line per endpoint: contract, binding, address.
+        /// </summary>
+        public static string GetHostDetails(this ServiceHostBase serviceHost, string description = "ServiceHost Opened on urls:")
+        {
+            var details = new StringBuilder(string.Format("Service: {0}. ", serviceHost.Description.Name));
+            details.AppendLine(description);
+            foreach (var endpoint in serviceHost.Description.Endpoints)
+            {
+                details.AppendFormat("{0}, {1}, {2}", endpoint.Contract.Name, endpoint.Binding.Name, endpoint.Address.Uri);
+                details.AppendLine();
+            }
+            return details.ToString();
+        }
+    }
+}

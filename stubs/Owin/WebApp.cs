@@ -1,0 +1,57 @@
+// Stand-in for Microsoft.Owin.Hosting.WebApp (package Microsoft.Owin.Hosting with Microsoft.Owin.Host.HttpListener):
+// builds the pipeline with the startup and serves it with System.Net.HttpListener until disposed.
+using System;
+using System.Net;
+using System.Threading.Tasks;
+using Microsoft.Owin;
+using Owin;
+
+namespace Microsoft.Owin.Hosting
+{
+    public static class WebApp
+    {
+        public static IDisposable Start(string url, Action<IAppBuilder> startup)
+        {
+            var app = new AppBuilder();
+            startup(app);
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url.EndsWith("/") ? url : url + "/");
+            listener.Start();
+            Task.Run(() => Listen(listener, app));
+            return listener;
+        }
+
+        private static async Task Listen(HttpListener listener, AppBuilder app)
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await listener.GetContextAsync();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                var ignored = Task.Run(() => Handle(context, app));
+            }
+        }
+
+        private static async Task Handle(HttpListenerContext context, AppBuilder app)
+        {
+            try
+            {
+                await app.Invoke(new OwinContext(context));
+            }
+            catch (Exception)
+            {
+                context.Response.StatusCode = 500;
+            }
+            finally
+            {
+                context.Response.Close();
+            }
+        }
+    }
+}

@@ -220,6 +220,31 @@ namespace PririRio.Tests
                 return entries.ToArray();
             }
 
+            public string RequestWithoutSubscriber()
+            {
+                try
+                {
+                    return _container.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:nobody", "?"), null, ExchangeTypeEnum.TwoWayRequestResponse).Result.Headers.Action;
+                }
+                catch (AggregateException ex)
+                {
+                    return ex.InnerException.GetType().Name;
+                }
+            }
+
+            public string AddSubscribersWithoutSubscriber()
+            {
+                try
+                {
+                    ((IConfigurationService)_container.Resolve<ISubscriptionManager>()).AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(new SubscriberInfo[0]));
+                    return null;
+                }
+                catch (ValidationException ex)
+                {
+                    return ex.Message;
+                }
+            }
+
             public string[] PublishFile(string inbox, string outbox)
             {
                 Subscribe("Archive", "urn:file", Endpoint("a", outbox, ExchangeTypeEnum.OneWay, TransportTypeEnum.FileTransport), false);
@@ -296,6 +321,18 @@ namespace PririRio.Tests
             Assert.Single(files);
             Assert.Contains("from a file", files[0]);
             Directory.Delete(outbox, true);
+        }
+
+        [Fact]
+        public void TwoWayRequestWithoutSubscriberFailsWithARoutingException()
+        {
+            Assert.Equal("RoutingException", InDomain(r => r.RequestWithoutSubscriber()));
+        }
+
+        [Fact]
+        public void ConfigurationRequestThatFailsValidationIsRefused()
+        {
+            Assert.StartsWith("ValidationResult: Invalid. Errors: ", InDomain(r => r.AddSubscribersWithoutSubscriber()));
         }
     }
 }

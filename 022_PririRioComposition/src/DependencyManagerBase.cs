@@ -111,7 +111,7 @@ namespace PririRio.Composition
 
                      .RegisterType<ICorrelationManager, CorrelationManager>(new ContainerControlledLifetimeManager())
 
-                     .RegisterType<IMessageProcessor, ReceivePort>("ReceivePort", new ContainerControlledLifetimeManager())
+                     .RegisterType<IMessageProcessor, Routing.ReceivePort>("ReceivePort", new ContainerControlledLifetimeManager())
                      .RegisterType<IMessageFilterFactory, MessageFilterFactory>(new ContainerControlledLifetimeManager())
 
                      .RegisterType<IEvaluator<PublisherConfiguration>, ReceivePortEvaluator>("ReceivePortEvaluator", new ContainerControlledLifetimeManager())

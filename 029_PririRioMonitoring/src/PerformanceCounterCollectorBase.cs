@@ -24,7 +24,7 @@ namespace PririRio.Monitoring
 
             // With no aggregation only the latest value matters, so the buffer holds a single
             // slot.
-            if (pcc.AggregationType == AggregationTypeEnum.None)
+            if (pcc.AggregationType == AggregationTypeEnum.LastValue)
             {
                 BufferSize = 1;
             }
@@ -67,7 +67,7 @@ namespace PririRio.Monitoring
             t.Item2.AddCounterSample(counterSample);
 
             // AggregationType.Value throws when the configuration leaves the aggregation unset,
-            // although GetValue itself treats null as None.
+            // although GetValue itself treats null as LastValue.
             t.Item1.Value = t.Item2.GetValue(PerformanceCounterConfigurationBase.AggregationType.Value);
         }
 

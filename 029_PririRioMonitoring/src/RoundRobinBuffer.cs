@@ -226,13 +226,13 @@ namespace PririRio.Monitoring
 
 
         /// <summary>
-        /// A null aggregation type is treated as None, which returns the latest value.
+        /// A null aggregation type is treated as LastValue, which returns the latest value.
         /// </summary>
         public double GetValue(AggregationTypeEnum? at)
         {
             double value = 0.0d;
 
-            AggregationTypeEnum aggregationType = AggregationTypeEnum.None;
+            AggregationTypeEnum aggregationType = AggregationTypeEnum.LastValue;
             if (at.HasValue)
             {
                 aggregationType = at.Value;
@@ -240,7 +240,7 @@ namespace PririRio.Monitoring
 
             switch (aggregationType)
             {
-                case AggregationTypeEnum.None:
+                case AggregationTypeEnum.LastValue:
                     value = Current;
                     break;
                 case AggregationTypeEnum.MovingAverage:

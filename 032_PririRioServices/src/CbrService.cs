@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using PririRio.DataContracts;
 using PririRio.Logging.Interfaces;
 using PririRio.Routing.Interfaces;
+using PririRio.Routing;
 using PririRio.ServiceModel;
 using System.Reflection;
 using System.Transactions;

@@ -3,6 +3,7 @@ using PririRio.Logging.Interfaces;
 using PririRio.DataContracts;
 using PririRio.Routing.Interfaces;
 using PririRio.Composition.Interfaces;
+using PririRio.Transport.Interfaces;
 
 namespace PririRio.Services
 {

@@ -6,6 +6,7 @@ namespace PririRio.ServiceBus
     using PririRio.ConfigurationService.Interfaces;
     using PririRio.DataContracts;
     using PririRio.ServiceModel;
+    using PririRio.Transport.Interfaces;
 
     /// <summary>
     /// Provides the client class for the <see cref="IConfigurationService"/>

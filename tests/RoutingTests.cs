@@ -41,10 +41,12 @@ using Xunit;
 namespace PririRio.Tests
 {
     /// <summary>
-    /// The routing jobs, each in an application domain of its own whose configuration file holds
-    /// the service bus and file publisher sections, with the routing parts joined in a container
-    /// as the composition joins them.
+    /// The routing jobs, run in an application domain whose configuration file holds the service
+    /// bus and file publisher sections, with the routing parts joined in a container as the
+    /// composition joins them. They run apart from the other tests, since their performance
+    /// counter factory installs the counter category again while it starts.
     /// </summary>
+    [Collection("Routing jobs")]
     public class RoutingTests
     {
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
@@ -79,8 +81,8 @@ namespace PririRio.Tests
         public class RecordingLogger : NullLogger, ILogger
         {
             public readonly BlockingCollection<string> Entries = new BlockingCollection<string>();
-            public new void LogError(System.Reflection.MethodBase currentMethod, string text, params object[] args) { Entries.Add(string.Format(text, args)); }
-            public new void LogWarning(System.Reflection.MethodBase currentMethod, string text, params object[] args) { Entries.Add(string.Format(text, args)); }
+            public new void LogError(System.Reflection.MethodBase currentMethod, string text, params object[] args) { Entries.Add(args.Length == 0 ? text : string.Format(text, args)); }
+            public new void LogWarning(System.Reflection.MethodBase currentMethod, string text, params object[] args) { Entries.Add(args.Length == 0 ? text : string.Format(text, args)); }
         }
 
         public class Runner : MarshalByRefObject
@@ -334,5 +336,10 @@ namespace PririRio.Tests
         {
             Assert.StartsWith("ValidationResult: Invalid. Errors: ", InDomain(r => r.AddSubscribersWithoutSubscriber()));
         }
+    }
+
+    [CollectionDefinition("Routing jobs", DisableParallelization = true)]
+    public class RoutingJobs
+    {
     }
 }

@@ -81,6 +81,12 @@ namespace PririRio.Routing
                         }
                         Process(MessageProcessorEnum.ReceivePort, messageContext);
                         break;
+                    case MessageDirectionEnum.End:
+                        // The store completes what it holds of the message before the publisher
+                        // hears of it.
+                        Process(MessageProcessorEnum.PersistenceSendPort, messageContext);
+                        Process(MessageProcessorEnum.ReceivePort, messageContext);
+                        break;
                     default:
                         Process(MessageProcessorEnum.ReceivePort, messageContext);
                         break;

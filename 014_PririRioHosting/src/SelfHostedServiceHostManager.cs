@@ -3,6 +3,7 @@ using PririRio.DataContracts;
 using PririRio.Hosting.Interfaces;
 using PririRio.Logging.Interfaces;
 using PririRio.Routing.Interfaces;
+using PririRio.ServiceModel;
 using PririRio.Utilities;
 using System;
 using System.Collections.Concurrent;
@@ -111,8 +112,8 @@ namespace PririRio.Hosting
                         var task = OpenServiceHostAsync(serviceHost);
                         task = task.ContinueWith(t =>
                         {
-                            // The entry is added only when the open task has completed.
-                            if (!t.IsCompleted)
+                            // The entry is added only when the open has succeeded.
+                            if (t.IsFaulted)
                             {
                                 Logger.LogError(MethodBase.GetCurrentMethod(), "Error opening ServiceHost for PublisherId: {0}, ReceivePortId: {1}. EXCEPTION: {2}", publisher.Id, receivePortInfo.Id, t.Exception);
                                 return;
@@ -141,7 +142,7 @@ namespace PririRio.Hosting
                             removed++;
                             // A removed host gets up to 60000 ms (60 s) to finish in-flight calls
                             // before it closes.
-                            var gracefulClose = Task.Factory.FromAsync(BeginClose(tuple.Item3, 60000), EndClose);
+                            var gracefulClose = tuple.Item3.TryCloseAsync(60000);
                             tasks.Add(gracefulClose);
                         }
                     }
@@ -197,8 +198,9 @@ namespace PririRio.Hosting
 
         private Task OpenServiceHostAsync(ServiceHostBase serviceHost)
         {
-            // The open timeout comes from configuration.
-            return Task.Factory.FromAsync(BeginOpen(serviceHost, Configuration.ServiceHostOpenTimeoutMs), EndOpen);
+            // The open timeout comes from configuration. Opened synchronously on a pool thread: on
+            // Mono a host begun with BeginOpen only reaches Opened through its EndOpen.
+            return serviceHost.TryOpenAsync(Configuration.ServiceHostOpenTimeoutMs);
         }
 
         private IAsyncResult BeginOpen(ServiceHostBase serviceHost, int timeoutMs)

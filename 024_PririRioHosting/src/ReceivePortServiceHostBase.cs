@@ -99,7 +99,7 @@ namespace PririRio.Hosting
             // EndpointInfo and the template base addresses.
             var relativeAddress = ServiceEndpointFactory.GetAbsoluteUri(EndpointInfo, ReceivePortBaseAddresses);
 
-            var newEndpointElement = new ServiceEndpointElement(relativeAddress, ServiceEndpointFactory.GetContractType(EndpointInfo).FullName);
+            var newEndpointElement = new ServiceEndpointElement() { Address = relativeAddress, Contract = ServiceEndpointFactory.GetContractType(EndpointInfo).FullName };
             // Matches a template endpoint by name, ignoring case, against EndpointInfo's
             // configured endpoint name.
             var templateEndpointElement =
@@ -125,8 +125,9 @@ namespace PririRio.Hosting
 
             // A new service element is used so the host's only endpoint is the one built here, not
             // the template's own endpoints.
-            var newServiceElement = new ServiceElement(TemplateServiceElement.Name)
+            var newServiceElement = new ServiceElement()
                                         {
+                                            Name = TemplateServiceElement.Name,
                                             BehaviorConfiguration = TemplateServiceElement.BehaviorConfiguration
                                         };
 

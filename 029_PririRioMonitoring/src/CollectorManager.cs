@@ -86,8 +86,16 @@ namespace PririRio.Monitoring
 
         void CollectionTimerCallback(object state)
         {
-            // Uses local time, so CollectionTimestamp is local as well.
-            Collect(DateTime.Now);
+            // Uses local time, so CollectionTimestamp is local as well. An exception escaping a
+            // timer callback would end the process, so a failed collection is only logged.
+            try
+            {
+                Collect(DateTime.Now);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogWarning(MethodBase.GetCurrentMethod(), "Collection failed: {0}", ex.Message);
+            }
         }
 
         public IEnumerable<PerformanceCounterInstance> GetSnapshot()

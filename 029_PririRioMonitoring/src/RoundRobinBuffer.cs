@@ -198,9 +198,10 @@ namespace PririRio.Monitoring
 
         public void AddCounterSample(CounterSample counterSample)
         {
-            // The first sample, taken against the default one with timestamp 0, yields a value. A
-            // sample that is not newer is stored as the baseline but adds no value.
-            if (counterSample.TimeStamp100nSec > _lastCounterSample.TimeStamp100nSec)
+            // The first sample is only stored as the baseline, since the calculator refuses two
+            // samples of different counter types (the default one has none). A sample that is not
+            // newer is stored as the baseline but adds no value.
+            if (counterSample.TimeStamp100nSec > _lastCounterSample.TimeStamp100nSec && counterSample.CounterType == _lastCounterSample.CounterType)
             {
                 // Rate counters need two samples, so each value is computed from the previous
                 // sample and this one.

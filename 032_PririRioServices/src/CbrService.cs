@@ -195,7 +195,7 @@ namespace PririRio.Services
         IAsyncResult ITwoWay.BeginProcessRequest(Message message, AsyncCallback callback, object state)
         {
             Logger.Log(MethodInfo.GetCurrentMethod(), LogLevelEnum.Debug, Transaction.Current);
-            return ReceivePort.ProcessMessage(message, null, ExchangeTypeEnum.TwoWay).ToAsync(callback, state);
+            return ReceivePort.ProcessMessage(message, null, ExchangeTypeEnum.TwoWayRequestResponse).ToAsync(callback, state);
         }
 
         Message ITwoWay.EndProcessRequest(IAsyncResult asyncResult)
@@ -224,7 +224,7 @@ namespace PririRio.Services
                 transaction = RoutingUtilities.TryGetTransaction(message);
             }
             Logger.Log(MethodInfo.GetCurrentMethod(), LogLevelEnum.Debug, Transaction.Current);
-            return ReceivePort.ProcessMessage(message, transaction, ExchangeTypeEnum.TwoWay).ToAsync(callback, state);
+            return ReceivePort.ProcessMessage(message, transaction, ExchangeTypeEnum.TwoWayRequestResponse).ToAsync(callback, state);
         }
 
         Message ITwoWayTxn.EndProcessRequest(IAsyncResult asyncResult)

@@ -24,18 +24,20 @@ namespace PririRio.TestClient
         {
             InitializeComponent();
 
-            this.ServiceBusEnvironment = new ServiceBusEnvironment();
-            this.ServiceBusEnvironment.OnServiceBusException += this.ServiceBusEnvironment_OnServiceBusException;
+            this.ServiceBusEnvironment = new ServiceBusEnvironment(new PririRio.Logging.Interfaces.NullLogger());
+            this.PublisherClient = new PublisherClient(this.ServiceBusEnvironment.Logger, "PririRio.TestClient");
 
             var messageHandler = new MessageHandler();
             messageHandler.OnMessageReceived += this.MessageHandler_OnMessageReceived;
             this.MessageHandler = messageHandler;
         }
 
-        void ServiceBusEnvironment_OnServiceBusException(object sender, ServiceBusException e)
+        /// <summary>
+        /// The bus calls return tasks: a failed one is written to the output box.
+        /// </summary>
+        void ServiceBusEnvironment_OnServiceBusException(Task task)
         {
-            var args = new MessageEventArgs(e.ExceptionMessage);
-            this.UpdateUI(args);
+            task.ContinueWith(t => this.BeginInvoke(new Action(() => this.tbOutput.AppendText(t.Exception.GetBaseException().Message + Environment.NewLine))), TaskContinuationOptions.OnlyOnFaulted);
         }
         #endregion 
 
@@ -107,6 +109,8 @@ namespace PririRio.TestClient
         private IMessageHandler MessageHandler { get; set; }
 
         public ServiceBusEnvironment ServiceBusEnvironment { get; set; }
+
+        public PublisherClient PublisherClient { get; set; }
         #endregion 
 
         #region Events
@@ -127,7 +131,7 @@ namespace PririRio.TestClient
         /// </summary>
         void btnApplyPublisherConfiguration_Click(object sender, EventArgs e)
         {
-            var publishers = new Dictionary<string, Publisher>();
+            var publishers = new Dictionary<string, PublisherInfo>();
             foreach (DataGridViewRow row in this.dgvPublisher.Rows)
             {
                 // Rows without a PublisherId are skipped; this also drops the grid's blank new
@@ -141,10 +145,10 @@ namespace PririRio.TestClient
 
                 // Rows that share a PublisherId are merged into one Publisher, each adding one
                 // advertisement.
-                Publisher publisher = null;
+                PublisherInfo publisher = null;
                 if (!publishers.ContainsKey(publisherId))
                 {
-                    publisher = new Publisher { Id = publisherId };
+                    publisher = new PublisherInfo(publisherId);
                     publishers.Add(publisher.Id, publisher);
                 }
                 else
@@ -160,7 +164,7 @@ namespace PririRio.TestClient
                     var ns = new NamespaceInfo(
                         (string)row.Cells["AdvertisementPrefix"].Value,
                         (string)row.Cells["AdvertisementNamespace"].Value);
-                    publisher.Namespaces.Add(ns);
+                    publisher.NamespaceInfoDictionary[ns.Prefix] = ns;
                 }
 
                 var clientAdv = new ClientAdvertisementInfo
@@ -174,11 +178,14 @@ namespace PririRio.TestClient
                     TopicName = (string)row.Cells["AdvertisementTopic"].Value
                 };
 
-                publisher.Advertisements.Add(clientAdv);
+                // This version's publisher registers a receive port; the advertisement's filters go
+                // with the publisher.
+                publisher.AddFilterInfos(clientAdv.AdvertisementFilters);
+                publisher.AddReceivePortInfo(new ReceivePortDetail(publisherId, clientAdv.Id, null, null));
             }
 
-            var request = new AddOrUpdateClientPublishersRequest(publishers.Values);
-			this.ServiceBusEnvironment.AddOrUpdatePublishers(request, false);
+            var request = new AddOrUpdatePublishersRequest(publishers.Values);
+			this.ServiceBusEnvironment_OnServiceBusException(this.ServiceBusEnvironment.AddOrUpdatePublishersAsync(request));
         }
 
         /// <summary>
@@ -234,8 +241,8 @@ namespace PririRio.TestClient
                 {
                     Id = subscriptionId + "_Endpoint",
 					Address = address,
-                    EndpointName = EndpointNameEnum.PririRio,
-					ExchangeType = ExchangeTypeEnum.Http
+                    EndpointName = EndpointNameEnum.BasicHttpEndpoint,
+					ExchangeType = ExchangeTypeEnum.OneWay
                 };
 
                 subscriber.Endpoints.Add(subscriptionEndpoint);
@@ -271,16 +278,22 @@ namespace PririRio.TestClient
                     // Any host already open for this subscriber is closed first, so applying twice
                     // rebuilds it with the current endpoints instead of conflicting with the old
                     // one.
-                    this.ServiceBusEnvironment.CloseServiceHost(subscriber.Id, true);
-					this.ServiceBusEnvironment.CreateAndOpenServiceHost(subscriber.Id, this.MessageHandler, subscriber.Endpoints, true);
+                    // A subscriber service hosts one endpoint, keyed by its handler's Id.
+                    foreach (var endpoint in subscriber.Endpoints)
+                    {
+                        var messageHandler = new MessageHandler { Id = endpoint.Id };
+                        messageHandler.OnMessageReceived += this.MessageHandler_OnMessageReceived;
+                        this.ServiceBusEnvironment.TryCloseServiceHost(endpoint.Id).Wait();
+                        this.ServiceBusEnvironment.TryCreateAndOpenServiceHostAsync(messageHandler, endpoint).Wait();
+                    }
                 }
 
-                var req = new AddOrUpdateClientSubscribersRequest(subscribers.Values);
+                var req = new AddOrUpdateSubscribersRequest(new AddOrUpdateClientSubscribersRequest(subscribers.Values).CreateSubscriberConfiguration());
 
                 // Registration runs on a thread-pool task so the UI thread does not wait on the
                 // remote call; the hosts above are already open by the time the bus can route
                 // messages to them.
-                Task.Factory.StartNew(() => this.ServiceBusEnvironment.AddOrUpdateSubscribers(req, false));
+                this.ServiceBusEnvironment_OnServiceBusException(Task.Factory.StartNew(() => this.ServiceBusEnvironment.AddOrUpdateSubscribersAsync(req)).Unwrap());
             }
         }
 
@@ -295,7 +308,8 @@ namespace PririRio.TestClient
             using (var stringReader = new StringReader(input))
             using (var reader = XmlReader.Create(stringReader))
             {
-                this.ServiceBusEnvironment.SendMessage(reader, action, topic, false);
+                this.PublisherClient.ConfigureAsync().Wait();
+                this.PublisherClient.PublishMessageAsync(reader, action, topic).Wait();
             }
         }
 
@@ -314,7 +328,7 @@ namespace PririRio.TestClient
 
             if (answer == DialogResult.OK)
             {
-				this.ServiceBusEnvironment.RemoveAllPublishers(false);
+				this.ServiceBusEnvironment.RemoveAllPublishersAsync().Wait();
                 // The grid is cleared only after the bus removal call returns, so a failure there
                 // leaves the rows in place.
                 this.dgvPublisher.Rows.Clear();
@@ -332,7 +346,7 @@ namespace PririRio.TestClient
 
             if (answer == DialogResult.OK)
             {
-				this.ServiceBusEnvironment.RemoveAllSubscribers(false);
+				this.ServiceBusEnvironment.RemoveAllSubscribersAsync().Wait();
                 this.dgvSubscriber.Rows.Clear();
             }
         }

@@ -15,6 +15,8 @@ namespace PririRio.TestClient
     {
         #region properties
 
+        public string Id { get; set; }
+
         private EventHandler<MessageEventArgs> _onMessageReceived;
         public event EventHandler<MessageEventArgs> OnMessageReceived
         {
@@ -55,7 +57,7 @@ namespace PririRio.TestClient
         /// All three entry points ignore the subscriber id and transaction and share the same
         /// dispatch.
         /// </summary>
-        public Task ProcessMessage(string subscriberId, Message message, System.Transactions.Transaction transaction)
+        public Task ProcessMessageAsync(Message message, System.Transactions.Transaction transaction)
         {
             return Process(message);
         }
@@ -65,7 +67,7 @@ namespace PririRio.TestClient
             return Process(message);
         }
 
-        public Task<Message> ProcessRequest(string subscriberId, Message message, System.Transactions.Transaction transaction)
+        public Task<Message> ProcessRequestAsync(Message message, System.Transactions.Transaction transaction)
         {
             return Process(message);
         }

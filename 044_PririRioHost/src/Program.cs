@@ -8,6 +8,8 @@ namespace PririRio.Host {
     using System.ServiceModel.Routing;
     using PririRio.Routing;
     using PririRio.Routing.Interfaces;
+    using PririRio.Composition.Interfaces;
+    using PririRio.Services;
 
     class Program {
         
@@ -21,9 +23,10 @@ namespace PririRio.Host {
                 return;
             }
 
-            Logger = CbrService.DependencyManager.Resolve<PririRio.Logging.Interfaces.ILogger>();
+            Logger = DependencyManager.Instance.Resolve<PririRio.Logging.Interfaces.ILogger>();
+            DependencyManager.Instance.Initialize();
 
-            PublisherManager = CbrService.DependencyManager.Resolve<IPublisherManager>();
+            PublisherManager = DependencyManager.Instance.Resolve<IPublisherManager>();
             PublisherManager.EnableAll();
 
             // Convert.ToBoolean returns false for a missing setting (null) but throws

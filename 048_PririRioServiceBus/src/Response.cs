@@ -107,12 +107,7 @@ namespace PririRio.ServiceBus
 
 		public DataContracts.ResponseInfo CreateResponseInfo()
 		{
-			return new DataContracts.ResponseInfo{
-				Id = Id,
-				BufferSize = BufferSize,
-				ResponseAction = ResponseAction,
-				ResponseXml = ResponseXml
-			};
+			return new DataContracts.ResponseInfo(Id, ResponseAction, ResponseXml, BufferSize);
 		}
 	}
 }

@@ -145,23 +145,23 @@ namespace PririRio.ServiceBus
 
         public Task AddOrUpdateSubscribersAsync(AddOrUpdateSubscribersRequest request)
         {
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/AddOrUpdateSubscribers/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/AddOrUpdateSubscribers/");
         }
 
         public Task RemoveSubscriptionsAsync(RemoveSubscriptionsRequest request)
         {
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/RemoveSubscriptions/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/RemoveSubscriptions/");
         }
 
         public Task RemoveSubscribersAsync(RemoveSubscribersRequest request)
         {
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/RemoveSubscriberInfos/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/RemoveSubscriberInfos/");
         }
 
         public Task RemoveAllSubscribersAsync()
         {
             var request = new RemoveAllSubscribersRequest();
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/RemoveAllSubscribers/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/RemoveAllSubscribers/");
         }
 
         public Task ConfigurePublishersAsync()
@@ -174,16 +174,14 @@ namespace PririRio.ServiceBus
 
         public Task UnconfigurePublishersAsync()
         {
-            // The publisher Ids for removal are built from the Subscribers section, not the
-            // Publishers section used by ConfigurePublishersAsync.
-            var publisherInfo = ServiceBusClientConfigurationSection.Instance.Subscribers.CreateSubscriberConfiguration(false);
+            var publisherInfo = ServiceBusClientConfigurationSection.Instance.Publishers.CreatePublisherConfiguration();
             var request = new RemovePublishersRequest(publisherInfo.EvaluationElementDictionary.Values.Select(si => si.Id));
             return RemovePublishersAsync(request);
         }
 
         public Task AddOrUpdatePublishersAsync(AddOrUpdatePublishersRequest request)
         {
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/AddOrUpdatePublishers/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/AddOrUpdatePublishers/");
         }
 
         /// <summary>
@@ -194,14 +192,14 @@ namespace PririRio.ServiceBus
         {
             var messageConverter = TypedMessageConverter.Create(
                 typeof(AddOrUpdatePublishersRequest),
-                "http://messaging.example/configurationservice/AddOrUpdatePublishers/",
-                "http://messaging.example/");
+                "http://priririo.codeplex.com/configurationservice/AddOrUpdatePublishers/",
+                "http://priririo.codeplex.com/");
             var requestMessage = messageConverter.ToMessage(request, ClientTransport.MessageVersion);
             var responseMessage = await ClientTransport.SendRequestAsync(requestMessage);
             var responseMessageConverter = TypedMessageConverter.Create(
                 typeof(AddOrUpdatePublishersResponse),
-                "http://messaging.example/configurationservice/AddOrUpdatePublishersResponse/",
-                "http://messaging.example/");
+                "http://priririo.codeplex.com/configurationservice/AddOrUpdatePublishersResponse/",
+                "http://priririo.codeplex.com/");
             // The 'as' cast yields null when the converted body is not an
             // AddOrUpdatePublishersResponse.
             return responseMessageConverter.FromMessage(responseMessage) as AddOrUpdatePublishersResponse;
@@ -209,18 +207,18 @@ namespace PririRio.ServiceBus
 
         public Task RemoveReceivePortsAsync(RemoveReceivePortsRequest request)
         {
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/RemoveReceivePorts/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/RemoveReceivePorts/");
         }
 
         public Task RemovePublishersAsync(RemovePublishersRequest request)
         {
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/RemovePublishers/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/RemovePublishers/");
         }
 
         public Task RemoveAllPublishersAsync()
         {
             var request = new RemoveAllPublishersRequest();
-            return SendConfigurationServiceMessageAsync(request, "http://messaging.example/configurationservice/RemoveAllPublishers/");
+            return SendConfigurationServiceMessageAsync(request, "http://priririo.codeplex.com/configurationservice/RemoveAllPublishers/");
         }
 
         /// <summary>
@@ -229,7 +227,7 @@ namespace PririRio.ServiceBus
         /// </summary>
         private Task SendConfigurationServiceMessageAsync<TRequest>(TRequest messageContract, String action)
         {
-            var converter = TypedMessageConverter.Create(messageContract.GetType(), action, "http://messaging.example/");
+            var converter = TypedMessageConverter.Create(messageContract.GetType(), action, "http://priririo.codeplex.com/");
             var sendMessage = converter.ToMessage(messageContract, ClientTransport.MessageVersion);
             // The reply message is not read; the returned task only tracks completion or failure.
             return ClientTransport.SendRequestAsync(sendMessage);

@@ -41,7 +41,7 @@ namespace PririRio.ServiceBus
                         "The ServiceBus Subscriber(s) were not configured. Pls. refer to PririRio.Configuration.ServiceBusClientConfigurationSection for the configuration schemas and documentation.");
                 }
 
-                var subscriberConfiguration = config.Subscribers.CreateSubscriberConfiguration();
+                var subscriberConfiguration = config.Subscribers.CreateSubscriberConfiguration(false);
                 // The handler's Id must match a subscriber key in the configuration, otherwise the
                 // lookup fails here.
                 subscriberInfo = subscriberConfiguration.EvaluationElementDictionary[messageHandler.Id];

@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading.Tasks;
+using System.Transactions;
 using PririRio.Transport.Interfaces;
 
 
@@ -27,7 +28,7 @@ namespace PririRio.ServiceBus
         {
             // The handler's task is adapted to the Begin/End pattern that WCF expects for async
             // operations.
-            return MessageHandler.ProcessMessageAsync(message).ToAsync(callback, state);
+            return MessageHandler.ProcessMessageAsync(message, Transaction.Current).ToAsync(callback, state);
         }
 
         void IOneWay.EndProcessMessage(IAsyncResult asyncResult)
@@ -51,7 +52,7 @@ namespace PririRio.ServiceBus
 
         IAsyncResult ITwoWay.BeginProcessRequest(Message message, AsyncCallback callback, Object state)
         {
-            return MessageHandler.ProcessRequestAsync(message).ToAsync(callback, state);
+            return MessageHandler.ProcessRequestAsync(message, Transaction.Current).ToAsync(callback, state);
         }
 
         Message ITwoWay.EndProcessRequest(IAsyncResult asyncResult)

@@ -10,7 +10,6 @@ namespace PririRio.ServiceBus
     using PririRio.Configuration;
     using PririRio.DataContracts;
     using PririRio.Hosting;
-    using PririRio.Hosting.Common;
     using PririRio.Logging.Interfaces;
 
     /// <summary>

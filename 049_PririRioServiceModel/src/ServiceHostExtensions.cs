@@ -1,4 +1,5 @@
 using System;
+using System.Messaging;
 using System.ServiceModel;
 using System.Text;
 using System.Threading.Tasks;
@@ -38,6 +39,33 @@ namespace PririRio.ServiceModel
                     return false;
                 }
             });
+        }
+
+        /// <summary>
+        /// Creates the queue behind each net.msmq endpoint of the host that has none yet
+        /// (net.msmq://host/private/name is the queue host\private$\name).
+        /// </summary>
+        public static void EnsureQueuesAvailable(this ServiceHostBase serviceHost)
+        {
+            foreach (var endpoint in serviceHost.Description.Endpoints)
+            {
+                var binding = endpoint.Binding as MsmqBindingBase;
+                if (binding == null)
+                {
+                    continue;
+                }
+                var uri = endpoint.Address.Uri;
+                var path = uri.AbsolutePath.Trim('/').Replace('/', '\\');
+                if (path.StartsWith("private\\", StringComparison.OrdinalIgnoreCase))
+                {
+                    path = "private$" + path.Substring("private".Length);
+                }
+                path = (uri.Host == "localhost" ? "." : uri.Host) + "\\" + path;
+                if (!MessageQueue.Exists(path))
+                {
+                    MessageQueue.Create(path, binding.ExactlyOnce);
+                }
+            }
         }
 
         /// <summary>

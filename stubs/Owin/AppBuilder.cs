@@ -10,6 +10,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Http;
+using System.Web.Http.Controllers;
 using System.Web.Http.Hosting;
 using Microsoft.Owin;
 
@@ -64,6 +65,8 @@ namespace Owin
             {
                 var listenerRequest = context.Request;
                 var request = new HttpRequestMessage(new HttpMethod(listenerRequest.HttpMethod), listenerRequest.Url);
+                // Routes are matched below the path the server listens under.
+                request.SetRequestContext(new RequestBackedHttpRequestContext(request) { Configuration = configuration, VirtualPathRoot = context.RequestPathBase + "/" });
                 if (listenerRequest.HasEntityBody)
                 {
                     request.Content = new StreamContent(listenerRequest.InputStream);
@@ -109,7 +112,8 @@ namespace Owin
             return app.Use(async (context, next) =>
             {
                 var method = context.Request.HttpMethod;
-                var path = Path.GetFullPath(Path.Combine(root, Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/')));
+                var relativePath = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).Substring(context.RequestPathBase.Length);
+                var path = Path.GetFullPath(Path.Combine(root, relativePath.TrimStart('/')));
                 var contentType = System.Web.MimeMapping.GetMimeMapping(path);
                 if ((method != "GET" && method != "HEAD") || !path.StartsWith(root) || !File.Exists(path) || contentType == "application/octet-stream")
                 {

@@ -10,6 +10,9 @@ namespace Microsoft.Owin
     {
         HttpListenerRequest Request { get; }
 
+        /// <summary>The path the server listens under ("" at the root), as OWIN's request path base.</summary>
+        string RequestPathBase { get; }
+
         IOwinResponse Response { get; }
     }
 
@@ -30,12 +33,15 @@ namespace Microsoft.Owin
     {
         private readonly HttpListenerContext _context;
 
-        public OwinContext(HttpListenerContext context)
+        public OwinContext(HttpListenerContext context, string requestPathBase)
         {
             _context = context;
+            RequestPathBase = requestPathBase;
         }
 
         public HttpListenerRequest Request { get { return _context.Request; } }
+
+        public string RequestPathBase { get; private set; }
 
         public IOwinResponse Response { get { return this; } }
 

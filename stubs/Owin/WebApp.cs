@@ -15,13 +15,15 @@ namespace Microsoft.Owin.Hosting
             var app = new AppBuilder();
             startup(app);
             var listener = new HttpListener();
-            listener.Prefixes.Add(url.EndsWith("/") ? url : url + "/");
+            var prefix = url.EndsWith("/") ? url : url + "/";
+            listener.Prefixes.Add(prefix);
             listener.Start();
-            Task.Run(() => Listen(listener, app));
+            var pathBase = new Uri(prefix.Replace("://+", "://localhost").Replace("://*", "://localhost")).AbsolutePath.TrimEnd('/');
+            Task.Run(() => Listen(listener, app, pathBase));
             return listener;
         }
 
-        private static async Task Listen(HttpListener listener, AppBuilder app)
+        private static async Task Listen(HttpListener listener, AppBuilder app, string pathBase)
         {
             while (listener.IsListening)
             {
@@ -34,15 +36,15 @@ namespace Microsoft.Owin.Hosting
                 {
                     return;
                 }
-                var ignored = Task.Run(() => Handle(context, app));
+                var ignored = Task.Run(() => Handle(context, app, pathBase));
             }
         }
 
-        private static async Task Handle(HttpListenerContext context, AppBuilder app)
+        private static async Task Handle(HttpListenerContext context, AppBuilder app, string pathBase)
         {
             try
             {
-                await app.Invoke(new OwinContext(context));
+                await app.Invoke(new OwinContext(context, pathBase));
             }
             catch (Exception)
             {

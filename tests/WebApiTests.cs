@@ -80,14 +80,14 @@ namespace PririRio.Tests
             {
                 var probe = new TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
-                BaseAddress = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+                BaseAddress = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/PririRio/";
                 probe.Stop();
                 var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
                 File.WriteAllText(file, @"<configuration>
   <configSections><section name=""unity"" type=""Microsoft.Practices.Unity.Configuration.UnityConfigurationSection, Microsoft.Practices.Unity.Configuration""/></configSections>
   <unity><container><register type=""PririRio.Composition.Interfaces.IDependencyManager, PririRio.Composition.Interfaces"" mapTo=""PririRio.Tests.WebApiTests+FakeDependencyManager, PririRio.Tests""/></container></unity>
   <system.serviceModel><services><service name=""PririRio.Services.CbrService""><host><baseAddresses>
-    <add baseAddress=""" + BaseAddress + @"CbrService.svc/""/>
+    <add baseAddress=""" + BaseAddress + @"""/>
   </baseAddresses></host></service></services></system.serviceModel>
 </configuration>");
                 _domain = AppDomain.CreateDomain("owin", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = file });

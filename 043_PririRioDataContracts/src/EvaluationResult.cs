@@ -69,6 +69,8 @@ namespace PririRio.DataContracts
         {
             if (info is SubscriptionInfo)
                 AddSubscription(info as SubscriptionInfo);
+            else if (info is ReceivePortInfo)
+                ReceivePortInfos.Add(info as ReceivePortInfo);
         }
 
         /// <summary>

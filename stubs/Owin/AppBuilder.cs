@@ -66,7 +66,7 @@ namespace Owin
                 var listenerRequest = context.Request;
                 var request = new HttpRequestMessage(new HttpMethod(listenerRequest.HttpMethod), listenerRequest.Url);
                 // Routes are matched below the path the server listens under.
-                request.SetRequestContext(new RequestBackedHttpRequestContext(request) { Configuration = configuration, VirtualPathRoot = context.RequestPathBase + "/" });
+                request.SetRequestContext(new HttpRequestContext { Configuration = configuration, VirtualPathRoot = context.RequestPathBase == "" ? "/" : context.RequestPathBase, Url = new System.Web.Http.Routing.UrlHelper(request) });
                 if (listenerRequest.HasEntityBody)
                 {
                     request.Content = new StreamContent(listenerRequest.InputStream);

@@ -14,11 +14,13 @@ namespace Microsoft.Owin.Hosting
         {
             var app = new AppBuilder();
             startup(app);
+            var uri = new Uri((url.EndsWith("/") ? url : url + "/").Replace("://+", "://localhost").Replace("://*", "://localhost"));
+            // Listens on every address of the port: under Mono an HttpListener bound to one address
+            // keeps WCF's wildcard http listeners off the same port, which http.sys lets them share.
             var listener = new HttpListener();
-            var prefix = url.EndsWith("/") ? url : url + "/";
-            listener.Prefixes.Add(prefix);
+            listener.Prefixes.Add(uri.Scheme + "://+:" + uri.Port + uri.AbsolutePath);
             listener.Start();
-            var pathBase = new Uri(prefix.Replace("://+", "://localhost").Replace("://*", "://localhost")).AbsolutePath.TrimEnd('/');
+            var pathBase = uri.AbsolutePath.TrimEnd('/');
             Task.Run(() => Listen(listener, app, pathBase));
             return listener;
         }

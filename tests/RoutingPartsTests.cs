@@ -28,6 +28,17 @@ namespace PririRio.Tests
 {
     public class RoutingPartsTests
     {
+        /// <summary>
+        /// One factory for the tests here: on Mono two factories installing the PririRio category
+        /// at once break it for the process, and its few counter slots go to whoever comes first.
+        /// </summary>
+        private static readonly Lazy<PerformanceCounterFactory> Counters = new Lazy<PerformanceCounterFactory>(() =>
+        {
+            var factory = new PerformanceCounterFactory(new NullLogger(), new PerformanceCounterConfiguration(new InternalConfiguration()));
+            SpinWait.SpinUntil(() => factory.IsInitialised, 30000);
+            return factory;
+        });
+
         [Fact]
         public void SubscriptionFiltersSelectTheSubscribersOfAMessage()
         {
@@ -91,8 +102,7 @@ namespace PririRio.Tests
         public void QueueProcessesWhatIsEnqueuedWithTheConfiguredParallelism()
         {
             var configuration = new InternalConfiguration { MaxDegreeOfParallelism = 3 };
-            var counters = new PerformanceCounterFactory(new NullLogger(), new PerformanceCounterConfiguration(configuration));
-            var queue = new QueueFactory(configuration, counters).CreateQueue<int>("Routing.Queue.Processing", Process);
+            var queue = new QueueFactory(configuration, Counters.Value).CreateQueue<int>("Routing.Queue.Processing", Process);
 
             for (var i = 0; i < 6; i++)
             {
@@ -107,23 +117,8 @@ namespace PririRio.Tests
         [Fact]
         public void OperationCounterCountsStartedCompletedAndFailedOperationsUnderThePririRioCategory()
         {
-            // A factory starting at the same time elsewhere in the process may reinstall the
-            // category under the first attempt's counters; the second attempt finds it installed.
-            var counted = InRoutingConfig(CountOperations);
-            if (!counted.SequenceEqual(new long[] { 1, 1, 1 }))
-            {
-                counted = InRoutingConfig(CountOperations);
-            }
-
-            // executing, completed, failed
-            Assert.Equal(new long[] { 1, 1, 1 }, counted);
-            Assert.True(PerformanceCounterCategory.CounterExists("ReceiveMessage.Completed", "PririRio"));
-        }
-
-        private static long[] CountOperations()
-        {
-            var factory = new PerformanceCounterFactory(new NullLogger(), new PerformanceCounterConfiguration(new InternalConfiguration()));
-            SpinWait.SpinUntil(() => factory.IsInitialised, 30000);
+            var factory = Counters.Value;
+            Assert.True(factory.IsInitialised);
             Func<long[]> read = () => factory.GetReadOnlyOperationCounters().First().GetValues().Take(3).Select(c => c.RawValue).ToArray();
 
             var completed = factory.CreateOperationCounter("ReceiveMessage");
@@ -135,14 +130,10 @@ namespace PririRio.Tests
             running.Start();
             completed.Complete();
             failed.Abort();
-            var after = read();
-            var oci = typeof(OperationCounter).GetField("_operationCounterInternal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(completed);
-            var wc = (PerformanceCounter)oci.GetType().GetField("_completedCounter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oci);
-            var probe = new PerformanceCounter("PririRio", "ReceiveMessage.Completed", "probe" + Guid.NewGuid().ToString("N").Substring(0, 6), false); probe.Increment();
-            var probeRo = new PerformanceCounter("PririRio", "ReceiveMessage.Completed", probe.InstanceName, true).RawValue;
-            System.IO.File.AppendAllText("/tmp/w/pc.log", "  writable completed=" + wc.RawValue + " probe=" + probeRo + " cats=" + PerformanceCounterCategory.Exists("PririRio") + "\n");
-            System.IO.File.AppendAllText("/tmp/w/pc.log", DateTime.Now.ToString("HH:mm:ss.fff") + " count init=" + factory.IsInitialised + " inst=" + factory.Configuration.InstanceName + " before=" + string.Join(",", before) + " after=" + string.Join(",", after) + " " + AppDomain.CurrentDomain.Id + "\n");
-            return after.Zip(before, (a, b) => a - b).ToArray();
+
+            // executing, completed, failed
+            Assert.Equal(new long[] { 1, 1, 1 }, read().Zip(before, (after, b) => after - b));
+            Assert.True(PerformanceCounterCategory.CounterExists("ReceiveMessage.Completed", "PririRio"));
         }
 
         [Fact]

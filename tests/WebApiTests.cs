@@ -69,12 +69,15 @@ namespace PririRio.Tests
             public string[] Calls() { return FakeConfigurationService.Calls.ToArray(); }
         }
 
-        /// <summary>Starts the OWIN host in a domain of its own, whose config holds the CbrService base address and the unity section.</summary>
-        public class OwinHost : IDisposable
+        /// <summary>
+        /// Starts the OWIN host in a domain of its own, whose config holds the CbrService base address and the unity section.
+        /// The domain stays until the process ends: the host keeps no handle to stop its listener, and Mono may crash a later
+        /// domain when one is unloaded with the listener running.
+        /// </summary>
+        public class OwinHost
         {
             public readonly string BaseAddress;
             public readonly Runner Runner;
-            private readonly AppDomain _domain;
 
             public OwinHost()
             {
@@ -90,14 +93,9 @@ namespace PririRio.Tests
     <add baseAddress=""" + BaseAddress + @"""/>
   </baseAddresses></host></service></services></system.serviceModel>
 </configuration>");
-                _domain = AppDomain.CreateDomain("owin", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = file });
-                Runner = (Runner)_domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
+                var domain = AppDomain.CreateDomain("owin", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = file });
+                Runner = (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
                 Runner.Start();
-            }
-
-            public void Dispose()
-            {
-                AppDomain.Unload(_domain);
             }
         }
 

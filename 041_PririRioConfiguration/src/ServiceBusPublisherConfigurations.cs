@@ -159,10 +159,11 @@ namespace PririRio.Configuration
 		/// <summary>
 		/// Creates the publisher configuration collection.
 		/// </summary>
-		public PublisherConfiguration CreatePublisherConfiguration()
+		/// <param name="isStatic">Whether the publishers are marked static (configured) or dynamic.</param>
+		public PublisherConfiguration CreatePublisherConfiguration(bool isStatic = true)
 		{
 			PublisherConfiguration configuration = new PublisherConfiguration();
-			foreach (var info in CreatePublisherInfos())
+			foreach (var info in CreatePublisherInfos(isStatic))
 			{
 				configuration.EvaluationElementDictionary.Add(info.Id, info);
 			}
@@ -183,13 +184,13 @@ namespace PririRio.Configuration
 		/// <summary>
 		/// Creates the publisher infos.
 		/// </summary>
-		public IEnumerable<PublisherInfo> CreatePublisherInfos()
+		public IEnumerable<PublisherInfo> CreatePublisherInfos(bool isStatic = true)
 		{
 			foreach (ServiceBusPublisherConfiguration publisherConfig in this)
 			{
 				var info = new PublisherInfo(
 					publisherConfig.Id,
-					true,
+					isStatic,
 					publisherConfig.CreateEndpointInfos(),
 					publisherConfig.CreatePipelineInfos(),
 					publisherConfig.CreateResponseInfos());

@@ -19,7 +19,7 @@ namespace PririRio.Host {
             // With the single argument "INSTALLER" the process only starts a new copy of its own
             // executable without arguments and exits, so no services are opened by this instance.
             if (args.Length == 1 && args[0] == "INSTALLER") {
-                Process.Start(Assembly.GetExecutingAssembly().CodeBase);
+                Process.Start(Assembly.GetExecutingAssembly().Location);
                 return;
             }
 

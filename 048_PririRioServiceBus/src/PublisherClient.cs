@@ -61,7 +61,7 @@ namespace PririRio.ServiceBus
                 throw new ConfigurationErrorsException("The ServiceBus Publisher(s) were not configured. Pls. refer to PririRio.Configuration.ServiceBusClientConfigurationSection for the configuration schemas and documentation.");
             }
 
-            var publisherConfiguration = ServiceBusClientConfigurationSection.Instance.Publishers.CreatePublisherConfiguration();
+            var publisherConfiguration = ServiceBusClientConfigurationSection.Instance.Publishers.CreatePublisherConfiguration(false);
             // The dictionary indexer throws KeyNotFoundException when publisherId is not
             // configured.
             PublisherInfo = publisherConfiguration.EvaluationElementDictionary[publisherId];

@@ -166,7 +166,7 @@ namespace PririRio.ServiceBus
 
         public Task ConfigurePublishersAsync()
         {
-            var publisherInfo = ServiceBusClientConfigurationSection.Instance.Publishers.CreatePublisherConfiguration();
+            var publisherInfo = ServiceBusClientConfigurationSection.Instance.Publishers.CreatePublisherConfiguration(false);
             var request = new AddOrUpdatePublishersRequest(publisherInfo);
             return AddOrUpdatePublishersAsync(request);
         }
@@ -195,7 +195,7 @@ namespace PririRio.ServiceBus
                 "http://priririo.codeplex.com/configurationservice/AddOrUpdatePublishers/",
                 "http://priririo.codeplex.com/");
             var requestMessage = messageConverter.ToMessage(request, ClientTransport.MessageVersion);
-            var responseMessage = await ClientTransport.SendRequestAsync(requestMessage);
+            var responseMessage = await ClientTransport.SendRequestAsync(requestMessage).ConfigureAwait(false);
             var responseMessageConverter = TypedMessageConverter.Create(
                 typeof(AddOrUpdatePublishersResponse),
                 "http://priririo.codeplex.com/configurationservice/AddOrUpdatePublishersResponse/",

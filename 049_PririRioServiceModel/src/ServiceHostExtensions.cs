@@ -9,7 +9,9 @@ namespace PririRio.ServiceModel
     public static class ServiceHostExtensions
     {
         /// <summary>
-        /// Opens the host on a pool thread; true once it is open. A failed open faults the task.
+        /// Opens the host on a thread of its own; true once it is open. A failed open faults the task.
+        /// On Mono the net.tcp transaction layer leaves a scope on the thread that opened the host,
+        /// so that thread must not be a pool thread that later work reuses.
         /// </summary>
         public static Task<bool> TryOpenAsync(this ServiceHostBase serviceHost, int timeoutMs)
         {
@@ -17,7 +19,7 @@ namespace PririRio.ServiceModel
             {
                 serviceHost.Open(TimeSpan.FromMilliseconds(timeoutMs));
                 return serviceHost.State == CommunicationState.Opened;
-            });
+            }, TaskCreationOptions.LongRunning);
         }
 
         /// <summary>

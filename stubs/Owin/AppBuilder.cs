@@ -65,8 +65,16 @@ namespace Owin
             {
                 var listenerRequest = context.Request;
                 var request = new HttpRequestMessage(new HttpMethod(listenerRequest.HttpMethod), listenerRequest.Url);
-                // Routes are matched below the path the server listens under.
-                request.SetRequestContext(new HttpRequestContext { Configuration = configuration, VirtualPathRoot = context.RequestPathBase == "" ? "/" : context.RequestPathBase, Url = new System.Web.Http.Routing.UrlHelper(request) });
+                // Routes are matched below the path the server listens under; error details go to local callers only.
+                var policy = configuration.IncludeErrorDetailPolicy;
+                request.SetRequestContext(new HttpRequestContext
+                {
+                    Configuration = configuration,
+                    VirtualPathRoot = context.RequestPathBase == "" ? "/" : context.RequestPathBase,
+                    Url = new System.Web.Http.Routing.UrlHelper(request),
+                    IsLocal = listenerRequest.IsLocal,
+                    IncludeErrorDetail = policy == IncludeErrorDetailPolicy.Always || (policy != IncludeErrorDetailPolicy.Never && listenerRequest.IsLocal)
+                });
                 if (listenerRequest.HasEntityBody)
                 {
                     request.Content = new StreamContent(listenerRequest.InputStream);

@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Text.RegularExpressions;
+using System.Threading;
+using PririRio.Composition.Interfaces;
+using PririRio.ConfigurationService.Interfaces;
+using PririRio.DataContracts;
+using PririRio.MonitoringService.Interfaces;
+using Xunit;
+
+namespace PririRio.Tests
+{
+    /// <summary>
+    /// Runs the built host (044) as a user would, from a copy of its output folder whose config
+    /// file gets free ports, and talks to it with plain WCF clients on 127.0.0.1.
+    /// </summary>
+    public class HostTests : IDisposable
+    {
+        [ServiceContract(Namespace = "http://priririo.codeplex.com/")]
+        public interface IOneWayClient { [OperationContract(IsOneWay = true, Action = "*")] void Send(Message message); }
+
+        [ServiceContract(Namespace = "http://priririo.codeplex.com/")]
+        public interface ITwoWayClient { [OperationContract(Action = "*", ReplyAction = "*")] Message Request(Message message); }
+
+        [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, AddressFilterMode = AddressFilterMode.Any)]
+        public class Subscriber : IOneWayClient, ITwoWayClient
+        {
+            public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
+            public string Name;
+            public void Send(Message message) { Received.Add(Name + ":" + message.GetBody<string>()); }
+            public Message Request(Message message) { Send(message); return Message.CreateMessage(message.Version, "urn:reply", "reply from " + Name); }
+        }
+
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "PririRioHost-" + Guid.NewGuid().ToString("N"));
+        private readonly Dictionary<string, int> _ports = new Dictionary<string, int>();
+        private readonly List<Process> _processes = new List<Process>();
+        private readonly List<ServiceHost> _subscriberHosts = new List<ServiceHost>();
+
+        public HostTests()
+        {
+            var tests = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            var host = Path.Combine(tests.Parent.Parent.Parent.Parent.FullName, "044_PririRioHost", "bin", tests.Parent.Name, tests.Name);
+            Directory.CreateDirectory(_folder);
+            foreach (var file in Directory.GetFiles(host).Where(f => !f.EndsWith(".log")))
+            {
+                File.Copy(file, Path.Combine(_folder, Path.GetFileName(file)));
+            }
+            File.Copy(typeof(HostTests).Assembly.Location, Path.Combine(_folder, "PririRio.Tests.dll"), true);
+        }
+
+        public void Dispose()
+        {
+            _subscriberHosts.ForEach(h => h.Abort());
+            _processes.Where(p => !p.HasExited).ToList().ForEach(p => p.Kill());
+            try
+            {
+                Directory.Delete(_folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>The host's port for one of the ports of the shipped config (471xx).</summary>
+        private int Port(string shipped)
+        {
+            int port;
+            if (!_ports.TryGetValue(shipped, out port))
+            {
+                _ports[shipped] = port = FreePort();
+            }
+            return port;
+        }
+
+        private string Address(string shippedPort, string path)
+        {
+            return "net.tcp://127.0.0.1:" + Port(shippedPort) + "/PririRio/" + path;
+        }
+
+        private void WriteConfig(string hostCbrService = "true", string hostRoutingService = "true")
+        {
+            var file = Path.Combine(_folder, "PririRio.Host.exe.config");
+            var config = Regex.Replace(File.ReadAllText(file), @"127\.0\.0\.1:(471\d\d)", m => "127.0.0.1:" + Port(m.Groups[1].Value));
+            // A configuration change that comes while the receive ports are being updated is applied
+            // by the next periodic reload.
+            config = config.Replace("reinitializationIntervalMs=\"60000\"", "reinitializationIntervalMs=\"1000\"");
+            config = Regex.Replace(config, "key=\"HostCbrService\" value=\"[^\"]*\"", "key=\"HostCbrService\" value=\"" + hostCbrService + "\"");
+            config = Regex.Replace(config, "key=\"HostRoutingService\" value=\"[^\"]*\"", "key=\"HostRoutingService\" value=\"" + hostRoutingService + "\"");
+            File.WriteAllText(file, config);
+        }
+
+        private Process Start(BlockingCollection<string> output, string arguments = "")
+        {
+            var process = new Process
+            {
+                StartInfo = new ProcessStartInfo("mono", "PririRio.Host.exe " + arguments)
+                {
+                    WorkingDirectory = _folder, UseShellExecute = false,
+                    RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+                }
+            };
+            process.OutputDataReceived += (s, e) => { if (e.Data != null) output.Add(e.Data); };
+            process.ErrorDataReceived += (s, e) => { if (e.Data != null) output.Add(e.Data); };
+            process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            _processes.Add(process);
+            return process;
+        }
+
+        private static List<string> ReadUntil(BlockingCollection<string> output, string text)
+        {
+            var lines = new List<string>();
+            string line;
+            while (output.TryTake(out line, 60000))
+            {
+                lines.Add(line);
+                if (line.Contains(text))
+                {
+                    break;
+                }
+            }
+            return lines;
+        }
+
+        /// <summary>Starts the host and waits for its Enter prompt.</summary>
+        private Process StartHost()
+        {
+            WriteConfig();
+            var output = new BlockingCollection<string>();
+            var process = Start(output);
+            Assert.Contains("Hit [Enter] to exit...", ReadUntil(output, "Hit [Enter]"));
+            return process;
+        }
+
+        private static T Channel<T>(string address)
+        {
+            return new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), address).CreateChannel();
+        }
+
+        private IConfigurationService ConfigurationService()
+        {
+            return Channel<IConfigurationService>(Address("47103", "ConfigurationService"));
+        }
+
+        private static EndpointInfo Endpoint(string address, ExchangeTypeEnum exchangeType)
+        {
+            return new EndpointInfo { Id = "e", Address = address, EndpointName = EndpointNameEnum.NetTcpEndpoint, ExchangeType = exchangeType, TransportType = TransportTypeEnum.WcfTransport };
+        }
+
+        /// <summary>A subscriber service in this process and its subscription on the action.</summary>
+        private SubscriberInfo Subscribe(Subscriber service, string name, string action, bool twoWay = false)
+        {
+            var address = "net.tcp://127.0.0.1:" + FreePort() + "/" + name;
+            var host = new ServiceHost(service);
+            host.AddServiceEndpoint(twoWay ? typeof(ITwoWayClient) : typeof(IOneWayClient), new NetTcpBinding(SecurityMode.None), address);
+            host.Open();
+            _subscriberHosts.Add(host);
+            var subscriber = new SubscriberInfo(name, false, null, new[] { new FilterInfo("f", FilterTypeEnum.Action, action) },
+                new[] { Endpoint(address, twoWay ? ExchangeTypeEnum.TwoWayRequestResponse : ExchangeTypeEnum.OneWay) });
+            subscriber.AddSubscriptionInfo(new SubscriptionDetail(name, "s", "s", "e", false), "f");
+            return subscriber;
+        }
+
+        private static PublisherInfo Publisher(string id, string address, ExchangeTypeEnum exchangeType)
+        {
+            var publisher = new PublisherInfo(id, false, new[] { Endpoint(address, exchangeType) });
+            publisher.AddReceivePortInfo(new ReceivePortDetail(id, "rp", id, "e"));
+            return publisher;
+        }
+
+        /// <summary>Waits up to 10 s for the address's port to be listening (or closed).</summary>
+        private static bool Listening(string address, bool expected = true)
+        {
+            var uri = new Uri(address);
+            for (var i = 0; i < 100; i++, Thread.Sleep(100))
+            {
+                bool open;
+                try
+                {
+                    using (new TcpClient(uri.Host, uri.Port)) open = true;
+                }
+                catch (SocketException)
+                {
+                    open = false;
+                }
+                if (open == expected) return true;
+            }
+            return false;
+        }
+
+        private static string Take(Subscriber subscriber)
+        {
+            string item;
+            return subscriber.Received.TryTake(out item, 20000) ? item : null;
+        }
+
+        [Fact]
+        public void Host_PrintsAddresses_RoutesThroughRoutingService_AndClosesOnEnter()
+        {
+            WriteConfig();
+            var output = new BlockingCollection<string>();
+            var process = Start(output);
+            var lines = ReadUntil(output, "Hit [Enter]");
+            Assert.Contains("  " + Address("47110", "Router"), lines);
+            Assert.Contains("  " + Address("47102", "TwoWay"), lines);
+
+            var service = new Subscriber { Name = "R" };
+            ConfigurationService().AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(Subscribe(service, "R", "urn:ask", true)));
+            var reply = Channel<ITwoWayClient>(Address("47110", "Router")).Request(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ask", "q"));
+
+            Assert.Equal("reply from R", reply.GetBody<string>());
+            process.StandardInput.WriteLine();
+            Assert.True(process.WaitForExit(30000));
+            Assert.Equal(0, process.ExitCode);
+        }
+
+        [Fact]
+        public void Host_WithInstallerArgument_StartsNewCopyAndExits()
+        {
+            WriteConfig();
+            var output = new BlockingCollection<string>();
+            var installer = Start(output, "INSTALLER");
+            Assert.True(installer.WaitForExit(30000));
+
+            Assert.Contains("  " + Address("47103", "ConfigurationService"), ReadUntil(output, "Hit [Enter]"));
+            Assert.True(Listening(Address("47103", "ConfigurationService")));
+            installer.StandardInput.WriteLine();
+            Assert.True(Listening(Address("47103", "ConfigurationService"), false));
+        }
+
+        [Fact]
+        public void Host_WithNonBooleanHostCbrService_StopsWithFormatException()
+        {
+            WriteConfig(hostCbrService: "yes");
+            var output = new BlockingCollection<string>();
+            var process = Start(output);
+
+            Assert.True(process.WaitForExit(60000));
+            Assert.NotEqual(0, process.ExitCode);
+            Assert.Contains(ReadUntil(output, "FormatException"), l => l.Contains("System.FormatException"));
+        }
+
+        [Fact]
+        public void ConfigurationService_ManagesSubscribersPublishersAndReceivePorts()
+        {
+            StartHost();
+            var configuration = ConfigurationService();
+            configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(new[] { Subscribe(new Subscriber(), "A", "urn:a"), Subscribe(new Subscriber(), "B", "urn:b", true) }));
+            var ports = new[] { Address("47100", "Orders"), "net.tcp://127.0.0.1:" + FreePort() + "/Q" };
+            configuration.AddOrUpdatePublishers(new AddOrUpdatePublishersRequest(Publisher("P", "~/Orders", ExchangeTypeEnum.OneWay), Publisher("Q", ports[1], ExchangeTypeEnum.TwoWayRequestResponse)));
+
+            Assert.Equal(new[] { "A", "B" }, configuration.GetSubscriberConfiguration().EvaluationElementDictionary.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { "P", "Q" }, configuration.GetPublisherConfiguration().EvaluationElementDictionary.Keys.OrderBy(k => k));
+            Assert.True(Listening(ports[0]) && Listening(ports[1]));
+
+            configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("B", "s"));
+            Assert.Empty(configuration.GetSubscriberConfiguration().EvaluationElementDictionary["B"].InfoDictionary);
+            configuration.RemoveSubscribers(new RemoveSubscribersRequest("A"));
+            Assert.Equal(new[] { "B" }, configuration.GetSubscriberConfiguration().EvaluationElementDictionary.Keys);
+            configuration.RemoveReceivePorts(new RemoveReceivePortsRequest("P", "rp"));
+            Assert.True(Listening(ports[0], false));
+            configuration.RemovePublishers(new RemovePublishersRequest("Q"));
+            Assert.True(Listening(ports[1], false));
+            configuration.RemoveAllSubscribers(new RemoveAllSubscribersRequest());
+            configuration.RemoveAllPublishers(new RemoveAllPublishersRequest());
+            Assert.Empty(configuration.GetSubscriberConfiguration().EvaluationElementDictionary);
+            Assert.Empty(configuration.GetPublisherConfiguration().EvaluationElementDictionary);
+
+            var invalid = Subscribe(new Subscriber(), "X", "urn:x");
+            invalid.InfoDictionary["s"].Detail.EndpointId = "missing";
+            var fault = Assert.ThrowsAny<FaultException>(() => configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(invalid)));
+            Assert.Contains("At least one SubscriptionInfo.EndpointId does not exist", fault.Message);
+        }
+
+        [Fact]
+        public void ReceivePort_DeliversOneWayToMatchingSubscribers_AndTwoWayReturnsReply()
+        {
+            StartHost();
+            var services = new[] { new Subscriber { Name = "A" }, new Subscriber { Name = "B" }, new Subscriber { Name = "C" }, new Subscriber { Name = "R" } };
+            ConfigurationService().AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(new[] {
+                Subscribe(services[0], "A", "urn:order"), Subscribe(services[1], "B", "urn:order"), Subscribe(services[2], "C", "urn:invoice"), Subscribe(services[3], "R", "urn:ask", true) }));
+            ConfigurationService().AddOrUpdatePublishers(new AddOrUpdatePublishersRequest(Publisher("P", "~/Orders", ExchangeTypeEnum.OneWay)));
+            Assert.True(Listening(Address("47100", "Orders")));
+
+            Channel<IOneWayClient>(Address("47100", "Orders")).Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:order", "order"));
+            var reply = Channel<ITwoWayClient>(Address("47102", "TwoWay")).Request(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ask", "question"));
+
+            Assert.Equal(new[] { "A:order", "B:order" }, new[] { Take(services[0]), Take(services[1]) });
+            Assert.Equal("reply from R", reply.GetBody<string>());
+            Assert.Equal("R:question", Take(services[3]));
+            string none;
+            Assert.False(services[2].Received.TryTake(out none, 1000));
+        }
+
+        public class MonitoringRunner : MarshalByRefObject
+        {
+            /// <summary>Initializes the host's composition and reads the counters after a few samples.</summary>
+            public string[] GetCounters()
+            {
+                DependencyManager.Instance.Initialize();
+                Thread.Sleep(3000);
+                return DependencyManager.Instance.Resolve<IMonitoringService>().GetCounters().Instances.Select(i => i.CategoryName + "\\" + i.CounterName + "\\" + i.InstanceName).ToArray();
+            }
+        }
+
+        [Fact]
+        public void MonitoringService_GetCounters_ReturnsSampledCounters()
+        {
+            WriteConfig();
+            var domain = AppDomain.CreateDomain("host", null, new AppDomainSetup { ApplicationBase = _folder, ConfigurationFile = Path.Combine(_folder, "PririRio.Host.exe.config") });
+            try
+            {
+                var runner = (MonitoringRunner)domain.CreateInstanceAndUnwrap(typeof(MonitoringRunner).Assembly.FullName, typeof(MonitoringRunner).FullName);
+                Assert.Contains("Processor\\% Processor Time\\_Total", runner.GetCounters());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+    }
+}

@@ -13,7 +13,11 @@ using System.Threading;
 using PririRio.Composition.Interfaces;
 using PririRio.ConfigurationService.Interfaces;
 using PririRio.DataContracts;
-using PririRio.MonitoringService.Interfaces;
+using PririRio.Logging.Interfaces;
+using PririRio.Monitoring;
+using PririRio.Monitoring.Interfaces;
+using Unity;
+using Unity.Lifetime;
 using Xunit;
 
 namespace PririRio.Tests
@@ -58,8 +62,8 @@ namespace PririRio.Tests
 
         public void Dispose()
         {
-            _subscriberHosts.ForEach(h => h.Abort());
             _processes.Where(p => !p.HasExited).ToList().ForEach(p => p.Kill());
+            _subscriberHosts.ForEach(h => h.Close());
             try
             {
                 Directory.Delete(_folder, true);
@@ -223,8 +227,12 @@ namespace PririRio.Tests
             Assert.Contains("  " + Address("47102", "TwoWay"), lines);
 
             var service = new Subscriber { Name = "R" };
-            ConfigurationService().AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(Subscribe(service, "R", "urn:ask", true)));
-            var reply = Channel<ITwoWayClient>(Address("47110", "Router")).Request(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ask", "q"));
+            var configuration = ConfigurationService();
+            configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(Subscribe(service, "R", "urn:ask", true)));
+            ((ICommunicationObject)configuration).Close();
+            var router = Channel<ITwoWayClient>(Address("47110", "Router"));
+            var reply = router.Request(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ask", "q"));
+            ((ICommunicationObject)router).Close();
 
             Assert.Equal("reply from R", reply.GetBody<string>());
             process.StandardInput.WriteLine();
@@ -310,31 +318,54 @@ namespace PririRio.Tests
             Assert.False(services[2].Received.TryTake(out none, 1000));
         }
 
+        /// <summary>The monitoring registrations of the composition, for a domain of its own.</summary>
+        public class MonitoringDependencyManager : IDependencyManager
+        {
+            private readonly IUnityContainer _container = new UnityContainer()
+                .RegisterType<ILogger, NullLogger>()
+                .RegisterInstance<ICollectorManagerConfiguration>(new CollectorManagerConfiguration(null))
+                .RegisterType<ICollectorManager, CollectorManager>(new ContainerControlledLifetimeManager());
+            public T Resolve<T>() { return _container.Resolve<T>(); }
+            public T Resolve<T>(string name) { return _container.Resolve<T>(name); }
+            public IEnumerable<T> ResolveAll<T>() { return _container.ResolveAll<T>(); }
+            public object Resolve(Type type) { return _container.Resolve(type); }
+            public object Resolve(Type type, string name) { return _container.Resolve(type, name); }
+            public IEnumerable<object> ResolveAll(Type type) { return _container.ResolveAll(type); }
+        }
+
         public class MonitoringRunner : MarshalByRefObject
         {
-            /// <summary>Initializes the host's composition and reads the counters after a few samples.</summary>
+            /// <summary>Starts the collection as the host's initialization does and reads the counters after a few samples.</summary>
             public string[] GetCounters()
             {
-                DependencyManager.Instance.Initialize();
-                Thread.Sleep(3000);
-                return DependencyManager.Instance.Resolve<IMonitoringService>().GetCounters().Instances.Select(i => i.CategoryName + "\\" + i.CounterName + "\\" + i.InstanceName).ToArray();
+                var collectorManager = (CollectorManager)DependencyManager.Instance.Resolve<ICollectorManager>();
+                new CollectorManagerInitialization(collectorManager).Initialize();
+                var counters = new Services.MonitoringService().GetCounters().Instances;
+                for (var i = 0; i < 100 && !counters.Any(); i++, Thread.Sleep(100))
+                {
+                    counters = new Services.MonitoringService().GetCounters().Instances;
+                }
+                collectorManager.Stop();
+                return counters.Select(i => i.CategoryName + "\\" + i.CounterName + "\\" + i.InstanceName + "=" + i.Value).ToArray();
             }
         }
 
+        /// <summary>
+        /// In a domain of its own whose unity section maps the dependency manager; the domain stays
+        /// (Mono may crash when a domain is unloaded while its threads run).
+        /// </summary>
         [Fact]
         public void MonitoringService_GetCounters_ReturnsSampledCounters()
         {
-            WriteConfig();
-            var domain = AppDomain.CreateDomain("host", null, new AppDomainSetup { ApplicationBase = _folder, ConfigurationFile = Path.Combine(_folder, "PririRio.Host.exe.config") });
-            try
-            {
-                var runner = (MonitoringRunner)domain.CreateInstanceAndUnwrap(typeof(MonitoringRunner).Assembly.FullName, typeof(MonitoringRunner).FullName);
-                Assert.Contains("Processor\\% Processor Time\\_Total", runner.GetCounters());
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var file = Path.Combine(_folder, "monitoring.config");
+            File.WriteAllText(file, @"<configuration>
+  <configSections><section name=""unity"" type=""Microsoft.Practices.Unity.Configuration.UnityConfigurationSection, Microsoft.Practices.Unity.Configuration""/></configSections>
+  <unity><container><register type=""PririRio.Composition.Interfaces.IDependencyManager, PririRio.Composition.Interfaces"" mapTo=""PririRio.Tests.HostTests+MonitoringDependencyManager, PririRio.Tests""/></container></unity>
+</configuration>");
+            var domain = AppDomain.CreateDomain("monitoring", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = file });
+            var runner = (MonitoringRunner)domain.CreateInstanceAndUnwrap(typeof(MonitoringRunner).Assembly.FullName, typeof(MonitoringRunner).FullName);
+
+            Assert.Contains(runner.GetCounters(), c => c.StartsWith("Processor\\% Processor Time\\_Total="));
         }
     }
 }

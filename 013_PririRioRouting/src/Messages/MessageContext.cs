@@ -84,15 +84,9 @@ namespace PririRio.Messages
             }
         }
 
-        /// <summary>
-        /// True when a destination answers with a later message of its own (a one-way or
-        /// acknowledged request-response endpoint), which has to be correlated to this one.
-        /// </summary>
         public bool IsCorrelatedSubscriberEndpoint()
         {
-            return _routingHeaders.Any(rh => rh.DestinationEndpoint != null
-                && (rh.DestinationEndpoint.ExchangeType == ExchangeTypeEnum.OneWayRequestResponse
-                    || rh.DestinationEndpoint.ExchangeType == ExchangeTypeEnum.TwoWayAckRequestResponse));
+            return _routingHeaders.Any(rh => rh.DestinationEndpoint != null && rh.DestinationEndpoint.IsCorrelated);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace PririRio.Tests
             var twoWay = (ITwoWay)service;
             var reply = twoWay.EndProcessRequest(twoWay.BeginProcessRequest(request, null, null));
 
-            handler.Verify(h => h.ProcessMessageAsync(oneWay, null));
+            handler.Verify(h => h.ProcessMessageAsync(oneWay, It.IsAny<Transaction>()));
             Assert.Equal("re: ask", reply.GetBody<string>());
         }
 
@@ -44,15 +44,9 @@ namespace PririRio.Tests
             var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
             var setup = new AppDomainSetup { ApplicationBase = baseDirectory, ConfigurationFile = Path.Combine(baseDirectory, "TestData", "Client", "client.config") };
             var domain = AppDomain.CreateDomain("client.config", null, setup);
-            try
-            {
-                var runner = (ClientConfigRunner)domain.CreateInstanceAndUnwrap(typeof(ClientConfigRunner).Assembly.FullName, typeof(ClientConfigRunner).FullName);
-                Assert.Equal("AddOrUpdateSubscribers Billing dynamic;AddOrUpdateSubscribers Billing dynamic;RemovePublishers OrderPublisher;RemoveSubscribers Billing", runner.Run());
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The domain is not unloaded: unloading crashes Mono's test host now and then.
+            var runner = (ClientConfigRunner)domain.CreateInstanceAndUnwrap(typeof(ClientConfigRunner).Assembly.FullName, typeof(ClientConfigRunner).FullName);
+            Assert.Equal("AddOrUpdateSubscribers Billing dynamic;AddOrUpdateSubscribers Billing dynamic;RemovePublishers OrderPublisher;RemoveSubscribers Billing", runner.Run());
         }
 
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]

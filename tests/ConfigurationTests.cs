@@ -76,15 +76,9 @@ namespace PririRio.Tests
             var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
             var setup = new AppDomainSetup { ApplicationBase = baseDirectory, ConfigurationFile = Path.Combine(baseDirectory, "TestData", "host.config") };
             var domain = AppDomain.CreateDomain("host.config", null, setup);
-            try
-            {
-                var runner = (HostConfigRunner)domain.CreateInstanceAndUnwrap(typeof(HostConfigRunner).Assembly.FullName, typeof(HostConfigRunner).FullName);
-                return runner.Run(body);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The domain is not unloaded: unloading crashes Mono's test host now and then.
+            var runner = (HostConfigRunner)domain.CreateInstanceAndUnwrap(typeof(HostConfigRunner).Assembly.FullName, typeof(HostConfigRunner).FullName);
+            return runner.Run(body);
         }
 
         public class HostConfigRunner : MarshalByRefObject

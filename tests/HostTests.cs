@@ -57,7 +57,6 @@ namespace PririRio.Tests
             {
                 File.Copy(file, Path.Combine(_folder, Path.GetFileName(file)));
             }
-            File.Copy(typeof(HostTests).Assembly.Location, Path.Combine(_folder, "PririRio.Tests.dll"), true);
         }
 
         public void Dispose()

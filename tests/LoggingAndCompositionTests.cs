@@ -52,16 +52,10 @@ namespace PririRio.Tests
     <add name=""file"" type=""System.Diagnostics.TextWriterTraceListener"" initializeData=""" + log + @"""/>
   </listeners></source></sources></system.diagnostics></configuration>");
             var domain = AppDomain.CreateDomain("trace", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = Path.Combine(dir, "app.config") });
-            try
-            {
-                var runner = (TraceRunner)domain.CreateInstanceAndUnwrap(typeof(TraceRunner).Assembly.FullName, typeof(TraceRunner).FullName);
-                runner.Log(LogLevelEnum.Info, "started");
-                runner.Log(LogLevelEnum.Warning, "disk full");
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The domain is not unloaded: unloading crashes Mono's test host now and then.
+            var runner = (TraceRunner)domain.CreateInstanceAndUnwrap(typeof(TraceRunner).Assembly.FullName, typeof(TraceRunner).FullName);
+            runner.Log(LogLevelEnum.Info, "started");
+            runner.Log(LogLevelEnum.Warning, "disk full");
 
             Assert.Equal(new[] { "PririRio Warning: 0 : TraceRunner.Log: disk full" }, File.ReadAllLines(log));
         }

@@ -225,15 +225,9 @@ namespace PririRio.Tests
             var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
             var setup = new AppDomainSetup { ApplicationBase = baseDirectory, ConfigurationFile = Path.Combine(baseDirectory, "TestData", "Routing", "routing.config") };
             var domain = AppDomain.CreateDomain("routing.config", null, setup);
-            try
-            {
-                var runner = (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
-                return runner.Run(body);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The domain is not unloaded: unloading crashes Mono's test host now and then.
+            var runner = (Runner)domain.CreateInstanceAndUnwrap(typeof(Runner).Assembly.FullName, typeof(Runner).FullName);
+            return runner.Run(body);
         }
 
         public class Runner : MarshalByRefObject

@@ -39,6 +39,24 @@ namespace PririRio.TestClient
         {
             task.ContinueWith(t => this.BeginInvoke(new Action(() => this.tbOutput.AppendText(t.Exception.GetBaseException().Message + Environment.NewLine))), TaskContinuationOptions.OnlyOnFaulted);
         }
+
+        /// <summary>
+        /// Waits for a bus call on the UI thread; a failed one is written to the output box and
+        /// gives false.
+        /// </summary>
+        bool ServiceBusEnvironment_Wait(Func<Task> call)
+        {
+            try
+            {
+                call().Wait();
+                return true;
+            }
+            catch (Exception exception)
+            {
+                this.tbOutput.AppendText(exception.GetBaseException().Message + Environment.NewLine);
+                return false;
+            }
+        }
         #endregion 
 
         #region Implementation
@@ -185,7 +203,8 @@ namespace PririRio.TestClient
             }
 
             var request = new AddOrUpdatePublishersRequest(publishers.Values);
-			this.ServiceBusEnvironment_OnServiceBusException(this.ServiceBusEnvironment.AddOrUpdatePublishersAsync(request));
+            // Run as a task, so that a call failing before it returns its task is reported too.
+			this.ServiceBusEnvironment_OnServiceBusException(Task.Factory.StartNew(() => this.ServiceBusEnvironment.AddOrUpdatePublishersAsync(request)).Unwrap());
         }
 
         /// <summary>
@@ -283,8 +302,8 @@ namespace PririRio.TestClient
                     {
                         var messageHandler = new MessageHandler { Id = endpoint.Id };
                         messageHandler.OnMessageReceived += this.MessageHandler_OnMessageReceived;
-                        this.ServiceBusEnvironment.TryCloseServiceHost(endpoint.Id).Wait();
-                        this.ServiceBusEnvironment.TryCreateAndOpenServiceHostAsync(messageHandler, endpoint).Wait();
+                        this.ServiceBusEnvironment_Wait(() => this.ServiceBusEnvironment.TryCloseServiceHost(endpoint.Id));
+                        this.ServiceBusEnvironment_Wait(() => this.ServiceBusEnvironment.TryCreateAndOpenServiceHostAsync(messageHandler, endpoint));
                     }
                 }
 
@@ -304,12 +323,14 @@ namespace PririRio.TestClient
             var topic = this.tbTopic.Text;
 
             // The input text must be well-formed XML; a parse failure surfaces from XmlReader
-            // while the message is being sent.
+            // while the message is being sent, and ends in the output box.
             using (var stringReader = new StringReader(input))
             using (var reader = XmlReader.Create(stringReader))
             {
-                this.PublisherClient.ConfigureAsync().Wait();
-                this.PublisherClient.PublishMessageAsync(reader, action, topic).Wait();
+                if (this.ServiceBusEnvironment_Wait(() => this.PublisherClient.ConfigureAsync()))
+                {
+                    this.ServiceBusEnvironment_Wait(() => this.PublisherClient.PublishMessageAsync(reader, action, topic));
+                }
             }
         }
 
@@ -328,10 +349,12 @@ namespace PririRio.TestClient
 
             if (answer == DialogResult.OK)
             {
-				this.ServiceBusEnvironment.RemoveAllPublishersAsync().Wait();
                 // The grid is cleared only after the bus removal call returns, so a failure there
                 // leaves the rows in place.
-                this.dgvPublisher.Rows.Clear();
+				if (this.ServiceBusEnvironment_Wait(() => this.ServiceBusEnvironment.RemoveAllPublishersAsync()))
+                {
+                    this.dgvPublisher.Rows.Clear();
+                }
             }
         }
 
@@ -346,8 +369,10 @@ namespace PririRio.TestClient
 
             if (answer == DialogResult.OK)
             {
-				this.ServiceBusEnvironment.RemoveAllSubscribersAsync().Wait();
-                this.dgvSubscriber.Rows.Clear();
+				if (this.ServiceBusEnvironment_Wait(() => this.ServiceBusEnvironment.RemoveAllSubscribersAsync()))
+                {
+                    this.dgvSubscriber.Rows.Clear();
+                }
             }
         }
 

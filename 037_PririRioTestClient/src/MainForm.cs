@@ -196,10 +196,18 @@ namespace PririRio.TestClient
                     TopicName = (string)row.Cells["AdvertisementTopic"].Value
                 };
 
-                // This version's publisher registers a receive port; the advertisement's filters go
-                // with the publisher.
+                // The receive port below refers to the advertisement's filter, so a row needs one.
+                if (clientAdv.AdvertisementFilters.Count == 0)
+                {
+                    this.tbOutput.AppendText("Either Action or XPathFilter must be specified." + Environment.NewLine);
+                    continue;
+                }
+
+                // This version's publisher registers a receive port that refers to the
+                // advertisement's filter; the filters go with the publisher.
                 publisher.AddFilterInfos(clientAdv.AdvertisementFilters);
-                publisher.AddReceivePortInfo(new ReceivePortDetail(publisherId, clientAdv.Id, null, null));
+                publisher.AddReceivePortInfo(new ReceivePortDetail(publisherId, clientAdv.Id, null, null), clientAdv.ResponseId, clientAdv.GenerateDefaultResponse);
+                publisher.InfoDictionary[clientAdv.Id].AddFilterIds(clientAdv.AdvertisementFilter);
             }
 
             var request = new AddOrUpdatePublishersRequest(publishers.Values);

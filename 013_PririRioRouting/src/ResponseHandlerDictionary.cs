@@ -47,16 +47,16 @@ namespace PririRio.Routing
         {
             // A reply whose handler has already been removed, for example after a timeout, throws
             // a ResponseCorrelationException.
-            if (!ContainsKey(routedResponse.RoutingHeader.CorrelationId))
+            if (!ContainsKey(routedResponse.RoutingHeader.ProcessingData.CorrelationId))
             {
-                Logger.LogError(MethodBase.GetCurrentMethod(), "CorrelationId {0}; Unknown CorrelationId!", routedResponse.RoutingHeader.CorrelationId);
-                throw new ResponseCorrelationException(routedResponse.RoutingHeader.CorrelationId);
+                Logger.LogError(MethodBase.GetCurrentMethod(), "CorrelationId {0}; Unknown CorrelationId!", routedResponse.RoutingHeader.ProcessingData.CorrelationId);
+                throw new ResponseCorrelationException(routedResponse.RoutingHeader.ProcessingData.CorrelationId);
             }
 
-            Logger.LogDebug(MethodBase.GetCurrentMethod(), "CorrelationId {0}", routedResponse.RoutingHeader.CorrelationId);
+            Logger.LogDebug(MethodBase.GetCurrentMethod(), "CorrelationId {0}", routedResponse.RoutingHeader.ProcessingData.CorrelationId);
             // The entry can be removed between the check and this lookup, and the indexer then
             // throws KeyNotFoundException.
-            var waitHandler = this[routedResponse.RoutingHeader.CorrelationId];
+            var waitHandler = this[routedResponse.RoutingHeader.ProcessingData.CorrelationId];
             waitHandler.HandleResponse(routedResponse);
         }
 

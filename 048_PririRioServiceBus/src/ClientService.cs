@@ -27,7 +27,7 @@ namespace PririRio.ServiceBus
 
         IAsyncResult IOneWay.BeginProcessMessage(Message message, AsyncCallback callback, object state)
         {
-            return MessageHandler.ProcessMessage(Id, message, null).ToAsync(callback, state);
+            return MessageHandler.ProcessMessageAsync(message, null).ToAsync(callback, state);
         }
 
         void IOneWay.EndProcessMessage(IAsyncResult asyncResult)
@@ -46,7 +46,7 @@ namespace PririRio.ServiceBus
 
         IAsyncResult ITwoWay.BeginProcessRequest(Message message, AsyncCallback callback, object state)
         {
-            return MessageHandler.ProcessRequest(Id, message, null).ToAsync(callback, state);
+            return MessageHandler.ProcessRequestAsync(message, null).ToAsync(callback, state);
         }
 
         Message ITwoWay.EndProcessRequest(IAsyncResult asyncResult)
@@ -66,7 +66,7 @@ namespace PririRio.ServiceBus
 
         IAsyncResult ITwoWayAck.BeginProcessRequest(Message message, AsyncCallback callback, object state)
         {
-            return MessageHandler.ProcessRequestWithAck(Id, message, null).ToAsync(callback, state);
+            return MessageHandler.ProcessRequestAsync(message, null).ToAsync(callback, state);
         }
 
         Message ITwoWayAck.EndProcessRequest(IAsyncResult asyncResult)

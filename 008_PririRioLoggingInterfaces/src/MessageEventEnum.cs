@@ -10,7 +10,6 @@ namespace PririRio.Logging.Interfaces
 		/// </summary>
 		Received,
 		DeliveryStarted,
-		DeliveryCompleted,
-		Info
+		DeliveryCompleted
 	}
 }

@@ -58,13 +58,5 @@ namespace PririRio.Threading
             ((System.IAsyncResult)task).AsyncWaitHandle.WaitOne();
             return task.Status;
         }
-
-        /// <summary>
-        /// Gives the task, known by its base type, as the task of its result type.
-        /// </summary>
-        public static Task<T> GetTaskWithResult<T>(this Task task)
-        {
-            return (Task<T>)task;
-        }
     }
 }

@@ -10,8 +10,8 @@ namespace PririRio.Transport.Db
     using Routing.Interfaces;
 
     /// <summary>
-    /// Persistence step: stores requests with one queue entry per routing header, and completes or
-    /// rolls back queue entries for dequeued messages.
+    /// Persistence step: stores a message (request or response) with one queue entry per routing
+    /// header, and completes or rolls back queue entries for dequeued messages.
     /// </summary>
     public class DbMessageProcessor : IMessageProcessor
     {
@@ -71,8 +71,9 @@ namespace PririRio.Transport.Db
                 return;
             }
 
-            // A response that came back through the queue finishes here: its entry is marked
-            // complete in a transaction and nothing is stored again.
+            // A message at End (stored by this step or delivered) finishes here: its queue
+            // entry, if it came from the queue, is marked complete in a transaction and nothing
+            // is stored again.
             if (MessageDirectionEnum.End == messageContext.ProcessingData.MessageDirection)
             {
                 if (queueEntryId.HasValue)
@@ -87,7 +88,7 @@ namespace PririRio.Transport.Db
                 return;
             }
 
-            // for requests we process normally, moving thru the processors
+            // any other direction (a request or a response) is stored and passed on at End
 
             var operationCounter = PerformanceCounterFactory.CreateOperationCounter(OperationCounterName);
             operationCounter.Start();
@@ -119,8 +120,8 @@ namespace PririRio.Transport.Db
                     txnScope.Complete();
                 }
 
-                // The direction is flipped before handing back to the queue manager, so the next
-                // pass through this step takes the response branch.
+                // The direction is set to End before handing back to the queue manager, so the next
+                // pass through this step takes the End branch above.
                 messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
                 QueueManager.ProcessMessage(messageContext);
             }

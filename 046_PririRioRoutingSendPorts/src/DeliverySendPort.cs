@@ -76,8 +76,8 @@ namespace PririRio.Routing.SendPorts
 				}
 				else
 				{
-					// A message with a destination must not be in the Request, Reply or Complete
-					// direction at this point. Those states are handled by the persistence ports.
+					// A message with a destination must not be in the InboundRequest, InboundResponse
+					// or End direction at this point; one that is throws a RoutingException.
 					if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.InboundRequest
 					   || messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.InboundResponse
 					   || messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.End)

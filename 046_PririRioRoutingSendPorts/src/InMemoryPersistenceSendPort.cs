@@ -44,7 +44,7 @@ namespace PririRio.Routing.SendPorts
 
 		/// <summary>
 		/// Fans a message out into one new context per routing header, then marks the original as
-		/// complete.
+		/// End.
 		/// </summary>
 		public void ProcessMessage(IMessageContext messageContext)
 		{
@@ -54,7 +54,7 @@ namespace PririRio.Routing.SendPorts
 			oc.Start();
 			try
 			{
-				// A completed message has nothing left to persist.
+				// A message at End has nothing left to persist.
 				if(messageContext.ProcessingData.MessageDirection == MessageDirectionEnum.End)
 					return; 
 
@@ -65,8 +65,9 @@ namespace PririRio.Routing.SendPorts
 					return;
 				}
 
-				// Moves the direction to the next enum member, so this depends on the order of
-				// MessageDirectionEnum.
+				// Moves the direction to the next enum member (InboundRequest to OutboundRequest,
+				// InboundResponse to OutboundResponse), which the copies below take over; so this
+				// depends on the order of MessageDirectionEnum.
 				messageContext.ProcessingData.MessageDirection++;
 				foreach (var routingHeader in messageContext.RoutingHeaders)
 				{
@@ -85,7 +86,7 @@ namespace PririRio.Routing.SendPorts
 					QueueManager.ProcessMessage(newMessageContext);
 				}
 
-				// Marked Complete only after every copy has been queued. An exception part-way
+				// Marked End only after every copy has been queued. An exception part-way
 				// leaves the original in its incremented direction.
 				messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
 

@@ -43,8 +43,8 @@ namespace PririRio.Routing.SendPorts
 		private IPersistenceSendPortConfiguration Configuration      { get; set; }
 
 		/// <summary>
-		/// Only Request and Reply have a store endpoint. Any other direction throws
-		/// ArgumentException.
+		/// Only InboundRequest (request endpoint) and InboundResponse (reply endpoint) have a store
+		/// endpoint. Any other direction throws ArgumentException.
 		/// </summary>
 		private EndpointInfo GetDestinationEndpoint(IMessageContext messageContext)
 		{
@@ -118,7 +118,7 @@ namespace PririRio.Routing.SendPorts
 				                                         	{
 				                                         		Task.WaitAll(tasksArray);
 																Logger.LogDebug(MethodBase.GetCurrentMethod(), "SENDING SUCCEEDED to {0}: {1}", endpoint.Address, messageContext);
-				                                         		// The message becomes Complete only when every send
+				                                         		// The message becomes End only when every send
 				                                         		// succeeded. One failure sends the whole context to
 				                                         		// exception handling.
 				                                         		messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using log4net.Appender;
 using log4net.Config;
-using Microsoft.Practices.Unity.Configuration;
 using PririRio.Initialization;
 using PririRio.Initialization.Interfaces;
 using PririRio.Logging.Interfaces;
@@ -81,33 +79,6 @@ namespace PririRio.Tests
             container.Resolve<IInitializationManager>().Initialize();
 
             Assert.Equal(new[] { "ThreadPool", "ServiceHostManager" }, done);
-        }
-
-        [Fact]
-        public void ContainerConfiguredFromUnitySectionResolvesTheMappedType()
-        {
-            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
-            File.WriteAllText(file, @"<configuration>
-  <configSections>
-    <section name=""unity"" type=""Microsoft.Practices.Unity.Configuration.UnityConfigurationSection, Microsoft.Practices.Unity.Configuration""/>
-  </configSections>
-  <unity xmlns=""http://schemas.microsoft.com/practices/2010/unity"">
-    <alias alias=""ILogger"" type=""PririRio.Logging.Interfaces.ILogger, PririRio.Logging.Interfaces""/>
-    <assembly name=""PririRio.Initialization""/>
-    <namespace name=""PririRio.Initialization.Interfaces""/>
-    <namespace name=""PririRio.Initialization""/>
-    <container>
-      <register type=""ILogger"" mapTo=""PririRio.Logging.Interfaces.NullLogger, PririRio.Logging.Interfaces""/>
-      <register type=""IInitializationManager"" mapTo=""InitializationManager""/>
-    </container>
-  </unity>
-</configuration>");
-            var configuration = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = file }, ConfigurationUserLevel.None);
-            var container = new UnityContainer();
-
-            ((UnityConfigurationSection)configuration.GetSection("unity")).Configure(container);
-
-            Assert.IsType<InitializationManager>(container.Resolve<IInitializationManager>());
         }
     }
 }

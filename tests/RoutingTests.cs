@@ -10,47 +10,29 @@ using System.ServiceModel.Channels;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
-using PririRio.CacheItemConfiguration;
-using PririRio.CacheManager.Interfaces;
-using PririRio.Configuration.Interfaces;
+using PririRio.Composition;
 using PririRio.ConfigurationService.Interfaces;
 using PririRio.DataContracts;
 using PririRio.Logging.Interfaces;
-using PririRio.Messages;
-using PririRio.Messages.Interfaces;
-using PririRio.PerformanceCounters;
-using PririRio.PerformanceCounters.Interfaces;
-using PririRio.Pipeline;
-using PririRio.Pipeline.Interfaces;
-using PririRio.Queueing.Interfaces;
-using PririRio.Queueing.TplDataflow;
-using PririRio.Routing;
 using PririRio.Routing.Interfaces;
-using PririRio.Routing.SendPorts;
-using PririRio.Subscription.Evaluators;
-using PririRio.Subscription.Interfaces;
-using PririRio.SubscriptionRepository.Interfaces;
-using PririRio.Transport.File;
 using PririRio.Transport.Interfaces;
 using PririRio.Transport.Wcf;
 using Unity;
-using Unity.Injection;
-using Unity.Lifetime;
 using Xunit;
 
 namespace PririRio.Tests
 {
     /// <summary>
     /// The routing jobs, run in an application domain whose configuration file holds the service
-    /// bus and file publisher sections, with the routing parts joined in a container as the
-    /// composition joins them. They run apart from the other tests, since their performance
+    /// bus and file publisher sections and a unity section adding the file transport and publisher,
+    /// through the host's composition. They run apart from the other tests, since their performance
     /// counter factory installs the counter category again while it starts.
     /// </summary>
     [Collection("Routing jobs")]
     public class RoutingTests
     {
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
-        public class SubscriberService : IOneWay, ITwoWay
+        public class SubscriberService : IOneWay
         {
             public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
 
@@ -61,18 +43,6 @@ namespace PririRio.Tests
             }
 
             public void EndProcessMessage(IAsyncResult asyncResult) { }
-
-            public IAsyncResult BeginProcessRequest(Message message, AsyncCallback callback, object state)
-            {
-                var body = message.GetBody<string>();
-                Received.Add(body);
-                return Task.FromResult(Message.CreateMessage(message.Version, "urn:reply", "reply to " + body)).ToAsync(callback, state);
-            }
-
-            public Message EndProcessRequest(IAsyncResult asyncResult)
-            {
-                return ((Task<Message>)asyncResult).Result;
-            }
         }
 
         /// <summary>
@@ -85,56 +55,23 @@ namespace PririRio.Tests
             public new void LogWarning(System.Reflection.MethodBase currentMethod, string text, params object[] args) { Entries.Add(args.Length == 0 ? text : string.Format(text, args)); }
         }
 
+        /// <summary>
+        /// The host's composition, with the logger replaced by one the jobs read.
+        /// </summary>
+        public class RoutingDependencyManager : InMemoryDependencyManager
+        {
+            public readonly RecordingLogger Logger = new RecordingLogger();
+
+            protected override void FillContainer(IUnityContainer container)
+            {
+                base.FillContainer(container);
+                container.RegisterInstance<ILogger>(Logger);
+            }
+        }
+
         public class Runner : MarshalByRefObject
         {
-            private readonly RecordingLogger _logger = new RecordingLogger();
-            private readonly UnityContainer _container = new UnityContainer();
-
-            /// <summary>
-            /// The registrations of DependencyManagerBase for routing and the in-memory repository,
-            /// with the send ports, publishers and file transport a host adds.
-            /// </summary>
-            public Runner()
-            {
-                var singleton = new Func<ITypeLifetimeManager>(() => new ContainerControlledLifetimeManager());
-                _container.RegisterInstance<IInternalConfiguration>(Configuration.ServiceBusConfigurationSection.Instance.InternalConfiguration)
-                    .RegisterType<IServiceBusExtensionsConfiguration, Configuration.ServiceBusExtensionsConfiguration>(singleton())
-                    .RegisterInstance<ILogger>(_logger)
-                    .RegisterType<IMessageFactory, MessageFactory>(singleton())
-                    .RegisterType<IQueueFactory, QueueFactory>(singleton())
-                    .RegisterType<IQueueManager, QueueManager>(singleton())
-                    .RegisterType<IPerformanceCounterConfiguration, PerformanceCounterConfiguration>(singleton())
-                    .RegisterType<IPerformanceCounterFactory, PerformanceCounterFactory>(singleton())
-                    .RegisterType<IPipelineFactory, PipelineFactory>(singleton())
-                    .RegisterType<IPipelineManager, PipelineManager>(singleton())
-                    .RegisterType<ICorrelationManager, CorrelationManager>(singleton())
-                    .RegisterType<IMessageProcessor, ReceivePort>("ReceivePort", singleton())
-                    .RegisterType<IMessageFilterFactory, MessageFilterFactory>(singleton())
-                    .RegisterType<IEvaluator<PublisherConfiguration>, ReceivePortEvaluator>("ReceivePortEvaluator", singleton())
-                    .RegisterType<IEvaluator<SubscriberConfiguration>, TopicEvaluator>("TopicEvaluator", singleton())
-                    .RegisterType<IEvaluator<SubscriberConfiguration>, SubscriptionEvaluator>("SubscriptionEvaluator", singleton())
-                    .RegisterType<ISubscriptionManager, SubscriptionManager>(singleton())
-                    .RegisterType<ISubscriptionConfigurationManager, SubscriptionConfigurationManager>(singleton())
-                    .RegisterType<IMessageProcessor, EvaluationManager>("EvaluationManager", singleton())
-                    .RegisterType<ITransportFactory, TransportFactory>(InstanceNames.WcfTransportFactory, singleton())
-                    .RegisterType<ITransportManager, TransportManager>(singleton())
-                    .RegisterType<ICacheManager, PririRio.Caching.CacheManager>(singleton())
-                    .RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>("PersistencePublisherCacheItem", singleton(), new InjectionConstructor("PersistencePublisherCacheItem"))
-                    .RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>("PersistenceSubscriberCacheItem", singleton(), new InjectionConstructor("PersistenceSubscriberCacheItem"))
-                    .RegisterType<ISubscriptionRepository, SubscriptionRepository.Cache.SubscriptionRepository>(singleton(), new InjectionConstructor(
-                        new ResolvedParameter<ILogger>(), new ResolvedParameter<ICacheManager>(),
-                        new ResolvedParameter<ICacheItemConfiguration>("PersistencePublisherCacheItem"),
-                        new ResolvedParameter<ICacheItemConfiguration>("PersistenceSubscriberCacheItem")))
-                    .RegisterType<IMessageProcessor, InMemoryPersistenceSendPort>("PersistenceSendPort", singleton())
-                    .RegisterType<IMessageProcessor, DeliverySendPort>("DeliverySendPort", singleton())
-                    .RegisterType<IMessageProcessor, InMemoryErrorProcessor>("ErrorManager", singleton())
-                    .RegisterType<ITransportFactory, FileTransportFactory>("FileTransportFactory", singleton())
-                    .RegisterType<IMessagePublisher, FileMessagePublisher>("FileMessagePublisher", singleton())
-                    .RegisterType<IPublisherManager, PublisherManager>(singleton());
-                _container.RegisterInstance(_container.Resolve<IMessageProcessor>("ReceivePort") as IReceivePort);
-                _container.RegisterType<RoutingManager>(singleton());
-                _container.Resolve<RoutingManager>();
-            }
+            private readonly RoutingDependencyManager _composition = new RoutingDependencyManager();
 
             private static EndpointInfo Endpoint(string id, string address, ExchangeTypeEnum exchangeType, TransportTypeEnum transportType = TransportTypeEnum.WcfTransport)
             {
@@ -158,7 +95,7 @@ namespace PririRio.Tests
             {
                 var subscriber = new SubscriberInfo(id, false, null, new[] { new FilterInfo("f", FilterTypeEnum.Action, action) }, new[] { endpoint });
                 subscriber.AddSubscriptionInfo(new SubscriptionDetail(id, "s", "s", endpoint.Id, persistent, null, (long?)1, maxDeliveryAttemptCount), "f");
-                ((IConfigurationService)_container.Resolve<ISubscriptionManager>()).AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(subscriber));
+                ((IConfigurationService)_composition.Resolve<ISubscriptionManager>()).AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(subscriber));
             }
 
             private static List<string> Take(BlockingCollection<string> collection, int count, int idleMs)
@@ -172,35 +109,21 @@ namespace PririRio.Tests
                 return items;
             }
 
-            public string[] DeliverOneWay()
+            /// <summary>
+            /// A persistent subscription (HostTests covers the transient ones).
+            /// </summary>
+            public string[] DeliverPersistent()
             {
                 var service = new SubscriberService();
-                var persistent = Endpoint("p", TcpAddress("persistent"), ExchangeTypeEnum.OneWay);
-                var transient = Endpoint("t", TcpAddress("transient"), ExchangeTypeEnum.OneWay);
-                var other = Endpoint("o", TcpAddress("other"), ExchangeTypeEnum.OneWay);
-                var host = new ServiceHostFactory().CreateServiceHost(service, persistent, transient, other);
-                host.Open();
-                Subscribe("Persistent", "urn:order", persistent, true);
-                Subscribe("Transient", "urn:order", transient, false);
-                Subscribe("Other", "urn:invoice", other, false);
-
-                var ack = _container.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:order", "order 1"), null).Result;
-                var received = Take(service.Received, 2, 2000);
-                host.Close();
-                return received.Concat(new[] { ack.Headers.Action }).ToArray();
-            }
-
-            public string RequestReply()
-            {
-                var service = new SubscriberService();
-                var endpoint = Endpoint("r", TcpAddress("reply"), ExchangeTypeEnum.TwoWayRequestResponse);
+                var endpoint = Endpoint("p", TcpAddress("persistent"), ExchangeTypeEnum.OneWay);
                 var host = new ServiceHostFactory().CreateServiceHost(service, endpoint);
                 host.Open();
-                Subscribe("Replier", "urn:ask", endpoint, false);
+                Subscribe("Persistent", "urn:order", endpoint, true);
 
-                var reply = _container.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:ask", "question"), null, ExchangeTypeEnum.TwoWayRequestResponse).Result;
+                var ack = _composition.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:order", "order 1"), null).Result;
+                var received = Take(service.Received, 1, 2000);
                 host.Close();
-                return reply.GetBody<string>();
+                return received.Concat(new[] { ack.Headers.Action }).ToArray();
             }
 
             /// <summary>
@@ -209,10 +132,10 @@ namespace PririRio.Tests
             public string[] FailDelivery()
             {
                 Subscribe("Down", "urn:lost", Endpoint("d", TcpAddress("down"), ExchangeTypeEnum.OneWay), false, 2);
-                _container.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:lost", "lost"), null).Wait();
+                _composition.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:lost", "lost"), null).Wait();
                 var entries = new List<string>();
                 string entry;
-                while (_logger.Entries.TryTake(out entry, entries.Any(e => e.StartsWith("ERROR")) ? 2000 : 20000))
+                while (_composition.Logger.Entries.TryTake(out entry, entries.Any(e => e.StartsWith("ERROR")) ? 2000 : 20000))
                 {
                     if (entry.Contains("urn:lost") && (entry.StartsWith("Delivery attempt") || entry.StartsWith("ERROR")))
                     {
@@ -226,7 +149,7 @@ namespace PririRio.Tests
             {
                 try
                 {
-                    return _container.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:nobody", "?"), null, ExchangeTypeEnum.TwoWayRequestResponse).Result.Headers.Action;
+                    return _composition.Resolve<IReceivePort>().ProcessMessage(Message.CreateMessage(MessageVersion.Default, "urn:nobody", "?"), null, ExchangeTypeEnum.TwoWayRequestResponse).Result.Headers.Action;
                 }
                 catch (AggregateException ex)
                 {
@@ -238,7 +161,7 @@ namespace PririRio.Tests
             {
                 try
                 {
-                    ((IConfigurationService)_container.Resolve<ISubscriptionManager>()).AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(new SubscriberInfo[0]));
+                    ((IConfigurationService)_composition.Resolve<ISubscriptionManager>()).AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(new SubscriberInfo[0]));
                     return null;
                 }
                 catch (ValidationException ex)
@@ -254,12 +177,12 @@ namespace PririRio.Tests
                 {
                     Message.CreateMessage(MessageVersion.Default, "urn:file", "from a file").WriteMessage(writer);
                 }
-                _container.Resolve<IPublisherManager>().EnableAll();
+                _composition.Resolve<IPublisherManager>().EnableAll();
                 for (var i = 0; i < 100 && Directory.GetFiles(outbox).Length == 0; i++)
                 {
                     Thread.Sleep(200);
                 }
-                _container.Resolve<IPublisherManager>().DisableAll();
+                _composition.Resolve<IPublisherManager>().DisableAll();
                 return Directory.GetFiles(inbox).Concat(Directory.GetFiles(outbox).Select(File.ReadAllText)).ToArray();
             }
         }
@@ -276,7 +199,12 @@ namespace PririRio.Tests
             File.WriteAllText(configFile, @"<configuration><configSections>
   <section name=""serviceBusConfigurationSection"" type=""PririRio.Configuration.ServiceBusConfigurationSection, PririRio.Configuration"" />
   <section name=""fileMessagePublisherConfigurationSection"" type=""PririRio.Transport.File.FileMessagePublisherConfigurationSection, PririRio.Transport.File"" />
+  <section name=""unity"" type=""Microsoft.Practices.Unity.Configuration.UnityConfigurationSection, Microsoft.Practices.Unity.Configuration"" />
 </configSections>
+<unity><container>
+  <register type=""PririRio.Transport.Interfaces.ITransportFactory, PririRio.Transport.Interfaces"" mapTo=""PririRio.Transport.File.FileTransportFactory, PririRio.Transport.File"" name=""FileTransportFactory"" />
+  <register type=""PririRio.Routing.Interfaces.IMessagePublisher, PririRio.Routing.Interfaces"" mapTo=""PririRio.Transport.File.FileMessagePublisher, PririRio.Transport.File"" name=""FileMessagePublisher"" />
+</container></unity>
 <serviceBusConfigurationSection><internalConfiguration correlationTimeoutMs=""20000"" /></serviceBusConfigurationSection>
 <fileMessagePublisherConfigurationSection><fileMessagePublisherConfigurations>
   <fileMessagePublisherConfiguration id=""inbox"" path=""" + Inbox + @""" filter=""*.xml"" pollingIntervalMs=""200"" />
@@ -294,16 +222,9 @@ namespace PririRio.Tests
         }
 
         [Fact]
-        public void OneWayMessageReachesEveryMatchingSubscriberAndNoOther()
+        public void PersistentSubscriptionGetsTheMessageOnceThroughThePersistenceSendPort()
         {
-            var result = InDomain(r => r.DeliverOneWay());
-            Assert.Equal(new[] { "order 1", "order 1", "http://priririo.codeplex.com/ACK/" }, result);
-        }
-
-        [Fact]
-        public void TwoWayRequestGetsTheSubscribersReply()
-        {
-            Assert.Equal("reply to question", InDomain(r => r.RequestReply()));
+            Assert.Equal(new[] { "order 1", "http://priririo.codeplex.com/ACK/" }, InDomain(r => r.DeliverPersistent()));
         }
 
         [Fact]

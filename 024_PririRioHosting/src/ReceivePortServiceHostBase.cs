@@ -88,6 +88,11 @@ namespace PririRio.Hosting
             }
             // Assumes both paths leave at least one endpoint; with none, indexing throws here.
             ListenUri = Description.Endpoints[0].ListenUri;
+            // Messages received here carry their publisher and receive port (subscriber hosts have none).
+            if (PublisherReceivePortInfo != null)
+            {
+                Description.Endpoints[0].Behaviors.Add(new ReceivePortBehavior(PublisherReceivePortInfo));
+            }
         }
 
         /// <summary>

@@ -272,7 +272,8 @@ namespace PririRio.Tests
             var configuration = ConfigurationService();
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(new[] { Subscribe(new Subscriber(), "A", "urn:a"), Subscribe(new Subscriber(), "B", "urn:b", true) }));
             var ports = new[] { Address("47100", "Orders"), "net.tcp://127.0.0.1:" + FreePort() + "/Q" };
-            configuration.AddOrUpdatePublishers(new AddOrUpdatePublishersRequest(Publisher("P", "~/Orders", ExchangeTypeEnum.OneWay), Publisher("Q", ports[1], ExchangeTypeEnum.TwoWayRequestResponse)));
+            var response = configuration.AddOrUpdatePublishers(new AddOrUpdatePublishersRequest(Publisher("P", "~/Orders", ExchangeTypeEnum.OneWay), Publisher("Q", ports[1], ExchangeTypeEnum.TwoWayRequestResponse)));
+            Assert.Equal(ports, response.Endpoints.Select(e => e.Address));
 
             Assert.Equal(new[] { "A", "B" }, configuration.GetSubscriberConfiguration().EvaluationElementDictionary.Keys.OrderBy(k => k));
             Assert.Equal(new[] { "P", "Q" }, configuration.GetPublisherConfiguration().EvaluationElementDictionary.Keys.OrderBy(k => k));

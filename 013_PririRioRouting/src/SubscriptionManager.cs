@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using FluentValidation;
@@ -6,8 +7,10 @@ using PririRio.ConfigurationService.Validation;
 using PririRio.DataContracts;
 using PririRio.Logging.Interfaces;
 using PririRio.Routing.Interfaces;
+using PririRio.ServiceModel;
 using PririRio.SubscriptionRepository.Interfaces;
 using PririRio.Transport.Interfaces;
+using PririRio.Transport.Wcf;
 using ValidationException = PririRio.ConfigurationService.Interfaces.ValidationException;
 
 namespace PririRio.Routing
@@ -20,6 +23,8 @@ namespace PririRio.Routing
     /// </summary>
     public class SubscriptionManager : ISubscriptionManager, IConfigurationService
     {
+        private const string CbrServiceFullName = "PririRio.Services.CbrService";
+
         public SubscriptionManager(ILogger logger,
             ISubscriptionRepository subscriptionRepository,
             ISubscriptionConfigurationManager subscriptionConfigurationManager)
@@ -87,7 +92,8 @@ namespace PririRio.Routing
         }
 
         /// <summary>
-        /// The response lists the receive endpoints of the stored publishers' receive ports.
+        /// The response lists the receive endpoints of the stored publishers' receive ports, with
+        /// the addresses the host opens them at.
         /// </summary>
         AddOrUpdatePublishersResponse IConfigurationService.AddOrUpdatePublishers(AddOrUpdatePublishersRequest request)
         {
@@ -95,10 +101,26 @@ namespace PririRio.Routing
             var publisherConfiguration = request.CreatePublisherConfiguration(SubscriptionConfigurationManager.StaticPublisherConfiguration);
             SubscriptionRepository.AddOrUpdatePublisherConfiguration(publisherConfiguration);
             RaiseConfigurationChanged();
-            return new AddOrUpdatePublishersResponse(publisherConfiguration.EvaluationElementDictionary.Values
+            // A copy, so the stored "~/..." addresses stay as they are.
+            var baseAddresses = ConfigurationHelper.GetBaseAddresses(CbrServiceFullName).ToArray();
+            return new AddOrUpdatePublishersResponse(((PublisherConfiguration)publisherConfiguration.Clone()).EvaluationElementDictionary.Values
                 .SelectMany(publisher => publisher.InfoDictionary.Values)
                 .Select(receivePort => receivePort.ReceiveEndpointInfo)
-                .Where(endpoint => endpoint != null));
+                .Where(endpoint => endpoint != null)
+                .Select(endpoint => Resolve(endpoint, baseAddresses)));
+        }
+
+        /// <summary>
+        /// A "~/..." address joined to CbrService's base address of its scheme, as the self-hosted
+        /// receive port is opened.
+        /// </summary>
+        private static EndpointInfo Resolve(EndpointInfo endpoint, Uri[] baseAddresses)
+        {
+            if (endpoint.Address != null && endpoint.Address.StartsWith("~"))
+            {
+                endpoint.Address = new ServiceEndpointFactory().GetAbsoluteUri(endpoint, baseAddresses).ToString();
+            }
+            return endpoint;
         }
 
         PririRioAck IConfigurationService.RemovePublishers(RemovePublishersRequest request)

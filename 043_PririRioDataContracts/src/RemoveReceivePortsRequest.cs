@@ -39,7 +39,7 @@ namespace PririRio.DataContracts
         }
 
         [MessageBodyMember]
-        public string PublisherId { get; private set; }
+        public string PublisherId { get; set; }
 
         [MessageBodyMember]
         public ICollection<string> ReceivePortIds { get; private set; }

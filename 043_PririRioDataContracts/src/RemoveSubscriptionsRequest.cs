@@ -36,7 +36,7 @@ namespace PririRio.DataContracts
         }
 
         [MessageBodyMember]
-        public string SubscriberId { get; private set; }
+        public string SubscriberId { get; set; }
 
         [MessageBodyMember]
         public ICollection<string> SubscriptionIds { get; private set; }

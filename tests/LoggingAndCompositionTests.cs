@@ -55,9 +55,9 @@ namespace PririRio.Tests
             // The domain is not unloaded: unloading crashes Mono's test host now and then.
             var runner = (TraceRunner)domain.CreateInstanceAndUnwrap(typeof(TraceRunner).Assembly.FullName, typeof(TraceRunner).FullName);
             runner.Log(LogLevelEnum.Info, "started");
-            runner.Log(LogLevelEnum.Warning, "disk full");
+            runner.Log(LogLevelEnum.Warning, "disk {C} full");
 
-            Assert.Equal(new[] { "PririRio Warning: 0 : TraceRunner.Log: disk full" }, File.ReadAllLines(log));
+            Assert.Equal(new[] { "PririRio Warning: 0 : TraceRunner.Log: disk {C} full" }, File.ReadAllLines(log));
         }
 
         private class Step : IInitialization

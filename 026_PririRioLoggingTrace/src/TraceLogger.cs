@@ -62,6 +62,9 @@ namespace PririRio.Logging.Trace
             // The prefix is added before formatting, so the caller's text stays a format string
             // and its {n} placeholders still line up with args.
             text = FormatLogText(currentMethod, text);
+            // Without args the listeners write the text as is (a framework listener formats any
+            // args array, and plain text with braces, such as a route template, would throw).
+            args = args != null && args.Length == 0 ? null : args;
             switch (logLevel)
             {
                 case LogLevelEnum.Error:

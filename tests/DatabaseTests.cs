@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,14 +13,20 @@ using System.Xml;
 using Moq;
 using PririRio.BufferManager;
 using PririRio.BufferManager.Interfaces;
+using PririRio.Configuration.Interfaces;
 using PririRio.DataContracts;
 using PririRio.Logging.Interfaces;
 using PririRio.MessageRepository.Interfaces;
 using PririRio.Messages.Interfaces;
+using PririRio.Messages;
 using PririRio.PerformanceCounters.Interfaces;
+using PririRio.Queueing.TplDataflow;
+using PririRio.Routing;
 using PririRio.Routing.Interfaces;
+using PririRio.Routing.SendPorts;
 using PririRio.SubscriptionRepository.Db;
 using PririRio.Transport.Db;
+using PririRio.Transport.Interfaces;
 using Xunit;
 
 namespace PririRio.Tests
@@ -46,7 +54,7 @@ namespace PririRio.Tests
             _repository.Setup(r => r.GetMessageFragment(1L, It.IsAny<int>())).Returns((long id, int index) => _fragments[index]);
             _counters.Setup(c => c.CreateOperationCounter(It.IsAny<string>())).Returns(new Mock<IOperationCounter>().Object);
             var buffers = new WcfBufferManager(_logger, Mock.Of<IBufferManagerConfiguration>(c => c.MaxBufferPoolSize == 65536 && c.MaxBufferSize == 1024));
-            var configuration = Mock.Of<IDbTransportConfiguration>(c => c.MessageFragmentSize == 1024 && c.PollingIntervalMs == 50 && c.PollingBatchSize == 10);
+            var configuration = Mock.Of<IDbTransportConfiguration>(c => c.MessageFragmentSize == 1024 && c.PollingIntervalMs == 50 && c.PollingBatchSize == 10 && c.DefaultMaxDeliveryAttemptCount == 3);
             _helper = new MessageRepositoryHelper(_logger, _repository.Object, configuration, buffers);
         }
 
@@ -104,24 +112,62 @@ namespace PririRio.Tests
             Assert.Equal(MessageDirectionEnum.OutboundRequest, _processingData.MessageDirection);
         }
 
+        /// <summary>
+        /// Two entries of a two-way subscriber come from the queue to the parts joined as DbIisDependencyManager joins
+        /// them: entry 7 is answered, entry 8 gets a fault at its last attempt (2 made, the configured 3 allowed).
+        /// </summary>
         [Fact]
-        public void DbErrorProcessorStoresRequestAndWritesErrorRecord()
+        public void DbQueueEntryIsCompletedByItsResponseOrEndsInAnErrorRecordAfterItsLastAttempt()
         {
-            var error = new InvalidOperationException("delivery failed");
-            var header = new RoutingHeader(_processingData, null, null);
-            object attempts = 3;
-            var context = new Mock<IMessageContext>();
-            context.Setup(c => c.RequestMessage).Returns(Request());
-            context.Setup(c => c.ProcessingData).Returns(_processingData);
-            context.Setup(c => c.RoutingHeaders).Returns(new[] { header });
-            context.Setup(c => c.Exception).Returns(error);
-            context.Setup(c => c.GetProperty(RoutingHeader.DeliveryAttemptCountKey, out attempts)).Returns(true);
+            var stored = _helper.StoreMessage(Request(), Guid.NewGuid());
+            var entries = new[] { 7, 8 }.Select(id =>
+            {
+                var data = new ProcessingData(Guid.NewGuid(), Guid.NewGuid(), ExchangeTypeEnum.OneWay, MessageVersion.Soap12WSAddressing10, MessageDirectionEnum.InboundRequest);
+                _helper.EnqueueEntry(1L, new RoutingHeader(data, new SubscriptionDetail("S", "s", "s", "e", true),
+                    new EndpointInfo { Id = "e", Address = "net.tcp://127.0.0.1/" + id, EndpointName = EndpointNameEnum.NetTcpEndpoint, ExchangeType = ExchangeTypeEnum.TwoWayRequestResponse }));
+                var header = (byte[])_repository.Invocations.Last(i => i.Method.Name == "EnqueueEntry").Arguments[1];
+                return new QueueEntry { Id = id, MessageId = 1, PartCount = stored.fragmentCount, Size = stored.size, MessageVersion = Version, DeliveryAttemptCount = id == 7 ? 0 : 2, RoutingHeader = RoutingHeader.CreateFromByteArray(header) };
+            }).ToList();
+            var claimed = 0;
+            _repository.Setup(r => r.StartDequeueEnties(10, It.IsAny<string>(), It.IsAny<int>(), It.IsAny<int>(), It.IsAny<string>()))
+                       .Returns(() => Task.FromResult(Interlocked.Exchange(ref claimed, 1) == 0 ? new DequeueResult(Guid.NewGuid(), entries) : null));
+            var calls = new BlockingCollection<string>();
+            _repository.Setup(r => r.CompleteEntry(It.IsAny<long>())).Callback((long id) => calls.Add("complete " + id));
+            _repository.Setup(r => r.CreateErrorMessage(It.IsAny<long>(), It.IsAny<byte[]>(), It.IsAny<string>(), It.IsAny<int>(), It.IsAny<int>(), It.IsAny<int>(), It.IsAny<Exception>()))
+                       .Callback((long m, byte[] h, string n, int p, int d, int attempts, Exception e) => calls.Add("error after " + attempts + ": " + e.Message));
+            var reply = System.ServiceModel.Channels.Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:reply", "done");
+            var fault = System.ServiceModel.Channels.Message.CreateMessage(MessageVersion.Soap12WSAddressing10, MessageFault.CreateFault(FaultCode.CreateSenderFaultCode("Refused", "urn:test"), "refused"), "urn:fault");
+            var transports = new Mock<ITransportManager>();
+            transports.Setup(t => t.GetOrCreateClient(It.Is<EndpointInfo>(e => e.Address.EndsWith("7")))).Returns(Mock.Of<ITransport>(t =>
+                t.MessageVersion == MessageVersion.Soap12WSAddressing10 && t.StartTransportMessage(It.IsAny<Message>(), null) == Task.FromResult(reply)));
+            transports.Setup(t => t.GetOrCreateClient(It.Is<EndpointInfo>(e => e.Address.EndsWith("8")))).Returns(Mock.Of<ITransport>(t =>
+                t.MessageVersion == MessageVersion.Soap12WSAddressing10 && t.StartTransportMessage(It.IsAny<Message>(), null) == Task.FromResult(fault)));
+            var pipeline = new Mock<IPipelineManager>();
+            pipeline.Setup(p => p.ProcessOutboundRequest(It.IsAny<Message>(), It.IsAny<SubscriptionDetail>())).Returns((Message m, SubscriptionDetail d) => m);
+            pipeline.Setup(p => p.ProcessInboundResponse(It.IsAny<Message>(), It.IsAny<SubscriptionDetail>())).Returns((Message m, SubscriptionDetail d) => m);
+            var configuration = Mock.Of<IInternalConfiguration>(c => c.MaxDegreeOfParallelism == -1 && c.CorrelationTimeoutMs == 30000);
+            var queueManager = new QueueManager(_logger, new QueueFactory(configuration, _counters.Object));
+            var factory = new MessageFactory();
+            new RoutingManager(_logger, queueManager, new CorrelationManager(_logger, queueManager, configuration), new IMessageProcessor[]
+            {
+                Mock.Of<IMessageProcessor>(p => p.ProcessingStep == MessageProcessorEnum.ReceivePort),
+                new DbMessageProcessor(_logger, _counters.Object, factory, queueManager, _helper),
+                new DeliverySendPort(_logger, _counters.Object, factory, pipeline.Object, queueManager, transports.Object),
+                new DbErrorProcessor(_logger, _helper),
+            });
 
-            new DbErrorProcessor(_logger, _helper).ProcessMessage(context.Object);
+            var publisher = new DbMessagePublisher(_logger, _counters.Object, factory, queueManager, _helper);
+            publisher.Enable();
+            string call;
+            var made = new List<string>();
+            while (calls.TryTake(out call, made.Count < 2 ? 10000 : 500))
+            {
+                made.Add(call);
+            }
+            publisher.Disable();
 
-            context.Verify(c => c.Abort());
-            Assert.NotEmpty(_fragments);
-            _repository.Verify(r => r.CreateErrorMessage(1L, It.Is<byte[]>(b => b.SequenceEqual(header.GetByteArray())), Environment.MachineName, It.IsAny<int>(), AppDomain.CurrentDomain.Id, 3, error));
+            Assert.Equal(new[] { "complete 7", "error after 3: refused" }, made.OrderBy(c => c));
+            _repository.Verify(r => r.RollbackEntry(8L, It.IsAny<FaultException>()));
         }
 
         [Fact]

@@ -73,6 +73,10 @@ namespace PririRio.Routing
                         Process(MessageProcessorEnum.DeliverySendPort, messageContext);
                         break;
                     case MessageDirectionEnum.InboundResponse:
+                        // The response ends the delivery: the store completes what it holds of it
+                        // (a queue entry) before the publisher hears of the response.
+                        messageContext.ProcessingData.MessageDirection = MessageDirectionEnum.End;
+                        Process(MessageProcessorEnum.PersistenceSendPort, messageContext);
                         IMessageContext publisherMessageContext;
                         if (messageContext.ProcessingData.IsPublisherRequestResponse
                             && CorrelationManager.TrySatisfyInboundCorrelation(messageContext, out publisherMessageContext))

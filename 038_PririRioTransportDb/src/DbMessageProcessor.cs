@@ -1,5 +1,6 @@
 namespace PririRio.Transport.Db
 {
+    using System.Linq;
     using System.Reflection;
     using System.Transactions;
 
@@ -66,6 +67,16 @@ namespace PririRio.Transport.Db
                 if (queueEntryId.HasValue)
                 {
                     MessageRepositoryHelper.RollbackEntry(queueEntryId.Value, messageContext.Exception);
+
+                    // Dequeue no longer picks an entry whose attempts are used up: after the last
+                    // one the context takes the retry path of in-memory deliveries, which hands it
+                    // to the error step.
+                    object deliveryAttemptCount;
+                    if (messageContext.GetProperty(RoutingHeader.DeliveryAttemptCountKey, out deliveryAttemptCount)
+                        && (int)deliveryAttemptCount + 1 >= messageContext.RoutingHeaders.First().SubscriptionDetail.MaxDeliveryAttemptCount)
+                    {
+                        QueueManager.ProcessRetry(messageContext);
+                    }
                 }
 
                 return;

@@ -185,6 +185,9 @@ namespace PririRio.Transport.Db
                 // set the entryId
                 messageContext.SetProperty(QueueEntryIdKey, qe.Id);
 
+                // and the attempts made so far, by which DbMessageProcessor tells the last one
+                messageContext.SetProperty(RoutingHeader.DeliveryAttemptCountKey, qe.DeliveryAttemptCount);
+
                 // Increment the Message Direction
                 messageContext.ProcessingData.MessageDirection++;
 

@@ -93,6 +93,9 @@ namespace PririRio.Transport.Db
 
         public void EnqueueEntry(long messageId, RoutingHeader routingHeader)
         {
+            // The stored header carries the entry's attempt limit, so the last failed attempt can
+            // be told when the entry comes back.
+            routingHeader.SubscriptionDetail.MaxDeliveryAttemptCount = routingHeader.SubscriptionDetail.MaxDeliveryAttemptCount ?? Configuration.DefaultMaxDeliveryAttemptCount;
             MessageRepository.EnqueueEntry(
                 messageId,
                 routingHeader.GetByteArray(),

@@ -113,6 +113,18 @@ namespace PririRio.Messages
         }
 
         /// <summary>
+        /// Takes over the properties of the request a response or fault answers (such as the
+        /// queue entry id and the delivery attempts).
+        /// </summary>
+        internal void CopyProperties(MessageContext request)
+        {
+            foreach (var property in request._properties)
+            {
+                _properties[property.Key] = property.Value;
+            }
+        }
+
+        /// <summary>
         /// Rolls back the transaction and fails the publisher's task with the context's exception.
         /// </summary>
         public void Abort()

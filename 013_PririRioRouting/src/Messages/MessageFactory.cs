@@ -79,6 +79,7 @@ namespace PririRio.Messages
                 routingHeaders, requestMessageContext.Transaction, requestMessageContext.PublisherTcs,
                 requestMessageContext.EvaluationResult, requestMessageContext.ReceivePortInfo);
             messageContext.ResponseMessage = new BufferedMessage(response, MaxBufferSize);
+            messageContext.CopyProperties((MessageContext)requestMessageContext);
             return messageContext;
         }
 

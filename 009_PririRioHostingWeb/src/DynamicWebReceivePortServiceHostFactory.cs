@@ -14,9 +14,9 @@ namespace PririRio.Hosting.Web {
 
     private const string InvalidConstructorString = "The DynamicWebReceivePortServiceHostFactory must be constructed with the proper arguments: PublisherId and ReceivePortId";
 
-    private ISubscriptionConfigurationManager SubscriptionConfigurationManager { get { return DependencyManager.Instance.Resolve<ISubscriptionConfigurationManager>(); } }
-    private IReceivePortServiceHostFactory ReceivePortServiceHostFactory { get { return DependencyManager.Instance.Resolve<IReceivePortServiceHostFactory>(); } }
-    private IServiceHostManager ServiceHostManager { get { return DependencyManager.Instance.Resolve<IServiceHostManager>(); } }
+    private ISubscriptionConfigurationManager SubscriptionConfigurationManager { get { return DependencyManager.InitializedInstance.Resolve<ISubscriptionConfigurationManager>(); } }
+    private IReceivePortServiceHostFactory ReceivePortServiceHostFactory { get { return DependencyManager.InitializedInstance.Resolve<IReceivePortServiceHostFactory>(); } }
+    private IServiceHostManager ServiceHostManager { get { return DependencyManager.InitializedInstance.Resolve<IServiceHostManager>(); } }
 
     /// <summary>
     /// Called by WCF activation with the constructor string written by

@@ -15,8 +15,8 @@ namespace PririRio.Hosting
         public override ServiceHostBase CreateServiceHost(string constructorString, Uri[] baseAddresses)
         {
             // The logger comes from the global dependency manager because this factory is created
-            // without constructor arguments.
-            var host = new StaticServiceHost<CbrService>(DependencyManager.Instance.Resolve<ILogger>(), baseAddresses);
+            // without constructor arguments; the first host IIS asks for initializes the composition.
+            var host = new StaticServiceHost<CbrService>(DependencyManager.InitializedInstance.Resolve<ILogger>(), baseAddresses);
             return host;
         }
     }

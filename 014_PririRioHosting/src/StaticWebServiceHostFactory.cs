@@ -14,7 +14,7 @@ namespace PririRio.Hosting
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
             // The service type is passed through, so any web service type can be hosted.
-            var host = new StaticWebServiceHost(DependencyManager.Instance.Resolve<ILogger>(), serviceType, baseAddresses);
+            var host = new StaticWebServiceHost(DependencyManager.InitializedInstance.Resolve<ILogger>(), serviceType, baseAddresses);
             return host;
         }
     }

@@ -22,5 +22,17 @@ namespace PririRio.Composition.Interfaces
         }, true);
 
         public static IDependencyManager Instance => _instance.Value;
+
+        /// <summary>
+        /// The instance after its initialization has run, once per app domain: under IIS, where no
+        /// Main calls Initialize, the service host factories reach the composition through this.
+        /// </summary>
+        private static readonly Lazy<IDependencyManager> _initializedInstance = new Lazy<IDependencyManager>(() =>
+        {
+            Instance.Initialize();
+            return Instance;
+        }, true);
+
+        public static IDependencyManager InitializedInstance => _initializedInstance.Value;
     }
 }

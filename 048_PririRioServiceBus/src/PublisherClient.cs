@@ -159,14 +159,23 @@ namespace PririRio.ServiceBus
         /// <returns>The configure task.</returns>
         public async Task ConfigureAsync()
         {
-            // With no PublisherInfo nothing is configured and ClientTransport stays null; a second
-            // call skips everything because the guard is already 1.
+            // With no PublisherInfo nothing is configured and ClientTransport stays null; a call
+            // after a successful one skips everything because the guard is already 1.
             if (PublisherInfo != null && Interlocked.CompareExchange(ref _guard, 1, 0) == 0)
             {
                 var request = new AddOrUpdatePublishersRequest(PublisherInfo);
-                // The guard is set before this await, so if the call fails the guard stays 1 and a
-                // retry of ConfigureAsync does nothing.
-                var response = await ServiceBusEnvironment.AddOrUpdatePublishersWithResponseAsync(request).ConfigureAwait(false);
+                AddOrUpdatePublishersResponse response;
+                try
+                {
+                    response = await ServiceBusEnvironment.AddOrUpdatePublishersWithResponseAsync(request).ConfigureAwait(false);
+                }
+                catch
+                {
+                    // A failed call resets the guard, so the next ConfigureAsync tries again.
+                    Interlocked.Exchange(ref _guard, 0);
+                    throw;
+                }
+
                 foreach (var endpoint in response.Endpoints)
                 {
                     // Endpoints returned by the service overwrite local ones that have the same

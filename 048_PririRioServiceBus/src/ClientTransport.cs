@@ -2,6 +2,7 @@ namespace PririRio.ServiceBus
 {
     using System;
     using System.ServiceModel.Channels;
+    using System.Threading;
     using System.Threading.Tasks;
     using System.Xml;
 
@@ -19,7 +20,9 @@ namespace PririRio.ServiceBus
         /// Created on first use of Transport, so no transport exists until a message is sent or
         /// MessageVersion is read.
         /// </summary>
-        readonly Lazy<ITransport> _lazyPririRioTransport;
+        Lazy<ITransport> _lazyPririRioTransport;
+
+        readonly Func<ITransport> _createTransport;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ClientTransport"/> class.
@@ -31,7 +34,8 @@ namespace PririRio.ServiceBus
             TransportFactory = new TransportFactory(logger);
             // The endpoint is captured here and cannot be changed later; a different endpoint
             // needs a new ClientTransport.
-            _lazyPririRioTransport = new Lazy<ITransport>(() => TransportFactory.CreateTransport(endpointInfo));
+            _createTransport = () => TransportFactory.CreateTransport(endpointInfo);
+            _lazyPririRioTransport = new Lazy<ITransport>(_createTransport);
         }
 
         /// <summary>
@@ -54,7 +58,19 @@ namespace PririRio.ServiceBus
             {
                 // Lazy<T> defaults to thread-safe publication, so concurrent first callers share
                 // one transport.
-                return _lazyPririRioTransport.Value;
+                var lazyTransport = _lazyPririRioTransport;
+                try
+                {
+                    return lazyTransport.Value;
+                }
+                catch
+                {
+                    // Lazy<T> would rethrow a failed creation for good (under Mono a net.tcp
+                    // channel connects when created, so the host being down fails it): the next
+                    // call creates the transport again.
+                    Interlocked.CompareExchange(ref _lazyPririRioTransport, new Lazy<ITransport>(_createTransport), lazyTransport);
+                    throw;
+                }
             }
         }
 

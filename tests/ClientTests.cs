@@ -49,6 +49,38 @@ namespace PririRio.Tests
             Assert.Equal("AddOrUpdateSubscribers Billing dynamic;AddOrUpdateSubscribers Billing dynamic;RemovePublishers OrderPublisher;RemoveSubscribers Billing", runner.Run());
         }
 
+        [Fact]
+        public void APublisherThatFailedToConfigureWhileTheBusWasDownPublishesOnceItIsUp()
+        {
+            var ordersIn = new EndpointInfo { Id = "OrdersIn", Address = "net.tcp://127.0.0.1:47395/Orders", EndpointName = EndpointNameEnum.NetTcpEndpoint, ExchangeType = ExchangeTypeEnum.OneWay };
+            var bus = new EndpointInfo { Address = "net.tcp://127.0.0.1:47394/ConfigurationService", EndpointName = EndpointNameEnum.NetTcpEndpoint, ExchangeType = ExchangeTypeEnum.TwoWayRequestResponse };
+            var publisher = new PublisherClient(new NullLogger(), new PublisherInfo("Orders", endpointInfos: new[] { ordersIn }), bus);
+            Assert.ThrowsAny<Exception>(() => publisher.ConfigureAsync().Wait());
+
+            var service = new RecordingConfigurationService();
+            var configurationHost = new ServiceHost(service);
+            configurationHost.AddServiceEndpoint(typeof(IConfigurationService), new NetTcpBinding(SecurityMode.None), bus.Address);
+            var orders = new TransportTests.EchoService();
+            var ordersHost = new ServiceHost(orders);
+            ordersHost.AddServiceEndpoint(typeof(IOneWay), new NetTcpBinding(SecurityMode.None), ordersIn.Address);
+            configurationHost.Open();
+            ordersHost.Open();
+            try
+            {
+                publisher.ConfigureAsync().Wait();
+                var body = "<string xmlns=\"http://schemas.microsoft.com/2003/10/Serialization/\">order 1</string>";
+                publisher.PublishMessageAsync(XmlReader.Create(new StringReader(body)), "urn:order", "orders").Wait();
+                Assert.True(orders.Received.Task.Wait(10000));
+                Assert.Equal("order 1", orders.Received.Task.Result);
+                Assert.Equal("AddOrUpdatePublishers Orders", string.Join(";", service.Calls));
+            }
+            finally
+            {
+                ordersHost.Close();
+                configurationHost.Close();
+            }
+        }
+
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
         public class RecordingConfigurationService : IConfigurationService
         {
@@ -61,7 +93,7 @@ namespace PririRio.Tests
             public PririRioAck RemoveReceivePorts(RemoveReceivePortsRequest r) => Record("RemoveReceivePorts");
             public PririRioAck RemoveAllSubscribers(RemoveAllSubscribersRequest r) => Record("RemoveAllSubscribers");
             public PririRioAck RemoveAllPublishers(RemoveAllPublishersRequest r) => Record("RemoveAllPublishers");
-            public AddOrUpdatePublishersResponse AddOrUpdatePublishers(AddOrUpdatePublishersRequest r) => throw new NotImplementedException();
+            public AddOrUpdatePublishersResponse AddOrUpdatePublishers(AddOrUpdatePublishersRequest r) { Record("AddOrUpdatePublishers " + string.Join(",", r.Publishers.Select(p => p.Id))); return new AddOrUpdatePublishersResponse(); }
             public SubscriberConfiguration GetSubscriberConfiguration() => throw new NotImplementedException();
             public PublisherConfiguration GetPublisherConfiguration() => throw new NotImplementedException();
         }

@@ -116,8 +116,10 @@ namespace PririRio.ServiceBus
         public Task SendMessageAsync(XmlReader reader, string action, string topic = null)
         {
             // With a reader the action has no fallback, and a null topic means no topic header is
-            // added.
-            var requestMessage = Message.CreateMessage(MessageVersion, action, reader);
+            // added. The body is read into a buffer first, so XML that is not well formed fails
+            // here: under Mono a message that fails while the channel writes it leaves the channel's
+            // session strings behind, and the channel's later messages are lost.
+            var requestMessage = Message.CreateMessage(MessageVersion, action, reader).CreateBufferedCopy(int.MaxValue).CreateMessage();
             return SendMessageAsync(requestMessage, topic);
         }
 

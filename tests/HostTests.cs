@@ -104,6 +104,8 @@ namespace PririRio.Tests
             // A configuration change that comes while the receive ports are being updated is applied
             // by the next periodic reload.
             config = config.Replace("reinitializationIntervalMs=\"60000\"", "reinitializationIntervalMs=\"1000\"");
+            // A two-way request without an answer fails after 5 s instead of 30 s.
+            config = config.Replace("correlationTimeoutMs=\"30000\"", "correlationTimeoutMs=\"5000\"");
             config = Regex.Replace(config, "key=\"HostCbrService\" value=\"[^\"]*\"", "key=\"HostCbrService\" value=\"" + hostCbrService + "\"");
             config = Regex.Replace(config, "key=\"HostRoutingService\" value=\"[^\"]*\"", "key=\"HostRoutingService\" value=\"" + hostRoutingService + "\"");
             File.WriteAllText(file, config);
@@ -316,6 +318,59 @@ namespace PririRio.Tests
             Assert.Equal("R:question", Take(services[3]));
             string none;
             Assert.False(services[2].Received.TryTake(out none, 1000));
+        }
+
+        /// <summary>
+        /// More configuration clients than Mono's default of 10 sessions, each keeping its session; more
+        /// messages to one subscriber than its 10 sessions; a removal of one of X's subscriptions after X was
+        /// added to a configuration that was not empty.
+        /// </summary>
+        [Fact]
+        public void EveryClientAndMessageIsServed_AndARemovedSubscriptionNoLongerMatches()
+        {
+            StartHost();
+            var clients = Enumerable.Range(0, 12).Select(i => ConfigurationService()).ToList();
+            clients.ForEach(c => c.GetPublisherConfiguration());
+            var x = new Subscriber { Name = "X" };
+            var subscriber = Subscribe(x, "X", "urn:ping");
+            subscriber.AddFilterInfos(new FilterInfo("g", FilterTypeEnum.Action, "urn:other"));
+            subscriber.AddSubscriptionInfo(new SubscriptionDetail("X", "t", "t", "e", false), "g");
+            var configuration = ConfigurationService();
+            configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(Subscribe(new Subscriber(), "Y", "urn:y")));
+            configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(subscriber));
+            var publisher = Channel<IOneWayClient>(Address("47101", "OneWay"));
+            for (var i = 0; i < 15; i++)
+            {
+                publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
+            }
+            Assert.Equal(Enumerable.Repeat("X:ping", 15), Enumerable.Range(0, 15).Select(i => Take(x)));
+
+            configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("X", "s"));
+            publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
+            publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:other", "other"));
+
+            Assert.Equal("X:other", Take(x));
+            string none;
+            Assert.False(x.Received.TryTake(out none, 1000));
+        }
+
+        [Fact]
+        public void TwoWayRequest_ToSubscriberThatIsDown_FailsAtCorrelationTimeout_AndOneWithoutSubscriberIsLoggedOnce()
+        {
+            StartHost();
+            var down = Subscribe(new Subscriber(), "D", "urn:down", true);
+            down.EndpointInfoDictionary["e"].Address = "net.tcp://127.0.0.1:" + FreePort() + "/D";
+            ConfigurationService().AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(down));
+            var publisher = Channel<ITwoWayClient>(Address("47102", "TwoWay"));
+
+            var none = Assert.ThrowsAny<FaultException>(() => publisher.Request(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:none", "q")));
+            var fault = Assert.ThrowsAny<FaultException>(() => publisher.Request(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:down", "q")));
+
+            Assert.Contains("No Subscriptions for Action: urn:none", none.Message);
+            Assert.Contains("No response was produced within the specified timeout", fault.Message);
+            Thread.Sleep(1000);
+            var log = File.ReadAllText(Path.Combine(_folder, "PririRio.Host.log"));
+            Assert.Single(Regex.Matches(log, "ERROR for Action: urn:none").Cast<Match>());
         }
 
         /// <summary>The monitoring registrations of the composition, for a domain of its own.</summary>

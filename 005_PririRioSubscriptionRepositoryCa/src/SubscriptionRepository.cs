@@ -107,6 +107,10 @@ namespace PririRio.SubscriptionRepository.Cache
 					if( !subscriptionRemoved )
 						return;
 
+					// A newer time has the evaluators rebuild the subscriber's filters, as an
+					// update does.
+					subscriber.ModificationDateTimeUtc = System.DateTime.UtcNow;
+
 					if( SubscriberCacheItemConfiguration.TimeToLiveSecs <= 0 )
 						CacheManager.Add<SubscriberConfiguration>( SubscriberCacheItemConfiguration.CacheItemName, cacheItem );
 					else

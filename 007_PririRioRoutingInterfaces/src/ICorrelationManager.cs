@@ -12,5 +12,9 @@ namespace PririRio.Routing.Interfaces {
         /// </summary>
         bool TrySatisfyInboundCorrelation(IMessageContext messageContext, out IMessageContext correlatedMessageContext);
         bool TrySatisfyOutboundCorrelation(IMessageContext messageContext, out IMessageContext correlatedMessageContext);
+        /// <summary>
+        /// Ends the inbound correlation of a context that will get no response.
+        /// </summary>
+        bool TryRemoveInboundCorrelation(IMessageContext messageContext);
 	}
 }

@@ -5,7 +5,8 @@ using PririRio.Transport.Interfaces;
 namespace PririRio.Routing.Interfaces {
     public interface ITransportManager {
         /// <summary>
-        /// Returns the existing transport for this endpoint, or creates one first.
+        /// Returns a new transport for this endpoint; the caller disposes it (when it is
+        /// IDisposable) once its send is over.
         /// </summary>
         ITransport GetOrCreateClient(EndpointInfo key);
     }

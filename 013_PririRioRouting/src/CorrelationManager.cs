@@ -149,6 +149,19 @@ namespace PririRio.Routing
 			return true;
 		}
 
+		public bool TryRemoveInboundCorrelation(IMessageContext messageContext)
+		{
+			TimeoutHelper<IMessageContext> timeoutHelper;
+			if (!InboundCorrelationDictionary.TryRemove(messageContext.ProcessingData.CorrelationId, out timeoutHelper))
+			{
+				return false;
+			}
+
+			// Completing stops the timeout.
+			timeoutHelper.Complete();
+			return true;
+		}
+
         /// <summary>
         /// Called on both timeout and completion; only the timeout event acts.
         /// </summary>

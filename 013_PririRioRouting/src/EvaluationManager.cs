@@ -29,6 +29,7 @@ namespace PririRio.Routing
 		public EvaluationManager(ILogger logger,
             IMessageFactory messageFactory, 
             IQueueManager queueManager,
+            ICorrelationManager correlationManager,
 			ISubscriptionConfigurationManager subscriptionConfigurationManager,
             IInternalConfiguration configuration,
             IEvaluator<SubscriberConfiguration>[] subscriptionEvaluators)
@@ -36,6 +37,7 @@ namespace PririRio.Routing
             Logger = logger;
             MessageFactory = messageFactory;
             QueueManager = queueManager;
+            CorrelationManager = correlationManager;
             SubscriptionEvaluators = subscriptionEvaluators;
 			Configuration = configuration;
 			// The handler stays attached for the life of the configuration manager, which
@@ -48,6 +50,7 @@ namespace PririRio.Routing
 		private ILogger Logger { get; set; }
         private IMessageFactory MessageFactory { get; set; }
         private IQueueManager QueueManager { get; set; }
+        private ICorrelationManager CorrelationManager { get; set; }
         private IEvaluator<SubscriberConfiguration>[] SubscriptionEvaluators { get; set; }
 		private IInternalConfiguration Configuration { get; set; }
 
@@ -158,6 +161,8 @@ namespace PririRio.Routing
                 // a message with no subscribers gets no subscriber contexts.
                 if (messageContext.ThrowOnNoSubscriptions)
                 {
+                    // No response will come, so the correlation started for one ends here.
+                    CorrelationManager.TryRemoveInboundCorrelation(messageContext);
                     var routingException = new RoutingException(message);
                     messageContext.Exception = routingException;
                 }

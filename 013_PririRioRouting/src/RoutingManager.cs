@@ -119,7 +119,8 @@ namespace PririRio.Routing
         /// <summary>
         /// Counts the failed delivery in the context's DeliveryAttemptCount; while the
         /// subscription allows more attempts, the context is delivered again after its
-        /// DeliveryAttemptIntervalSecs, otherwise it goes to the error step.
+        /// DeliveryAttemptIntervalSecs, otherwise it goes to the error step. The publisher's own
+        /// context is failed instead.
         /// </summary>
         private void DequeueRetry(IMessageContext messageContext)
         {
@@ -135,6 +136,17 @@ namespace PririRio.Routing
                 if (subscriptionDetail == null || deliveryAttemptCount >= subscriptionDetail.MaxDeliveryAttemptCount.GetValueOrDefault())
                 {
                     Process(MessageProcessorEnum.ErrorManager, messageContext);
+                    return;
+                }
+
+                // A context still Received (or Discard) is the publisher's own, whose deliveries
+                // are contexts of their own: it comes here when its correlation timed out and has
+                // nothing to deliver again, so it is failed and the publisher gets the exception.
+                var direction = messageContext.ProcessingData.MessageDirection;
+                if (direction == MessageDirectionEnum.Received || direction == MessageDirectionEnum.Discard)
+                {
+                    Logger.LogWarning(MethodBase.GetCurrentMethod(), "Failing the publisher's {0}: {1}", messageContext, messageContext.Exception?.Message);
+                    messageContext.Abort();
                     return;
                 }
 

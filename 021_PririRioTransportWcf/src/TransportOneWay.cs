@@ -8,7 +8,7 @@ using PririRio.Transport.Interfaces;
 
 namespace PririRio.Transport.Wcf
 {
-  public class TransportOneWay : ITransport
+  public class TransportOneWay : ITransport, IDisposable
   {
     public TransportOneWay(ILogger logger, IOneWay client, MessageVersion messageVersion)
     {
@@ -57,5 +57,13 @@ namespace PririRio.Transport.Wcf
     }
 
     #endregion
+
+    /// <summary>
+    /// Closes the client, which ends its session with the service.
+    /// </summary>
+    public void Dispose()
+    {
+      ((OneWayClient)Client).Close();
+    }
   }
 }

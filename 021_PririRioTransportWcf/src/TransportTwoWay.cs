@@ -8,7 +8,7 @@ using PririRio.Transport.Interfaces;
 
 namespace PririRio.Transport.Wcf
 {
-  public class TransportTwoWay : ITransport
+  public class TransportTwoWay : ITransport, IDisposable
   {
     public TransportTwoWay(ILogger logger, ITwoWay client, MessageVersion messageVersion)
     {
@@ -59,6 +59,14 @@ namespace PririRio.Transport.Wcf
             throw;
         }
       return response;
+    }
+
+    /// <summary>
+    /// Closes the client, which ends its session with the service.
+    /// </summary>
+    public void Dispose()
+    {
+      ((TwoWayClient)Client).Close();
     }
   }
 }

@@ -167,6 +167,9 @@ namespace PririRio.Routing.SendPorts
 				                  	finally 
 				                  	{
 				                  		oc.Complete();
+				                  		// The client is this delivery's own: closing it ends
+				                  		// its session at the subscriber.
+				                  		(client as IDisposable)?.Dispose();
 				                  	}								
 				                  }, TaskContinuationOptions.OnlyOnRanToCompletion);
 
@@ -185,6 +188,7 @@ namespace PririRio.Routing.SendPorts
                                   	finally 
                                   	{
                                   		oc.Complete();
+                                  		(client as IDisposable)?.Dispose();
                                   	}								
                                   }, TaskContinuationOptions.OnlyOnFaulted);
 			}

@@ -11,12 +11,6 @@ namespace PririRio.Routing.SendPorts
 {
 	public class TransportManager : ITransportManager
 	{
-		/// <summary>
-		/// Keyed by endpoint Id, ignoring case, through EndpointInfoComparer.
-		/// </summary>
-		private readonly Dictionary<EndpointInfo,ITransport> Transports = new Dictionary<EndpointInfo, ITransport>(new EndpointInfoComparer());
-		private readonly object _transportsLockObject = new object();
-		
 		private TransportManager(ILogger logger)
 		{
 			TransportFactories = new Dictionary<string, ITransportFactory>();
@@ -37,8 +31,9 @@ namespace PririRio.Routing.SendPorts
 		private IDictionary<string, ITransportFactory> TransportFactories { get; set; }
 
 		/// <summary>
-		/// Looks up the dictionary without the lock first, then checks again under the lock before
-		/// creating a transport.
+		/// Creates a new transport on every call and keeps none, so no message goes through the
+		/// client of an endpoint's old address or of another subscriber's endpoint with the same
+		/// Id. The caller closes (disposes) it when its send is over, which ends its session.
 		/// </summary>
 		public ITransport GetOrCreateClient(EndpointInfo key)
 		{
@@ -46,24 +41,12 @@ namespace PririRio.Routing.SendPorts
 
 			try
 			{
-				ITransport transport;
-				if (!this.Transports.TryGetValue(key, out transport))
-				{
-					// An unknown transport name fails with ConfigurationErrorsException, which is
-					// logged and rethrown like any other failure.
-					if (!TransportFactories.ContainsKey(key.TransportName))
-						throw new ConfigurationErrorsException(string.Format("Could not find TransportFactory for transport {0}", key.TransportName));
+				// An unknown transport name fails with ConfigurationErrorsException, which is
+				// logged and rethrown like any other failure.
+				if (!TransportFactories.ContainsKey(key.TransportName))
+					throw new ConfigurationErrorsException(string.Format("Could not find TransportFactory for transport {0}", key.TransportName));
 
-					lock (_transportsLockObject)
-					{
-						if(!this.Transports.TryGetValue(key, out transport))
-						{
-							transport = TransportFactories[key.TransportName].CreateTransport(key);
-						}
-					}
-				}
-
-				return transport;
+				return TransportFactories[key.TransportName].CreateTransport(key);
 			}
 			catch(Exception ex)
 			{

@@ -30,5 +30,24 @@ namespace PririRio.ServiceModel
         {
             get { return ChannelFactory.Endpoint.Binding.MessageVersion; }
         }
+
+        /// <summary>
+        /// Closes the channel, which ends its session with the service, and its factory; a
+        /// channel that cannot be closed (a faulted one) is aborted.
+        /// </summary>
+        public void Close()
+        {
+            var channel = (ICommunicationObject)Contract;
+            try
+            {
+                channel.Close();
+                ChannelFactory.Close();
+            }
+            catch (System.Exception)
+            {
+                channel.Abort();
+                ChannelFactory.Abort();
+            }
+        }
     }
 }

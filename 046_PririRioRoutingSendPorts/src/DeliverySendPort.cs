@@ -61,6 +61,7 @@ namespace PririRio.Routing.SendPorts
 
 			var oc = PerformanceCounterFactory.CreateOperationCounter(DeliverySendPort.OperationCounterName);
 			oc.Start();
+			PririRio.Transport.Interfaces.ITransport client = null;
 			try
 			{
 				// Only the first routing header is used. The message context is expected to carry
@@ -86,7 +87,7 @@ namespace PririRio.Routing.SendPorts
 
 				// The client's MessageVersion decides the format of the message built next, so the
 				// client has to be fetched first.
-				var client = TransportManager.GetOrCreateClient(endpoint);
+				client = TransportManager.GetOrCreateClient(endpoint);
 
 				var message = MessageFactory.CreateServiceModelMessage(messageContext,
 												                       routingHeader,
@@ -195,8 +196,9 @@ namespace PririRio.Routing.SendPorts
 			catch
 			{
 				// This is reached only by synchronous failures, before either continuation has
-				// been attached.
+				// been attached; the delivery's own client is closed here then.
 				oc.Abort();
+				(client as IDisposable)?.Dispose();
 				throw;
 			}
 		}

@@ -72,13 +72,26 @@ namespace PririRio.Tests
             }
         }
 
-        private static int FreePort()
+        private static readonly HashSet<int> HandedOut = new HashSet<int>();
+
+        /// <summary>
+        /// A free port that no caller in this domain got before: a port handed out stays free until
+        /// its user binds it, so another caller could get the same one (then a receive port's host
+        /// cannot open and its port stays open after the receive port is removed).
+        /// </summary>
+        internal static int FreePort()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            while (true)
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                lock (HandedOut)
+                {
+                    if (HandedOut.Add(port)) return port;
+                }
+            }
         }
 
         /// <summary>The host's port for one of the ports of the shipped config (471xx).</summary>
@@ -322,8 +335,8 @@ namespace PririRio.Tests
 
         /// <summary>
         /// More configuration clients than Mono's default of 10 sessions, each keeping its session; more
-        /// messages to one subscriber than its 10 sessions; a removal of one of X's subscriptions after X was
-        /// added to a configuration that was not empty.
+        /// messages to one subscriber, one after another, than its 10 sessions; a removal of one of X's
+        /// subscriptions after X was added to a configuration that was not empty.
         /// </summary>
         [Fact]
         public void EveryClientAndMessageIsServed_AndARemovedSubscriptionNoLongerMatches()
@@ -339,11 +352,13 @@ namespace PririRio.Tests
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(Subscribe(new Subscriber(), "Y", "urn:y")));
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(subscriber));
             var publisher = Channel<IOneWayClient>(Address("47101", "OneWay"));
-            for (var i = 0; i < 15; i++)
+            // One at a time: under Mono a message whose connection comes while the subscriber accepts
+            // another, or while its instance context opens, can be lost (README).
+            Assert.Equal(Enumerable.Repeat("X:ping", 15), Enumerable.Range(0, 15).Select(i =>
             {
                 publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
-            }
-            Assert.Equal(Enumerable.Repeat("X:ping", 15), Enumerable.Range(0, 15).Select(i => Take(x)));
+                return Take(x);
+            }).ToList());
 
             configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("X", "s"));
             publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading.Tasks;
@@ -41,14 +39,6 @@ namespace PririRio.Tests
             }
         }
 
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
 
         static EndpointInfo Endpoint(string address, ExchangeTypeEnum exchangeType, EndpointNameEnum endpointName = EndpointNameEnum.NetTcpEndpoint)
         {
@@ -58,8 +48,8 @@ namespace PririRio.Tests
         [Fact]
         public void WcfTransportSendsOneWayAndGetsTheReplyOfATwoWayRequest()
         {
-            var oneWay = Endpoint("net.tcp://127.0.0.1:" + FreePort() + "/oneway", ExchangeTypeEnum.OneWay);
-            var twoWay = Endpoint("net.tcp://127.0.0.1:" + FreePort() + "/twoway", ExchangeTypeEnum.TwoWayRequestResponse);
+            var oneWay = Endpoint("net.tcp://127.0.0.1:" + HostTests.FreePort() + "/oneway", ExchangeTypeEnum.OneWay);
+            var twoWay = Endpoint("net.tcp://127.0.0.1:" + HostTests.FreePort() + "/twoway", ExchangeTypeEnum.TwoWayRequestResponse);
             var service = new EchoService();
             var host = new ServiceHostFactory().CreateServiceHost(service, oneWay, twoWay);
             host.Open();

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNet.SignalR.Hubs;
@@ -81,10 +80,7 @@ namespace PririRio.Tests
 
             public OwinHost()
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                BaseAddress = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/PririRio/";
-                probe.Stop();
+                BaseAddress = "http://127.0.0.1:" + HostTests.FreePort() + "/PririRio/";
                 var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
                 File.WriteAllText(file, @"<configuration>
   <configSections><section name=""unity"" type=""Microsoft.Practices.Unity.Configuration.UnityConfigurationSection, Microsoft.Practices.Unity.Configuration""/></configSections>

@@ -352,12 +352,15 @@ namespace PririRio.Tests
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(Subscribe(new Subscriber(), "Y", "urn:y")));
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(subscriber));
             var publisher = Channel<IOneWayClient>(Address("47101", "OneWay"));
-            // One at a time: under Mono a message whose connection comes while the subscriber accepts
-            // another, or while its instance context opens, can be lost (README).
+            // One at a time, half a second apart: under Mono a message that comes while the subscriber's
+            // instance context opens is lost, and a connection that comes as its listener starts waiting
+            // for the next one waits for yet another connection (README).
             Assert.Equal(Enumerable.Repeat("X:ping", 15), Enumerable.Range(0, 15).Select(i =>
             {
                 publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
-                return Take(x);
+                var received = Take(x);
+                Thread.Sleep(500);
+                return received;
             }).ToList());
 
             configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("X", "s"));

@@ -224,9 +224,19 @@ namespace PririRio.Tests
             return false;
         }
 
-        private static string Take(Subscriber subscriber)
+        /// <summary>
+        /// The subscriber's next message, within 20 s. Under Mono a connection that comes just as the
+        /// subscriber's listener starts waiting for the next one waits for another connection (README):
+        /// with an address, one more connection is made there after 2 s without a message.
+        /// </summary>
+        private static string Take(Subscriber subscriber, string address = null)
         {
             string item;
+            if (address != null)
+            {
+                if (subscriber.Received.TryTake(out item, 2000)) return item;
+                Listening(address);
+            }
             return subscriber.Received.TryTake(out item, 20000) ? item : null;
         }
 
@@ -335,8 +345,8 @@ namespace PririRio.Tests
 
         /// <summary>
         /// More configuration clients than Mono's default of 10 sessions, each keeping its session; more
-        /// messages to one subscriber, one after another, than its 10 sessions; a removal of one of X's
-        /// subscriptions after X was added to a configuration that was not empty.
+        /// messages to one subscriber than its 10 sessions; a removal of one of X's subscriptions after X was
+        /// added to a configuration that was not empty.
         /// </summary>
         [Fact]
         public void EveryClientAndMessageIsServed_AndARemovedSubscriptionNoLongerMatches()
@@ -352,22 +362,22 @@ namespace PririRio.Tests
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(Subscribe(new Subscriber(), "Y", "urn:y")));
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(subscriber));
             var publisher = Channel<IOneWayClient>(Address("47101", "OneWay"));
-            // One at a time, half a second apart: under Mono a message that comes while the subscriber's
-            // instance context opens is lost, and a connection that comes as its listener starts waiting
-            // for the next one waits for yet another connection (README).
-            Assert.Equal(Enumerable.Repeat("X:ping", 15), Enumerable.Range(0, 15).Select(i =>
+            var address = subscriber.EndpointInfoDictionary["e"].Address;
+            // X's instance context is opened by a first message alone: under Mono a message that comes
+            // while it opens is lost (README).
+            publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
+            Assert.Equal("X:ping", Take(x, address));
+            for (var i = 0; i < 15; i++)
             {
                 publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
-                var received = Take(x);
-                Thread.Sleep(500);
-                return received;
-            }).ToList());
+            }
+            Assert.Equal(Enumerable.Repeat("X:ping", 15), Enumerable.Range(0, 15).Select(i => Take(x, address)));
 
             configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("X", "s"));
             publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
             publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:other", "other"));
 
-            Assert.Equal("X:other", Take(x));
+            Assert.Equal("X:other", Take(x, address));
             string none;
             Assert.False(x.Received.TryTake(out none, 1000));
         }

@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
@@ -80,11 +78,7 @@ namespace PririRio.Tests
 
             private static string TcpAddress(string path)
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                return "net.tcp://127.0.0.1:" + port + "/" + path;
+                return "net.tcp://127.0.0.1:" + HostTests.FreePort() + "/" + path;
             }
 
             /// <summary>

@@ -39,7 +39,6 @@ namespace PririRio.Tests
             }
         }
 
-
         static EndpointInfo Endpoint(string address, ExchangeTypeEnum exchangeType, EndpointNameEnum endpointName = EndpointNameEnum.NetTcpEndpoint)
         {
             return new EndpointInfo { Address = address, EndpointName = endpointName, ExchangeType = exchangeType};

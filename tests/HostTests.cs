@@ -8,8 +8,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using PririRio.Composition.Interfaces;
 using PririRio.ConfigurationService.Interfaces;
 using PririRio.DataContracts;
@@ -183,11 +185,15 @@ namespace PririRio.Tests
             return new EndpointInfo { Id = "e", Address = address, EndpointName = EndpointNameEnum.NetTcpEndpoint, ExchangeType = exchangeType, TransportType = TransportTypeEnum.WcfTransport };
         }
 
-        /// <summary>A subscriber service in this process and its subscription on the action.</summary>
-        private SubscriberInfo Subscribe(Subscriber service, string name, string action, bool twoWay = false)
+        /// <summary>
+        /// A subscriber service in this process, serving at most the given number of sessions at once
+        /// (Mono's default is 10), and its subscription on the action.
+        /// </summary>
+        private SubscriberInfo Subscribe(Subscriber service, string name, string action, bool twoWay = false, int sessions = 10)
         {
             var address = "net.tcp://127.0.0.1:" + FreePort() + "/" + name;
             var host = new ServiceHost(service);
+            host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = sessions });
             host.AddServiceEndpoint(twoWay ? typeof(ITwoWayClient) : typeof(IOneWayClient), new NetTcpBinding(SecurityMode.None), address);
             host.Open();
             _subscriberHosts.Add(host);
@@ -227,7 +233,8 @@ namespace PririRio.Tests
         /// <summary>
         /// The subscriber's next message, within 20 s. Under Mono a connection that comes just as the
         /// subscriber's listener starts waiting for the next one waits for another connection (README):
-        /// with an address, one more connection is made there after 2 s without a message.
+        /// with an address, one more session is opened and closed there after 2 s without a message
+        /// (a bare TCP connection would hold one of the subscriber's sessions for good).
         /// </summary>
         private static string Take(Subscriber subscriber, string address = null)
         {
@@ -235,7 +242,13 @@ namespace PririRio.Tests
             if (address != null)
             {
                 if (subscriber.Received.TryTake(out item, 2000)) return item;
-                Listening(address);
+                // Mono's Open waits for the subscriber with no timeout, so it is not waited for.
+                Task.Run(() =>
+                {
+                    var session = (ICommunicationObject)Channel<IOneWayClient>(address);
+                    session.Open();
+                    session.Close();
+                });
             }
             return subscriber.Received.TryTake(out item, 20000) ? item : null;
         }
@@ -345,8 +358,8 @@ namespace PririRio.Tests
 
         /// <summary>
         /// More configuration clients than Mono's default of 10 sessions, each keeping its session; more
-        /// messages to one subscriber than its 10 sessions; a removal of one of X's subscriptions after X was
-        /// added to a configuration that was not empty.
+        /// messages to one subscriber than the 2 sessions it serves at once; a removal of one of X's
+        /// subscriptions after X was added to a configuration that was not empty.
         /// </summary>
         [Fact]
         public void EveryClientAndMessageIsServed_AndARemovedSubscriptionNoLongerMatches()
@@ -355,7 +368,7 @@ namespace PririRio.Tests
             var clients = Enumerable.Range(0, 12).Select(i => ConfigurationService()).ToList();
             clients.ForEach(c => c.GetPublisherConfiguration());
             var x = new Subscriber { Name = "X" };
-            var subscriber = Subscribe(x, "X", "urn:ping");
+            var subscriber = Subscribe(x, "X", "urn:ping", sessions: 2);
             subscriber.AddFilterInfos(new FilterInfo("g", FilterTypeEnum.Action, "urn:other"));
             subscriber.AddSubscriptionInfo(new SubscriptionDetail("X", "t", "t", "e", false), "g");
             var configuration = ConfigurationService();
@@ -367,11 +380,11 @@ namespace PririRio.Tests
             // while it opens is lost (README).
             publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
             Assert.Equal("X:ping", Take(x, address));
-            for (var i = 0; i < 15; i++)
+            for (var i = 0; i < 4; i++)
             {
                 publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
             }
-            Assert.Equal(Enumerable.Repeat("X:ping", 15), Enumerable.Range(0, 15).Select(i => Take(x, address)));
+            Assert.Equal(Enumerable.Repeat("X:ping", 4), Enumerable.Range(0, 4).Select(i => Take(x, address)));
 
             configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("X", "s"));
             publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));

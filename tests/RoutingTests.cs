@@ -172,12 +172,21 @@ namespace PririRio.Tests
                     Message.CreateMessage(MessageVersion.Default, "urn:file", "from a file").WriteMessage(writer);
                 }
                 _composition.Resolve<IPublisherManager>().EnableAll();
-                for (var i = 0; i < 100 && Directory.GetFiles(outbox).Length == 0; i++)
+                string[] written = { };
+                for (var i = 0; i < 100 && written.Length == 0; i++)
                 {
                     Thread.Sleep(200);
+                    try
+                    {
+                        // FileTransport's writer shares the file for writing only: it is read once written.
+                        written = Directory.GetFiles(outbox).Select(File.ReadAllText).ToArray();
+                    }
+                    catch (IOException)
+                    {
+                    }
                 }
                 _composition.Resolve<IPublisherManager>().DisableAll();
-                return Directory.GetFiles(inbox).Concat(Directory.GetFiles(outbox).Select(File.ReadAllText)).ToArray();
+                return Directory.GetFiles(inbox).Concat(written).ToArray();
             }
         }
 

@@ -376,15 +376,15 @@ namespace PririRio.Tests
             configuration.AddOrUpdateSubscribers(new AddOrUpdateSubscribersRequest(subscriber));
             var publisher = Channel<IOneWayClient>(Address("47101", "OneWay"));
             var address = subscriber.EndpointInfoDictionary["e"].Address;
-            // X's instance context is opened by a first message alone: under Mono a message that comes
-            // while it opens is lost (README).
-            publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
-            Assert.Equal("X:ping", Take(x, address));
-            for (var i = 0; i < 4; i++)
+            // One message at a time, half a second after the last one was taken: under Mono a message that
+            // comes while X's instance context opens, or a connection that comes while X's listener still
+            // holds another one in its queue, can be lost (README).
+            for (var i = 0; i < 5; i++)
             {
+                Thread.Sleep(500);
                 publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));
+                Assert.Equal("X:ping", Take(x, address));
             }
-            Assert.Equal(Enumerable.Repeat("X:ping", 4), Enumerable.Range(0, 4).Select(i => Take(x, address)));
 
             configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("X", "s"));
             publisher.Send(Message.CreateMessage(MessageVersion.Soap12WSAddressing10, "urn:ping", "ping"));

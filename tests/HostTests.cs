@@ -319,11 +319,11 @@ namespace PririRio.Tests
 
             configuration.RemoveSubscriptions(new RemoveSubscriptionsRequest("B", "s"));
             Assert.Empty(configuration.GetSubscriberConfiguration().EvaluationElementDictionary["B"].InfoDictionary);
-            configuration.RemoveSubscribers(new RemoveSubscribersRequest("A"));
+            configuration.RemoveSubscribers(new RemoveSubscribersRequest(new[] { "unknown", "A" }));
             Assert.Equal(new[] { "B" }, configuration.GetSubscriberConfiguration().EvaluationElementDictionary.Keys);
             configuration.RemoveReceivePorts(new RemoveReceivePortsRequest("P", "rp"));
             Assert.True(Listening(ports[0], false));
-            configuration.RemovePublishers(new RemovePublishersRequest("Q"));
+            configuration.RemovePublishers(new RemovePublishersRequest(new[] { "unknown", "Q" }));
             Assert.True(Listening(ports[1], false));
             configuration.RemoveAllSubscribers(new RemoveAllSubscribersRequest());
             configuration.RemoveAllPublishers(new RemoveAllPublishersRequest());

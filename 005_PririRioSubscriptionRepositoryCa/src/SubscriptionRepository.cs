@@ -35,7 +35,10 @@ namespace PririRio.SubscriptionRepository.Cache
 
 				if (cacheItem == null)
 				{
-					CacheManager.Add<SubscriberConfiguration>( SubscriberCacheItemConfiguration.CacheItemName, subscriberConfiguration );
+					if( SubscriberCacheItemConfiguration.TimeToLiveSecs <= 0)
+						CacheManager.Add<SubscriberConfiguration>( SubscriberCacheItemConfiguration.CacheItemName, subscriberConfiguration );
+					else
+						CacheManager.Add<SubscriberConfiguration>( SubscriberCacheItemConfiguration.CacheItemName, subscriberConfiguration, SubscriberCacheItemConfiguration.TimeToLiveSecs );
                     return;
 				}
 
@@ -65,10 +68,8 @@ namespace PririRio.SubscriptionRepository.Cache
 
 					foreach (var id in request.SubscriberIds)
 					{
-						// Stops at the first id not found, so the write-back below runs only when
-						// every id in the request was present.
-						if (!cacheItem.EvaluationElementDictionary.Remove(id))
-							return;
+						// Unknown ids are ignored; the remaining ids are still removed.
+						cacheItem.EvaluationElementDictionary.Remove(id);
 					}
 
 					if( SubscriberCacheItemConfiguration.TimeToLiveSecs <= 0)
@@ -121,7 +122,7 @@ namespace PririRio.SubscriptionRepository.Cache
 
 		public SubscriberConfiguration GetSubscriberConfiguration()
 		{
-			// Reads take no lock, so they can run alongside an update under way.
+			// The cache read takes no lock; the in-place purge below takes it so it cannot overlap an update.
 			var cacheItem = CacheManager.Get<SubscriberConfiguration>( SubscriberCacheItemConfiguration.CacheItemName );
 
 			// An empty configuration is returned when nothing is cached, so callers never receive
@@ -131,7 +132,10 @@ namespace PririRio.SubscriptionRepository.Cache
             
             // Expired entries are dropped from the cached instance in place, not from a copy, and
             // the purged item is not written back to the cache.
-            cacheItem.PurgeExpired( System.DateTime.UtcNow );
+            lock(_lockObject)
+            {
+                cacheItem.PurgeExpired( System.DateTime.UtcNow );
+            }
             
 			return cacheItem;
 		}
@@ -144,7 +148,10 @@ namespace PririRio.SubscriptionRepository.Cache
 
 				if (cacheItem == null)
 				{
-					CacheManager.Add<PublisherConfiguration>( PublisherCacheItemConfiguration.CacheItemName, publisherConfiguration );
+					if( PublisherCacheItemConfiguration.TimeToLiveSecs <= 0)
+						CacheManager.Add<PublisherConfiguration>( PublisherCacheItemConfiguration.CacheItemName, publisherConfiguration );
+					else
+						CacheManager.Add<PublisherConfiguration>( PublisherCacheItemConfiguration.CacheItemName, publisherConfiguration, PublisherCacheItemConfiguration.TimeToLiveSecs );
                     return;
 				}
 
@@ -169,10 +176,8 @@ namespace PririRio.SubscriptionRepository.Cache
 
 					foreach (var id in request.PublisherIds)
 					{
-						// Stops at the first id not found, so the write-back below runs only when
-						// every id in the request was present.
-						if (!cacheItem.EvaluationElementDictionary.Remove(id))
-							return;
+						// Unknown ids are ignored; the remaining ids are still removed.
+						cacheItem.EvaluationElementDictionary.Remove(id);
 					}
 
 					if( PublisherCacheItemConfiguration.TimeToLiveSecs <= 0)
@@ -228,7 +233,10 @@ namespace PririRio.SubscriptionRepository.Cache
 			if (cacheItem == null)
 				return new PublisherConfiguration();
 
-            cacheItem.PurgeExpired( System.DateTime.UtcNow );
+            lock(_lockObject)
+            {
+                cacheItem.PurgeExpired( System.DateTime.UtcNow );
+            }
 
             return cacheItem;
 		}

@@ -80,9 +80,8 @@ namespace PririRio.Tests
                 var factory = new PipelineFactory(new NullLogger(), new MessageFactory(), new ServiceBusExtensionsConfiguration());
                 factory.Reinitialize(new SubscriberConfiguration(), publishers);
 
-                return new[] { "150", "abc" }.Select(total =>
+                return new[] { OrderMessage("urn:order/create", null, "150"), OrderMessage("urn:order/create", null, "abc"), OrderMessage(null, null, "150") }.Select(message =>
                 {
-                    var message = OrderMessage("urn:order/create", null, total);
                     try
                     {
                         var result = factory.CreateInboundRequestPipeline(receivePortDetail).Execute(message, factory.CreatePipelineContext(message));
@@ -95,7 +94,7 @@ namespace PririRio.Tests
                 }).ToArray();
             });
 
-            Assert.Equal(new[] { "urn:order/create <Invoice xmlns=\"urn:invoice\"><Amount>150</Amount></Invoice>", "rejected" }, results);
+            Assert.Equal(new[] { "urn:order/create <Invoice xmlns=\"urn:invoice\"><Amount>150</Amount></Invoice>", "rejected", " <Invoice xmlns=\"urn:invoice\"><Amount>150</Amount></Invoice>" }, results);
         }
 
         [Fact]

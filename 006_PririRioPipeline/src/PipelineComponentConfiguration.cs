@@ -79,7 +79,7 @@ namespace PririRio.Pipeline
                 return true;
             }
 
-            return SoapActionRegex.IsMatch(action);
+            return action != null && SoapActionRegex.IsMatch(action);
         }
 
         private Regex SoapActionRegex

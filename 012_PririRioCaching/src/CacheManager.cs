@@ -131,9 +131,9 @@ namespace PririRio.Caching
 
 					// Call the func and add the results to the cache from this one thread
 					cachedObject = valueFactory.Func();
-					// The generated value is always added without expiry here, even when the
-					// factory was registered with a time to live.
-					Add(key, cachedObject);
+					// The generated value is added with the time to live registered for the
+					// factory, if any.
+					AddGenerated(key, cachedObject, valueFactory);
 					return cachedObject;
 				}
 			}
@@ -141,7 +141,7 @@ namespace PririRio.Caching
 			{
 				// Call the func and add the results to the cache
 				cachedObject = valueFactory.Func();
-				Add(key, cachedObject);
+				AddGenerated(key, cachedObject, valueFactory);
 				return cachedObject;
 			}
 		}
@@ -163,6 +163,18 @@ namespace PririRio.Caching
 			}
 
 			return castObject;
+		}
+
+		private void AddGenerated(string key, object value, ValueFactory valueFactory)
+		{
+			if (valueFactory.TimeToLiveSecs.HasValue)
+			{
+				Add(key, value, valueFactory.TimeToLiveSecs.Value);
+			}
+			else
+			{
+				Add(key, value);
+			}
 		}
 
 		public object AutoRemove(string key)

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using System.Transactions;
 using System.Xml;
 using System.Xml.Linq;
+using Moq;
 using PririRio.Configuration;
 using ExchangeTypeEnum = PririRio.DataContracts.ExchangeTypeEnum;
 using FilterTypeEnum = PririRio.DataContracts.FilterTypeEnum;
@@ -17,9 +18,12 @@ using PririRio.DataContracts;
 using PririRio.Exceptions;
 using PririRio.Logging.Interfaces;
 using PririRio.Messages;
+using PririRio.Messages.Interfaces;
 using PririRio.PerformanceCounters;
 using PririRio.Pipeline;
 using PririRio.Queueing.TplDataflow;
+using PririRio.Routing;
+using PririRio.Routing.Interfaces;
 using PririRio.Subscription.Evaluators;
 using PririRio.Subscription.Interfaces;
 using Xunit;
@@ -155,6 +159,32 @@ namespace PririRio.Tests
             Assert.Equal(MessageDirectionEnum.OutboundRequest, transient.RoutingHeaders.Single().ProcessingData.MessageDirection);
             Assert.IsType<TimeoutException>(publisherTcs.Task.Exception.InnerException);
             Assert.Equal(TransactionStatus.Aborted, transaction.TransactionInformation.Status);
+        }
+
+        [Fact]
+        public void OnlyTheRequestResponseSubscriberGetsTheCompletionSourceOfADuplexPublisher()
+        {
+            var logger = new NullLogger();
+            var queued = new List<IMessageContext>();
+            var queueManager = new Mock<IQueueManager>();
+            queueManager.Setup(q => q.ProcessMessage(It.IsAny<IMessageContext>())).Callback<IMessageContext>(queued.Add);
+            var configuration = new SubscriberConfiguration();
+            foreach (var exchange in new[] { ExchangeTypeEnum.OneWay, ExchangeTypeEnum.TwoWayRequestResponse, ExchangeTypeEnum.OneWay })
+            {
+                var subscriber = Subscriber(exchange + "-" + configuration.EvaluationElementDictionary.Count, new FilterInfo("f", FilterTypeEnum.MatchAll, null));
+                subscriber.EndpointInfoDictionary["e"].ExchangeType = exchange;
+                configuration.EvaluationElementDictionary.TryAdd(subscriber.Id, subscriber);
+            }
+            var evaluator = new SubscriptionEvaluator(logger, new MessageFilterFactory(logger));
+            evaluator.Initialize(configuration);
+            var manager = new EvaluationManager(logger, new MessageFactory(), queueManager.Object, Mock.Of<ICorrelationManager>(), Mock.Of<ISubscriptionConfigurationManager>(), new InternalConfiguration(), new IEvaluator<SubscriberConfiguration>[] { evaluator });
+            var processingData = new ProcessingData(Guid.NewGuid(), Guid.NewGuid(), ExchangeTypeEnum.OneWayRequestResponse, MessageVersion.Soap12WSAddressing10);
+            var request = new BufferedMessage(OrderMessage("urn:order/create", null, "5"), 65536);
+
+            manager.ProcessMessage(new MessageFactory().CreatePersistentMessageContext(processingData, request, null, null, new TaskCompletionSource<Message>(), null, null));
+
+            Assert.Equal(3, queued.Count);
+            Assert.Equal(new[] { "TwoWayRequestResponse-1" }, queued.Where(c => c.PublisherTcs != null).Select(c => c.RoutingHeaders.Single().SubscriptionDetail.Id));
         }
 
         private int _running;

@@ -181,6 +181,7 @@ namespace PririRio.Routing
             var transientRoutingHeaders = new List<RoutingHeader>();
             bool hasPersistentTcs = false;
             bool hasTransientTcs = false;
+            bool transientTcsAssigned = false;
             foreach (var routingHeader in messageContext.RoutingHeaders)
             {
                 // Persistent header
@@ -375,11 +376,12 @@ namespace PririRio.Routing
                         #region Transient - TCS only if not already set on persistentFanoutSubscribers
 
                         // TcsCompletion is already set on persistentFanoutSubscribers when a persistent subscriber is request-response, so we don't want to set it here as well
-                        var tcs = !hasPersistentTcs && hasTransientTcs ? processingTcs : null;
+                        var tcs = !hasPersistentTcs && routingHeader.IsRequestResponse && !transientTcsAssigned ? processingTcs : null;
+                        transientTcsAssigned |= tcs != null;
                         // Only one context may complete the publisher's completion source: the
-                        // persistent fanout context when present, otherwise every transient
-                        // context gets it.
-                        var evaluationResult = !hasPersistentTcs && hasTransientTcs ? evalutationResultToSetOnTcsCompletion : null;
+                        // persistent fanout context when present, otherwise the first
+                        // request-response transient context gets it.
+                        var evaluationResult = tcs != null ? evalutationResultToSetOnTcsCompletion : null;
 
                         var transientMessageContext = MessageFactory.CreateTransientMessageContext(processingData,
                                                                     requestMessage,

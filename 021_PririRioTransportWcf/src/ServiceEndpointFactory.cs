@@ -60,6 +60,11 @@ namespace PririRio.Transport.Wcf
         var endpoint = new ServiceEndpoint(contract,
             reusableEndpoint.Binding,
             endpointAddress);
+        endpoint.Name = reusableEndpoint.Name;
+        foreach (var behavior in reusableEndpoint.Behaviors)
+        {
+          endpoint.Behaviors.Add(behavior);
+        }
         return endpoint;
       }
 

@@ -159,9 +159,8 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
 
                     
                    long id = 0;
-                    // A null validity duration becomes 0 seconds, so ExpirationTime is set equal
-                    // to the enqueue time rather than left null.
-                    long sqlValiditySecs = 0;
+                    // A null validity duration is passed as null, so ExpirationTime is left null.
+                    long? sqlValiditySecs = null;
 
                     if (validityDurationSecs.HasValue)
                     {
@@ -250,9 +249,9 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
                 connection.Open();
 
                 string sql = @"select m.Body
-                                 from MessageFragment m with (nolock)
+                                 from MessagePart m
                                 where m.MessageId = @messageId
-                                  and m.PartIndex = @partIndex; ";
+                                  and m.PartIndex = @partIndex ";
 
                 byte[] body = null;
 
@@ -318,6 +317,8 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
 
             int returnCode = 0;
 
+            bool committed = false;
+
             List<QueueEntry> entryList = new List<QueueEntry>();
 
             OracleConnection connection = new OracleConnection(Configuration.ConnectionString);
@@ -337,7 +338,8 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
                                         and BatchId is null
                                         and DeliveryAttemptCount < MaxDeliveryAttemptCount 
                                         and (ExpirationTime is null 
-                                         or ExpirationTime < current_timestamp)
+                                         or ExpirationTime > current_timestamp)
+                                        and rownum <= @maxEntryCount
                                         and ((IsResponse = 0)
                                          or (IsResponse = 1 
                                          and ReceiverMachineName = @machineName
@@ -393,6 +395,7 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
                 // The claim is committed before reading, so the select sees the claimed rows and
                 // other workers stop seeing them as free.
                 transaction.Commit();
+                committed = true;
 
 
                 // The colon rewrite applies here too. The select runs after the commit, outside
@@ -412,15 +415,15 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
 
                     // Oracle returns unquoted column names in upper case, so the dynamic row
                     // members are upper case.
-                    queueEntry.Id = entry.ID;
-                    queueEntry.MessageId = entry.MESSAGEID;
+                    queueEntry.Id = (long)entry.ID;
+                    queueEntry.MessageId = (long)entry.MESSAGEID;
                     queueEntry.ExpirationTime = entry.EXPIRATIONTIME;
                     // Numeric columns arrive as Oracle numbers, so each one is cast explicitly to
                     // the property's type.
                     queueEntry.StateId = (byte)entry.STATEID;
                     queueEntry.RoutingHeader = RoutingHeader.CreateFromByteArray((byte[])entry.ROUTINGHEADER);
                     queueEntry.Priority = (int)entry.PRIORITY;
-                    queueEntry.OrderedDelivery = Convertor.Int32ToBoolean(entry.ORDEREDDELIVERY);
+                    queueEntry.OrderedDelivery = Convertor.Int32ToBoolean((int)entry.ORDEREDDELIVERY);
                     queueEntry.EnqueueTime = entry.ENQUEUETIME;
                     queueEntry.ReceiverMachineName = entry.RECEIVERMACHINENAME;
                     queueEntry.ReceiverProcessId = (int)entry.RECEIVERPROCESSID;
@@ -432,7 +435,7 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
                     queueEntry.DequeueTime = entry.DEQUEUETIME;
                     queueEntry.DequeueAttemptCount = (int)entry.DEQUEUEATTEMPTCOUNT;
                     queueEntry.DeliveryAttemptCount = (int)entry.DELIVERYATTEMPTCOUNT;
-                    queueEntry.IsResponse = Convertor.Int32ToBoolean(entry.ISRESPONSE);
+                    queueEntry.IsResponse = Convertor.Int32ToBoolean((int)entry.ISRESPONSE);
                     queueEntry.PartCount = (int)entry.PARTCOUNT;
                     queueEntry.Size = (int)entry.SIZE;
                     queueEntry.CorrelationId = entry.CORRELATIONID;
@@ -447,7 +450,27 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
             }
             catch (Exception ex)
             {
-                transaction.Rollback();
+                if (!committed)
+                {
+                    transaction.Rollback();
+                }
+                else
+                {
+                    try
+                    {
+                        connection.ExecuteOracleSafe(@"update QueueEntry set StateId = 1
+                                                          ,MachineName = null
+                                                          ,ProcessId = null
+                                                          ,ProcessorId = null
+                                                          ,BatchId = null
+                                             where BatchId = @batchId
+                                               and StateId = 2 ", new { batchId = batchId.ToString() });
+                    }
+                    catch (Exception releaseEx)
+                    {
+                        Logger.LogError(MethodInfo.GetCurrentMethod(), "Exception-msg: {0}", releaseEx.Message);
+                    }
+                }
 
                 // Clearing the batch id together with the return code makes the checks below
                 // return null.
@@ -498,10 +521,9 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
 
                 Logger.Log(MethodInfo.GetCurrentMethod(), LogLevelEnum.Debug, System.Transactions.Transaction.Current);
 
-                const string sql = @"update q with (updlock) set q.StateId = 3
+                const string sql = @"update QueueEntry q set q.StateId = 3
                                                           ,q.DeliveryAttemptCount = DeliveryAttemptCount + 1
                                                           ,q.DeliveryTime = current_timestamp
-                                             from QueueEntry q
                                             where q.Id = @queueEntryId ";
 
                 connection.ExecuteOracleSafe(sql, new { queueEntryId });
@@ -532,7 +554,7 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
             {
                 connection.Open();
 
-                const string sql = @"update q with (rowlock) set q.StateId = 1
+                const string sql = @"update QueueEntry q set q.StateId = 1
                                                           ,q.MachineName = null
                                                           ,q.ProcessId = null 
                                                           ,q.ProcessorId = null
@@ -540,7 +562,6 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
                                                           ,q.DeliveryAttemptCount = q.DeliveryAttemptCount + 1
                                                           ,q.DeliveryTime = null
                                                           ,q.ErrorMessage = @errorMsg
-                                             from QueueEntry q
                                             where q.Id = @queueEntryId ";
 
                 // exception.ToString() stores the type, message and stack trace. A null exception
@@ -571,12 +592,11 @@ namespace PririRio.MessageRepository.Dapper.Oracle.Db
             {
                 connection.Open();
 
-                const string sql = @"update q with (rowlock) set q.StateId = 4
+                const string sql = @"update QueueEntry q set q.StateId = 4
                                                           ,q.BatchId = null 
                                                           ,q.DeliveryAttemptCount = q.DeliveryAttemptCount + 1
                                                           ,q.DeliveryTime = null
                                                           ,q.ErrorMessage = @errorMsg
-                                             from QueueEntry q
                                             where q.Id = @queueEntryId ";
 
                 connection.ExecuteOracleSafe(sql, new { errorMsg = exception.ToString(), queueEntryId });

@@ -71,7 +71,12 @@ namespace PririRio.Queueing.TplDataflow {
 				}
 			}
 
-			this.DequeueAction.Invoke(entry.Item2);
+			try {
+				this.DequeueAction.Invoke(entry.Item2);
+			}
+			catch {
+				// a failing item must not fault the block for the items after it
+			}
 		}
 
 		private IPerformanceCounterFactory PerformanceCounterFactory { get; set; }

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using System.Threading;
 using PririRio.Logging.Interfaces;
 using PririRio.Monitoring.DataContracts;
@@ -57,9 +59,16 @@ namespace PririRio.Services.SignalR
 
         private void UpdateCounters(object state)
         {
-            // An exception thrown here escapes onto the timer thread.
-            var results = this.MonitoringService.GetCounters();
-            Clients.All.updateCounters(results);
+            // An exception thrown here is caught so it stays off the timer thread; the next tick tries again.
+            try
+            {
+                var results = this.MonitoringService.GetCounters();
+                Clients.All.updateCounters(results);
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(MethodBase.GetCurrentMethod(), ex);
+            }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace PririRio.Services.SignalR
             Logger = logger;
         }
 
-        private ILogger Logger { get; set; }
+        protected ILogger Logger { get; private set; }
 
         public override System.Threading.Tasks.Task OnConnected()
         {

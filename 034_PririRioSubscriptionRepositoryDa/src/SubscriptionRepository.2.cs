@@ -65,7 +65,8 @@ namespace PririRio.SubscriptionRepository.Db
 
         public void RemoveSubscribers(RemoveSubscribersRequest request)
         {
-            IDbConnection dbConn = new SqlConnection(Configuration.ConnectionString);
+            using (IDbConnection dbConn = new SqlConnection(Configuration.ConnectionString))
+            {
             dbConn.Open();
 
             var querySubscriberDbId = @"select s.SubscriberDbId from Subscriber s join Client c on
@@ -79,15 +80,18 @@ namespace PririRio.SubscriptionRepository.Db
                 var subscriberDbId = dbConn.Query<long>(querySubscriberDbId, new { SubscriberId = subscriber }, buffered: true).Single();
                 ClientDelete(dbConn, subscriberDbId);
             }
+            }
         }
 
         public void RemoveSubscriptions(RemoveSubscriptionsRequest request)
         {
-            IDbConnection dbConn = new SqlConnection(Configuration.ConnectionString);
+            using (IDbConnection dbConn = new SqlConnection(Configuration.ConnectionString))
+            {
             dbConn.Open();
             foreach (var subscription in request.SubscriptionIds)
             {
                 RemoveSubscription(dbConn, request.SubscriberId, subscription);
+            }
             }
         }
 

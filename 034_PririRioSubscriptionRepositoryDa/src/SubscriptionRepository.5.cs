@@ -229,7 +229,7 @@ namespace PririRio.SubscriptionRepository.Db
 
     private void RemoveReceivePort(IDbConnection dbConn, string publisherId, string receivePortId)
     {
-      var sql = "select r.DbId from ReceivePort r join Client c on      c.DbId = r.PublisherDbId where c.Id = @ClientId   and r.Id = @ReceivePortId ";
+      var sql = "delete r from ReceivePort r join Client c on      c.DbId = r.PublisherDbId where c.Id = @ClientId   and r.Id = @ReceivePortId ";
       var parms = new  {ClientId = publisherId, ReceivePortId = receivePortId};
       
             dbConn.Execute(sql, parms);

@@ -177,6 +177,20 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
                               ClientId = subscriberId,
                               SubscriptionId = subscriptionId
                             });
+      string subscriptionRowDeleteQ =
+                  @"delete Subscription where 
+                      Id = @SubscriptionId
+                      and SubscriberDbId in 
+                      (select c.DbId
+                           from 
+                           Client c
+                           where c.Id = @ClientId) ";
+      dbConn.ExecuteOracleSafe(subscriptionRowDeleteQ, 
+                            new
+                            {
+                              ClientId = subscriberId,
+                              SubscriptionId = subscriptionId
+                            });
     }
 
     /// <summary>

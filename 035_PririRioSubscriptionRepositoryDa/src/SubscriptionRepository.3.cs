@@ -25,10 +25,10 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
        ,f.FilterTypeDbId
        ,f.FilterData
        ,f.CustomTypeName
-       ,Filter1Id = (select Id from Filter f1 where f1.DbId = f.Filter1DbId)
-       ,Filter2Id = (select Id from Filter f2 where f2.DbId = f.Filter2DbId)
+       ,(select Id from Filter f1 where f1.DbId = f.Filter1DbId) Filter1Id
+       ,(select Id from Filter f2 where f2.DbId = f.Filter2DbId) Filter2Id
 from Filter f
-where f.ClientDbId = @ClientDbId
+where f.ClientDbId = :ClientDbId
 ";
 
             var rows = dbConn.Query(sqlQuery, new { ClientDbId = clientDbId });
@@ -72,7 +72,7 @@ where f.ClientDbId = @ClientDbId
        ,p.Id
        ,p.PipelineInfo
 from Pipeline p
-where p.ClientDbId = @ClientDbId
+where p.ClientDbId = :ClientDbId
 ";
 
             var rows = dbConn.Query(sqlQuery, new { ClientDbId = clientDbId });

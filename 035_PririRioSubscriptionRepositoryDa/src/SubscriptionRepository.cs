@@ -52,9 +52,9 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
             IDbConnection dbConn = new OracleConnection(Configuration.ConnectionString);
             string publisherIdSql =
 @"select c.DbId from Client c where c.ClientTypeDbId = 1 ";
-            IEnumerable<object> publisherDbIds = dbConn.Query(publisherIdSql);
-            foreach (dynamic clientDbId in publisherDbIds)
-                this.ClientDelete(dbConn, clientDbId.DbId);
+            IEnumerable<long> publisherDbIds = dbConn.Query<long>(publisherIdSql);
+            foreach (long clientDbId in publisherDbIds)
+                this.ClientDelete(dbConn, clientDbId);
         }
 
         /// <summary>
@@ -457,6 +457,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
         {
             string filterUpdateSql =
 @"update Filter set FilterData     = @FilterData
+                   ,FilterTypeDbId = @FilterTypeDbId
                    ,CustomTypeName = @CustomTypeName
                    ,Filter1DbId    = @Filter1DbId
                    ,Filter2DbId    = @Filter2DbId

@@ -258,39 +258,43 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 
 		public void RemovePublishers(RemovePublishersRequest request)
 		{
-			IDbConnection dbConn = new OracleConnection(Configuration.ConnectionString);
-			dbConn.Open();
+			using (IDbConnection dbConn = new OracleConnection(Configuration.ConnectionString))
+			{
+				dbConn.Open();
 
-			const string sqlSelectPublisherDbId = @"select p.PublisherDbId 
+				const string sqlSelectPublisherDbId = @"select p.PublisherDbId 
 				from Publisher p
 				join Client c on
 				      c.DbId = p.PublisherDbId
 				where c.Id = @PublisherId ";
 
-			long publisherDbId;
-			// Publishers are handled one by one. If one Id is not found, Single throws, and
-			// deletions already made for earlier Ids stay in place.
-			foreach (var publisherId in request.PublisherIds)
-			{
-				// The publisher is looked up through Client, because the Publisher table holds
-				// only the shared DbId, not the string Id.
-				publisherDbId = dbConn.Query<long>(sqlSelectPublisherDbId
-						.Replace("@", ":"),
-						new { PublisherId = publisherId })
-					.Single();
+				long publisherDbId;
+				// Publishers are handled one by one. If one Id is not found, Single throws, and
+				// deletions already made for earlier Ids stay in place.
+				foreach (var publisherId in request.PublisherIds)
+				{
+					// The publisher is looked up through Client, because the Publisher table holds
+					// only the shared DbId, not the string Id.
+					publisherDbId = dbConn.Query<long>(sqlSelectPublisherDbId
+							.Replace("@", ":"),
+							new { PublisherId = publisherId })
+						.Single();
 
-				ClientDelete(dbConn, publisherDbId);
+					ClientDelete(dbConn, publisherDbId);
+				}
 			}
 		}
 
 		public void RemoveReceivePorts(RemoveReceivePortsRequest request)
 		{
-			IDbConnection dbConn = new OracleConnection(Configuration.ConnectionString);
-			dbConn.Open();
-
-			foreach (var receivePortId in request.ReceivePortIds)
+			using (IDbConnection dbConn = new OracleConnection(Configuration.ConnectionString))
 			{
-				RemoveReceivePort(dbConn, request.PublisherId, receivePortId);
+				dbConn.Open();
+
+				foreach (var receivePortId in request.ReceivePortIds)
+				{
+					RemoveReceivePort(dbConn, request.PublisherId, receivePortId);
+				}
 			}
 		}
 
@@ -300,11 +304,8 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 		{
 			// ReceivePort
 			const string sqlReceivePortDbId =
-				@"select r.DbId
-				from ReceivePort r
-				join Client c on
-				      c.DbId = r.PublisherDbId
-				where c.Id = @ClientId 
+				@"delete from ReceivePort r
+				where r.PublisherDbId in (select c.DbId from Client c where c.Id = @ClientId)
 				  and r.Id = @ReceivePortId ";
 
 			// The receive port is matched by publisher Id and port Id together, since port Ids are

@@ -54,7 +54,7 @@ namespace PririRio.Tests
             _repository.Setup(r => r.GetMessageFragment(1L, It.IsAny<int>())).Returns((long id, int index) => _fragments[index]);
             _counters.Setup(c => c.CreateOperationCounter(It.IsAny<string>())).Returns(new Mock<IOperationCounter>().Object);
             var buffers = new WcfBufferManager(_logger, Mock.Of<IBufferManagerConfiguration>(c => c.MaxBufferPoolSize == 65536 && c.MaxBufferSize == 1024));
-            var configuration = Mock.Of<IDbTransportConfiguration>(c => c.MessageFragmentSize == 1024 && c.PollingIntervalMs == 50 && c.PollingBatchSize == 10 && c.DefaultMaxDeliveryAttemptCount == 3);
+            var configuration = Mock.Of<IDbTransportConfiguration>(c => c.MessageFragmentSize == 1024 && c.PollingIntervalMs == 50 && c.PollingBatchSize == 10 && c.DefaultMaxDeliveryAttemptCount == 3 && c.DefaultMessageValidityDurationSecs == 60L);
             _helper = new MessageRepositoryHelper(_logger, _repository.Object, configuration, buffers);
         }
 
@@ -167,6 +167,8 @@ namespace PririRio.Tests
             publisher.Disable();
 
             Assert.Equal(new[] { "complete 7", "error after 3: refused" }, made.OrderBy(c => c));
+            // The subscription sets no validity, so each entry gets the configured default.
+            _repository.Verify(r => r.EnqueueEntry(1L, It.IsAny<byte[]>(), 0, false, It.IsAny<string>(), It.IsAny<int>(), It.IsAny<int>(), 60L, It.IsAny<long>(), 3, false), Times.Exactly(2));
             _repository.Verify(r => r.RollbackEntry(8L, It.IsAny<FaultException>()));
         }
 

@@ -104,7 +104,7 @@ namespace PririRio.Transport.Db
                 routingHeader.ProcessorInfo.MachineName,
                 routingHeader.ProcessorInfo.ProcessId,
                 routingHeader.ProcessorInfo.AppDomainId,
-                routingHeader.SubscriptionDetail.MessageValidityDurationSecs,
+                routingHeader.SubscriptionDetail.MessageValidityDurationSecs ?? Configuration.DefaultMessageValidityDurationSecs,
                 routingHeader.SubscriptionDetail.DeliveryAttemptIntervalSecs ?? Configuration.DefaultDeliveryAttemptIntervalSecs,
                 routingHeader.SubscriptionDetail.MaxDeliveryAttemptCount ?? Configuration.DefaultMaxDeliveryAttemptCount,
                 routingHeader.ProcessingData.IsResponse);

@@ -123,6 +123,7 @@ namespace PririRio.Transport.Db
             {
                 // we ignore the remaining ChunkRemainder
                 ProcessChunkAction(ChunkBuffer, 0, ChunkOffset, ChunkIndex);
+                ChunkOffset = 0;
             }
             base.Close();
         }
@@ -133,9 +134,10 @@ namespace PririRio.Transport.Db
             // back to the pool.
             base.Dispose(disposing);
 
-            if (disposing)
+            if (disposing && ChunkBuffer != null)
             {
                 BufferManager.ReturnBuffer(ChunkBuffer);
+                ChunkBuffer = null;
             }
         }
     }

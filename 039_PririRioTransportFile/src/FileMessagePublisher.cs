@@ -170,9 +170,9 @@ namespace PririRio.Transport.File
                     ProcessMessage(fileInfo);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                //ignore for now
+                Logger.Log(MethodBase.GetCurrentMethod(), ex);
             }
             finally
             {

@@ -42,6 +42,7 @@ namespace PririRio.Tests
             Assert.True(clientValidator.Validate(ClientRequest("/order/id", "^orders\\..*")).IsValid);
             Assert.Contains("contains invalid xpath expression!", Errors(clientValidator, ClientRequest("/order[", null)));
             Assert.Contains("contains invalid regular expression!", Errors(clientValidator, ClientRequest(null, "(orders")));
+            Assert.Contains("'Subscriptions' must not be empty.", Errors(clientValidator, new AddOrUpdateClientSubscribersRequest(new Subscriber("s1") { Subscriptions = null })));
         }
 
         [Fact]

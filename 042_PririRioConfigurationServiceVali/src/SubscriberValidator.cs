@@ -27,6 +27,10 @@ namespace PririRio.ConfigurationService.Validation
         /// </summary>
         private bool ReferToExistingEndpoints(Subscriber subscriber, ClientSubscriptionInfoCollection clientSubscriptionInfoCollection)
         {
+            if (clientSubscriptionInfoCollection == null || subscriber.Endpoints == null)
+            {
+                return true;
+            }
             foreach (var csi in clientSubscriptionInfoCollection)
             {
                 // Ids are compared with Equals, so a difference in case means no match, and an

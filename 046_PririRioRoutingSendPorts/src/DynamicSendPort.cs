@@ -90,14 +90,16 @@ namespace PririRio.Routing.SendPorts
             {
                 // Only direct mode builds a TransactionInfo per endpoint; other modes reuse the
                 // first one built, so every endpoint after the first shares that endpoint's scope
-                // option. The check and assignment run on parallel threads over a shared variable.
-                if (transactionInfo == null || routingHeader.SubscriptionDetail.DeliveryMode == DeliveryModeEnum.Direct)
+                // option. Each endpoint keeps the one it took in a local, whatever other threads assign.
+                var endpointTransactionInfo = transactionInfo;
+                if (endpointTransactionInfo == null || routingHeader.SubscriptionDetail.DeliveryMode == DeliveryModeEnum.Direct)
                 {
-                    transactionInfo = new TransactionInfo(transaction, requestEndpoint.TransactionScopeOption);
+                    endpointTransactionInfo = new TransactionInfo(transaction, requestEndpoint.TransactionScopeOption);
+                    transactionInfo = endpointTransactionInfo;
                 }
-                // Parallel.ForEach waits for every endpoint send to start; an exception from any
+                // Parallel.ForEach waits for every endpoint send to complete; an exception from any
                 // endpoint ends up in an AggregateException thrown to the caller.
-                ProcessDestinationEndpoint(routedMessage, transaction, routingHeader, responseEndpoint, transactionInfo, requestEndpoint);
+                ProcessDestinationEndpoint(routedMessage, transaction, routingHeader, responseEndpoint, endpointTransactionInfo, requestEndpoint);
             }
             );
 
@@ -129,11 +131,11 @@ namespace PririRio.Routing.SendPorts
                     {
                         // transactionInfo is passed by ref from the closure; the callee does not
                         // use it.
+                        t.Wait();
                         ProcessDeliveryTaskResult(routedMessage, transaction, routingHeader, responseEndpoint ,
                             ref transactionInfo, requestEndpoint, request, t);
                     },
-                    TaskContinuationOptions.AttachedToParent | TaskContinuationOptions.NotOnFaulted |
-                    TaskContinuationOptions.NotOnCanceled);
+                    TaskContinuationOptions.AttachedToParent).Wait();
             }
             catch (Exception ex)
             {
@@ -196,7 +198,7 @@ namespace PririRio.Routing.SendPorts
                 var senderClient = TransportManager.GetOrCreateClient(responseEndpoint);
 
                 var transactionInfo = new TransactionInfo(transaction, responseEndpoint.TransactionScopeOption);
-                senderClient.StartTransportMessage(response, transactionInfo);
+                senderClient.StartTransportMessage(response, transactionInfo).Wait();
             }
             else if (UseResponseSendPort && ResponseSendPort != null)
             {

@@ -80,7 +80,7 @@ namespace PririRio.Samples
         /// This is null until the first access through Container, and it is set only inside
         /// CreateContainer.
         /// </summary>
-        private IUnityContainer _container;
+        private volatile IUnityContainer _container;
 
         #endregion
         
@@ -131,17 +131,17 @@ namespace PririRio.Samples
             lock (_lockObject)
             {
 
-                // The field is assigned before any registration is added. Another thread that
-                // reads _container without the lock could therefore see a container that is only
+                // The field is assigned only after every registration is added, so another thread
+                // that reads _container without the lock never sees a container that is only
                 // partly registered.
-                _container = new UnityContainer();
+                var container = new UnityContainer();
 
                 // Registrations are lazy, so their order here does not matter. A named
                 // ResolvedParameter only has to match a registration by the time the dependent
                 // type is first resolved. Because of this, the dynamic send port can name the
                 // response send port, and the routers can name the processor and send port,
                 // wherever they sit in the chain.
-                _container
+                container
                         // Registration of the PririRio.Logging.Log4Net ILogger
                         // registered using Log4Net.
                         .RegisterType<ILogger, Log4NetLogger>(
@@ -217,7 +217,10 @@ namespace PririRio.Samples
                             new ContainerControlledLifetimeManager())
                         .RegisterType<IEvaluationResultProcessor, PerMessageProcessor>(
                             PerMessageProcessor,
-                            new ContainerControlledLifetimeManager())
+                            new ContainerControlledLifetimeManager(),
+                            new InjectionConstructor(
+                                new ResolvedParameter<ILogger>(),
+                                new ResolvedParameter<ISendPort>(DynamicSendPort)))
 
                         // Registration of the dynamic send port.
                         .RegisterType<ISendPort, DynamicSendPort>(
@@ -287,6 +290,8 @@ namespace PririRio.Samples
                                 new ResolvedParameter<ILogger>(),
                                 new ResolvedArrayParameter<ITransportFactory>(
                                     new ResolvedParameter<ITransportFactory>(TransportTypeEnum.Wcf.ToString()))));
+
+                _container = container;
             }
         }
 

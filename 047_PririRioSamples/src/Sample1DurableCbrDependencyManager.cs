@@ -114,21 +114,21 @@ namespace PririRio.Samples
 
                 // A new container on each call, so CreateContainer must run only once, from the
                 // guarded path in Container.
-                _container = new UnityContainer();
+                IUnityContainer container = new UnityContainer();
 
                 // Every registration uses ContainerControlledLifetimeManager, so each
                 // type-and-name pair yields a single shared instance for the life of this
                 // container. Types are only built on Resolve, so the order of these calls does not
                 // matter, but each name passed to a ResolvedParameter must match the name of a
                 // registration here.
-                _container
+                container
                      .RegisterType<ILogger, Log4NetLogger>(new ContainerControlledLifetimeManager())
                     .RegisterType<ISendPort, ResponseSendPort>(ResponseSendPort, new ContainerControlledLifetimeManager())
                     .RegisterType<IStaticSendPortConfiguration, StaticSendPortPersistenceConfiguration>(new ContainerControlledLifetimeManager())
                     .RegisterType<ISendPort, StaticSendPort>(StaticSendPort, new ContainerControlledLifetimeManager())
                     .RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>(PersistencePublisherCacheItem, new ContainerControlledLifetimeManager(), new InjectionConstructor(PersistencePublisherCacheItem))
                     .RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>(PersistenceSubscriberCacheItem, new ContainerControlledLifetimeManager(), new InjectionConstructor(PersistenceSubscriberCacheItem))
-                    .RegisterType<ISubscriptionRepository, SubscriptionRepository.Cache.SubscriptionRepository>(CacheSubscriptionRepository, new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(), new ResolvedParameter<ICacheManager>(EntLibCacheManager), new ResolvedParameter<ICacheItemConfiguration>(PersistencePublisherCacheItem), new ResolvedParameter<ICacheItemConfiguration>(PersistenceSubscriberCacheItem)))
+                    .RegisterType<ISubscriptionRepository, SubscriptionRepository.Cache.SubscriptionRepository>(CacheSubscriptionRepository, new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(), new ResolvedParameter<ICacheManager>(), new ResolvedParameter<ICacheItemConfiguration>(PersistencePublisherCacheItem), new ResolvedParameter<ICacheItemConfiguration>(PersistenceSubscriberCacheItem)))
                     .RegisterType<IMessageConverter, MessageConverter>(new ContainerControlledLifetimeManager())
                     .RegisterType<IResponseHandlerDictionary, ResponseHandlerDictionary>(new ContainerControlledLifetimeManager())
                     .RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>(PublisherCacheItem, new ContainerControlledLifetimeManager(), new InjectionConstructor(PublisherCacheItem))
@@ -144,11 +144,12 @@ namespace PririRio.Samples
                     .RegisterType<IRouter, RouterTwoWay>(RouterTwoWay, new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(), new ResolvedParameter<IMessageConverter>(), new ResolvedParameter<IEvaluationResultProcessor>(), new ResolvedParameter<ISubscriptionManager>(), new ResolvedParameter<IResponseManager>()))
                     .RegisterType<IRouter, RouterOneWay>(PublisherManagerOneWayRouter, new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(), new ResolvedParameter<IMessageConverter>(), new ResolvedParameter<IEvaluationResultProcessor>(), new ResolvedParameter<ISubscriptionManager>(), new ResolvedParameter<ISendPort>(DynamicSendPort), new ResolvedParameter<IResponseManager>()))
                     .RegisterType<IResponseManager, ResponseManager>(new ContainerControlledLifetimeManager())
-                    .RegisterType<ISubscriptionManager, SubscriptionManager>(new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(), new ResolvedParameter<ISubscriptionRepository>(), new ResolvedParameter<ICacheManager>(), new ResolvedParameter<ICacheItemConfiguration>(PublisherCacheItem), new ResolvedParameter<ICacheItemConfiguration>(SubscriberCacheItem), new ResolvedArrayParameter<IEvaluator<PublisherConfiguration>>(new ResolvedParameter<IEvaluator<PublisherConfiguration>>(AdvertisementEvaluator)), new ResolvedArrayParameter<IEvaluator<SubscriberConfiguration>>(new ResolvedParameter<IEvaluator<SubscriberConfiguration>>(TopicEvaluator), new ResolvedParameter<IEvaluator<SubscriberConfiguration>>(SubscriptionEvaluator))))
+                    .RegisterType<ISubscriptionManager, SubscriptionManager>(new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(), new ResolvedParameter<ISubscriptionRepository>(CacheSubscriptionRepository), new ResolvedParameter<ICacheManager>(), new ResolvedParameter<ICacheItemConfiguration>(PublisherCacheItem), new ResolvedParameter<ICacheItemConfiguration>(SubscriberCacheItem), new ResolvedArrayParameter<IEvaluator<PublisherConfiguration>>(new ResolvedParameter<IEvaluator<PublisherConfiguration>>(AdvertisementEvaluator)), new ResolvedArrayParameter<IEvaluator<SubscriberConfiguration>>(new ResolvedParameter<IEvaluator<SubscriberConfiguration>>(TopicEvaluator), new ResolvedParameter<IEvaluator<SubscriberConfiguration>>(SubscriptionEvaluator))))
                     .RegisterType<IPublisherManager, PublisherManager>(new ContainerControlledLifetimeManager())
                     .RegisterType<ITransportFactory, TransportFactory>(TransportTypeEnum.Wcf.ToString(), new ContainerControlledLifetimeManager())
                     .RegisterType<ITransportManager, TransportManager>(new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(), new ResolvedArrayParameter<ITransportFactory>(new ResolvedParameter<ITransportFactory>(TransportTypeEnum.Wcf.ToString()))))
 ;
+                _container = container;
             }
 
         }

@@ -73,8 +73,8 @@ namespace PririRio.Samples
         {
             lock (_lockObject)
             {
-                _container = new UnityContainer();
-                _container.RegisterType<ILogger, Log4NetLogger>(new ContainerControlledLifetimeManager())
+                var container = new UnityContainer();
+                container.RegisterType<ILogger, Log4NetLogger>(new ContainerControlledLifetimeManager())
                     .RegisterType<ISendPort, ResponseSendPort>(ResponseSendPort, new ContainerControlledLifetimeManager())
                     .RegisterType<IStaticSendPortConfiguration, StaticSendPortPersistenceConfiguration>(
                         new ContainerControlledLifetimeManager())
@@ -119,7 +119,7 @@ namespace PririRio.Samples
                             new ResolvedParameter<ISubscriptionManager>(),
                             new ResolvedParameter<ISendPort>(DynamicSendPort),
                             new ResolvedParameter<IResponseManager>()));
-                _container
+                container
                     .RegisterType<IRouter, RouterTwoWay>(RouterTwoWay, new ContainerControlledLifetimeManager(),
                         new InjectionConstructor(new ResolvedParameter<ILogger>(),
                             new ResolvedParameter<IMessageConverter>(),
@@ -134,7 +134,7 @@ namespace PririRio.Samples
                             new ResolvedParameter<ISendPort>(DynamicSendPort),
                             new ResolvedParameter<IResponseManager>()))
                     .RegisterType<IResponseManager, ResponseManager>(new ContainerControlledLifetimeManager());
-                _container.RegisterType<ISubscriptionManager, SubscriptionManager>(
+                container.RegisterType<ISubscriptionManager, SubscriptionManager>(
                     new ContainerControlledLifetimeManager(),
                     new InjectionConstructor(new ResolvedParameter<ILogger>(),
                         new ResolvedParameter<ISubscriptionRepository>(), new ResolvedParameter<ICacheManager>(),
@@ -167,6 +167,7 @@ namespace PririRio.Samples
             new ResolvedParameter<ILogger>(),
                             new ResolvedArrayParameter<IMessagePublisher>(
                                 new ResolvedParameter<IMessagePublisher>(FileMessagePublisher))));
+                _container = container;
             }
         }
 

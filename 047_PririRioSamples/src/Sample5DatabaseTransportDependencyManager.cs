@@ -69,7 +69,7 @@ namespace PririRio.Samples
         #endregion
 
         #region Container
-        private IUnityContainer _container;
+        private volatile IUnityContainer _container;
 
         private IUnityContainer Container
         {
@@ -100,45 +100,45 @@ namespace PririRio.Samples
         {
             lock (_lockObject)
             {
-                // Assigned before the registrations finish. The lock in Container keeps other
-                // threads from reading the field until this method returns.
-                _container = new UnityContainer();
+                // Built in a local and copied to the field only after all registrations finish, so
+                // the unlocked check never sees a partial one.
+                IUnityContainer container = new UnityContainer();
 
                 // One logger is shared by every component that takes ILogger.
-                _container.RegisterType<ILogger, Log4NetLogger>(new ContainerControlledLifetimeManager());
+                container.RegisterType<ILogger, Log4NetLogger>(new ContainerControlledLifetimeManager());
 
                 #region PririRio.Routing
-                _container.RegisterType<IMessageConverter, MessageConverter>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IMessageConverter, MessageConverter>(new ContainerControlledLifetimeManager());
                 #endregion PririRio.Routing
 
                 #region IDbSubscriptionRepositoryConfiguration, ISubscriptionRepository Registration        
 
                 // IDbSubscriptionRepositoryConfiguration registration. It should be registered before 
                 // registrations of SubscriptionRepository and SubscriptionManager
-                _container.RegisterType<IDbSubscriptionRepositoryConfiguration, DbSubscriptionRepositoryConfiguration>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IDbSubscriptionRepositoryConfiguration, DbSubscriptionRepositoryConfiguration>(new ContainerControlledLifetimeManager());
 
                 // ISubscriptionRepository registration. It should be registered before SubscriptionManager
-                _container.RegisterType<ISubscriptionRepository, SubscriptionRepository.Db.SubscriptionRepository>(new ContainerControlledLifetimeManager());
+                container.RegisterType<ISubscriptionRepository, SubscriptionRepository.Db.SubscriptionRepository>(new ContainerControlledLifetimeManager());
 
                 #endregion IDbSubscriptionRepositoryConfiguration, ISubscriptionRepository Registration
 
                 #region ICacheManager Registration
                 // The registration name is also passed to the constructor as a string. That string
                 // is what the configuration instance is created with.
-                _container.RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>(PublisherCacheItem, new ContainerControlledLifetimeManager(),
+                container.RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>(PublisherCacheItem, new ContainerControlledLifetimeManager(),
                     new InjectionConstructor(PublisherCacheItem));
                 // Same pattern as the publisher entry. The two entries differ only in name, which
                 // SubscriptionManager selects by.
-                _container.RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>(SubscriberCacheItem, new ContainerControlledLifetimeManager(),
+                container.RegisterType<ICacheItemConfiguration, CacheItemConfiguration.CacheItemConfiguration>(SubscriberCacheItem, new ContainerControlledLifetimeManager(),
                    new InjectionConstructor(SubscriberCacheItem));
 
-                _container.RegisterType<ICacheManager, CacheManager.EntLib.CacheManager>(new ContainerControlledLifetimeManager());
+                container.RegisterType<ICacheManager, CacheManager.EntLib.CacheManager>(new ContainerControlledLifetimeManager());
 
-                _container.RegisterType<IEvaluator<PublisherConfiguration>, AdvertisementEvaluator>(AdvertisementEvaluator, new ContainerControlledLifetimeManager());
-                _container.RegisterType<IEvaluator<SubscriberConfiguration>, TopicEvaluator>(TopicEvaluator, new ContainerControlledLifetimeManager());
-                _container.RegisterType<IEvaluator<SubscriberConfiguration>, SubscriptionEvaluator>(SubscriptionEvaluator, new ContainerControlledLifetimeManager());
+                container.RegisterType<IEvaluator<PublisherConfiguration>, AdvertisementEvaluator>(AdvertisementEvaluator, new ContainerControlledLifetimeManager());
+                container.RegisterType<IEvaluator<SubscriberConfiguration>, TopicEvaluator>(TopicEvaluator, new ContainerControlledLifetimeManager());
+                container.RegisterType<IEvaluator<SubscriberConfiguration>, SubscriptionEvaluator>(SubscriptionEvaluator, new ContainerControlledLifetimeManager());
 
-                _container.RegisterType<IMessageFilterFactory, MessageFilterFactory>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IMessageFilterFactory, MessageFilterFactory>(new ContainerControlledLifetimeManager());
                 #endregion
 
                 #region PririRio.Routing.SendPorts
@@ -147,7 +147,7 @@ namespace PririRio.Samples
                 // trailing true is passed to the matching DynamicSendPort constructor parameter.
                 // The dependencies are resolved only when DynamicSendPort itself is first
                 // resolved.
-                _container.RegisterType<ISendPort, DynamicSendPort>(DynamicSendPort, new ContainerControlledLifetimeManager(),
+                container.RegisterType<ISendPort, DynamicSendPort>(DynamicSendPort, new ContainerControlledLifetimeManager(),
                       new InjectionConstructor(
                           new ResolvedParameter<ILogger>(),
                           new ResolvedParameter<IMessageConverter>(),
@@ -158,7 +158,7 @@ namespace PririRio.Samples
                 #endregion PririRio.Routing.SendPorts
 
                 #region IRouter registration
-                _container.RegisterType<IRouter, RouterOneWay>(RouterOneWay, new ContainerControlledLifetimeManager(),
+                container.RegisterType<IRouter, RouterOneWay>(RouterOneWay, new ContainerControlledLifetimeManager(),
                     new InjectionConstructor(
                         new ResolvedParameter<ILogger>(),
                         new ResolvedParameter<IMessageConverter>(),
@@ -168,7 +168,7 @@ namespace PririRio.Samples
                          new ResolvedParameter<IResponseManager>()));
 
                 // Unlike the one-way routers, this constructor takes no send port.
-                _container.RegisterType<IRouter, RouterTwoWay>(RouterTwoWay, new ContainerControlledLifetimeManager(),
+                container.RegisterType<IRouter, RouterTwoWay>(RouterTwoWay, new ContainerControlledLifetimeManager(),
                     new InjectionConstructor(
                         new ResolvedParameter<ILogger>(),
                         new ResolvedParameter<IMessageConverter>(),
@@ -179,7 +179,7 @@ namespace PririRio.Samples
                 // Same type as RouterOneWay but a separate named registration with its own
                 // lifetime manager. Each name therefore keeps its own RouterOneWay instance, built
                 // with the same arguments.
-                _container.RegisterType<IRouter, RouterOneWay>(PublisherManagerOneWayRouter, new ContainerControlledLifetimeManager(),
+                container.RegisterType<IRouter, RouterOneWay>(PublisherManagerOneWayRouter, new ContainerControlledLifetimeManager(),
                     new InjectionConstructor(
                         new ResolvedParameter<ILogger>(),
                         new ResolvedParameter<IMessageConverter>(),
@@ -191,15 +191,15 @@ namespace PririRio.Samples
                 #endregion IRouter registration
 
                 // Unnamed registration shared by every router that asks for IResponseManager.
-                _container.RegisterType<IResponseManager, ResponseManager>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IResponseManager, ResponseManager>(new ContainerControlledLifetimeManager());
 
                 #region PririRio.Routing.ISubscriptionManager registration
 
-                _container.RegisterType<IResponseHandlerDictionary, ResponseHandlerDictionary>(new ContainerControlledLifetimeManager()); // Response dictionary should be register before Subscription Manager
+                container.RegisterType<IResponseHandlerDictionary, ResponseHandlerDictionary>(new ContainerControlledLifetimeManager()); // Response dictionary should be register before Subscription Manager
                 // The arrays are fixed by name: one advertisement evaluator, then the topic
                 // evaluator before the subscription evaluator. A newly registered evaluator is not
                 // passed here unless it is added to these lists.
-                _container.RegisterType<ISubscriptionManager, SubscriptionManager>(new ContainerControlledLifetimeManager(),
+                container.RegisterType<ISubscriptionManager, SubscriptionManager>(new ContainerControlledLifetimeManager(),
                     new InjectionConstructor(
                                       new ResolvedParameter<ILogger>(),
                                         new ResolvedParameter<ISubscriptionRepository>(),
@@ -216,42 +216,42 @@ namespace PririRio.Samples
 
                 // Only the Db publisher is passed to the publisher manager. Other
                 // IMessagePublisher registrations are not picked up automatically.
-                _container.RegisterType<IPublisherManager, PririRio.Routing.PublisherManager>(new ContainerControlledLifetimeManager(),
+                container.RegisterType<IPublisherManager, PririRio.Routing.PublisherManager>(new ContainerControlledLifetimeManager(),
                    new InjectionConstructor(new ResolvedParameter<ILogger>(),
                        new ResolvedArrayParameter<IMessagePublisher>(new ResolvedParameter<IMessagePublisher>(DbMessagePublisher))));
 
                 // The factory is registered under the enum's string form. TransportManager below
                 // resolves it by that same string, so both must use the same enum member.
-                _container.RegisterType<ITransportFactory, TransportFactory>(TransportTypeEnum.Wcf.ToString(), new ContainerControlledLifetimeManager());
+                container.RegisterType<ITransportFactory, TransportFactory>(TransportTypeEnum.Wcf.ToString(), new ContainerControlledLifetimeManager());
 
                 // Only the Wcf factory is listed. A factory registered under another name is not
                 // given to the transport manager.
-                _container.RegisterType<ITransportManager, TransportManager>(new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(),
+                container.RegisterType<ITransportManager, TransportManager>(new ContainerControlledLifetimeManager(), new InjectionConstructor(new ResolvedParameter<ILogger>(),
                     new ResolvedArrayParameter<ITransportFactory>(new ResolvedParameter<ITransportFactory>(TransportTypeEnum.Wcf.ToString()))));
 
-                _container.RegisterType<IBufferManager, BufferManager>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IBufferManager, BufferManager>(new ContainerControlledLifetimeManager());
 
                 // The buffer configuration is constructed with the DbMessageTransport string as
                 // its only argument.
-                _container.RegisterType<IBufferManagerConfiguration, BufferManagerConfiguration>(new ContainerControlledLifetimeManager(), new InjectionConstructor(
+                container.RegisterType<IBufferManagerConfiguration, BufferManagerConfiguration>(new ContainerControlledLifetimeManager(), new InjectionConstructor(
                    DbMessageTransport));
 
                 #endregion Default transport  registration
 
                 #region PririRio.Transport.Db registration
-                _container.RegisterType<IDbMessageRepositoryConfiguration, DbMessageRepositoryConfiguration>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IDbMessageRepositoryConfiguration, DbMessageRepositoryConfiguration>(new ContainerControlledLifetimeManager());
 
-                _container.RegisterType<IMessageRepository, MessageRepository.Db.MessageRepository>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IMessageRepository, MessageRepository.Db.MessageRepository>(new ContainerControlledLifetimeManager());
 
                 // This is the single unnamed IEvaluationResultProcessor that all three routers
                 // resolve.
-                _container.RegisterType<IEvaluationResultProcessor, DbSubscriptionEvaluationResultProcessor>
+                container.RegisterType<IEvaluationResultProcessor, DbSubscriptionEvaluationResultProcessor>
                     (new ContainerControlledLifetimeManager());                
 
-                _container.RegisterType<IDbTransportConfiguration, DbTransportConfigurationImpl>(new ContainerControlledLifetimeManager());
+                container.RegisterType<IDbTransportConfiguration, DbTransportConfigurationImpl>(new ContainerControlledLifetimeManager());
 
                 // Resolved by name from DynamicSendPort's constructor above.
-                _container.RegisterType<ISendPort, DbResponseSendPort>(DbResponseSendPort, new ContainerControlledLifetimeManager());
+                container.RegisterType<ISendPort, DbResponseSendPort>(DbResponseSendPort, new ContainerControlledLifetimeManager());
                 #endregion
 
                 #region PririRio.Transport.Db publisher registration   
@@ -259,10 +259,12 @@ namespace PririRio.Samples
                 // OneWayRouter here is the name of a property on DbMessagePublisher, not a
                 // registration name. The router injected into it comes from the
                 // PublisherManagerOneWayRouter registration.
-                _container.RegisterType<IMessagePublisher, DbMessagePublisher>(DbMessagePublisher, new ContainerControlledLifetimeManager(),
+                container.RegisterType<IMessagePublisher, DbMessagePublisher>(DbMessagePublisher, new ContainerControlledLifetimeManager(),
                     new InjectionProperty(OneWayRouter, new ResolvedParameter<IRouter>(PublisherManagerOneWayRouter)));
 
                 #endregion
+
+                _container = container;
             }
         }
         #endregion

@@ -114,7 +114,7 @@ namespace PririRio.Samples
             // nested lock on the same object does not deadlock.
             lock (_lockObject)
             {
-                _container = new UnityContainer();
+                IUnityContainer container = new UnityContainer();
 
                 // Every registration uses ContainerControlledLifetimeManager, so each type, or
                 // each name, yields one shared instance for the container's life. DynamicSendPort
@@ -126,7 +126,7 @@ namespace PririRio.Samples
                 // router through the property named by OneWayRouter rather than through its
                 // constructor, and the value is the router registered as
                 // PublisherManagerOneWayRouter.
-                _container.RegisterType<ILogger, Log4NetLogger>(new ContainerControlledLifetimeManager())
+                container.RegisterType<ILogger, Log4NetLogger>(new ContainerControlledLifetimeManager())
 
                     .RegisterType<ISubscriptionRepository, PririRio.SubscriptionRepository.Db.SubscriptionRepository>(new ContainerControlledLifetimeManager())
                     .RegisterType<IDbSubscriptionRepositoryConfiguration, DbSubscriptionRepositoryConfiguration>(new ContainerControlledLifetimeManager())
@@ -249,6 +249,8 @@ namespace PririRio.Samples
                     .RegisterType<IMessagePublisher, DbMessagePublisher>(DbMessagePublisher, new
                         ContainerControlledLifetimeManager(),
                                  new InjectionProperty(OneWayRouter, new ResolvedParameter<IRouter>(PublisherManagerOneWayRouter)));
+
+                _container = container;
             }
         }
 

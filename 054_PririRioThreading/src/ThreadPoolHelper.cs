@@ -11,32 +11,25 @@ namespace PririRio.Threading
     {
         public static ThreadPoolSettingsExt ApplyThreadPoolConfiguration(bool throwOnConfigurationNotFound = false)
         {
-            // A missing section or element counts as no configuration; the pool keeps its limits
-            // unless the caller asked to throw.
-            if (ThreadPoolConfigurationSection.Instance == null ||
-                ThreadPoolConfigurationSection.Instance.ThreadPoolConfiguration == null)
-            {
-                if (throwOnConfigurationNotFound)
-                    throw new InvalidOperationException("ThreadPoolConfiguration not found.");
-                return GetThreadPoolSettings();
-            }
-
-            ThreadPoolConfiguration tpc = null;
-            // Reading the element can throw, for example on values that fail to parse; that is
-            // handled like missing configuration.
+            ThreadPoolSettings tps = null;
+            // A missing section or element counts as no configuration, and so does one that can't
+            // be read, for example on values that fail to parse; the pool keeps its limits unless
+            // the caller asked to throw.
             try
             {
-                tpc = ThreadPoolConfigurationSection.Instance.ThreadPoolConfiguration;
+                if (ThreadPoolConfigurationSection.Instance != null)
+                    tps = new ThreadPoolSettings(ThreadPoolConfigurationSection.Instance.ThreadPoolConfiguration);
             }
             catch (Exception e)
             {
-                tpc = null;
                 if (throwOnConfigurationNotFound)
                     throw new InvalidOperationException("ThreadPoolConfiguration not found.", e);
             }
 
-            if (tpc != null)
-                SetThreadPoolSettings(new ThreadPoolSettings(ThreadPoolConfigurationSection.Instance.ThreadPoolConfiguration));
+            if (tps != null)
+                SetThreadPoolSettings(tps);
+            else if (throwOnConfigurationNotFound)
+                throw new InvalidOperationException("ThreadPoolConfiguration not found.");
 
             return GetThreadPoolSettings();
         }

@@ -21,7 +21,8 @@ namespace PririRio.Threading
 			Callback = callback;
 			// The timer's state is true, so timer firings report a timeout. Timeout.Infinite
 			// disables repeating.
-			Timer = new Timer( TimerCallback, true, timeoutMs, Timeout.Infinite );
+			Timer = new Timer( TimerCallback, true, Timeout.Infinite, Timeout.Infinite );
+			Timer.Change( timeoutMs, Timeout.Infinite );
 		}
 
 		public void Complete()

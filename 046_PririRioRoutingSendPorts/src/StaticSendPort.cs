@@ -147,8 +147,8 @@ namespace PririRio.Routing.SendPorts
             var senderClient = TransportManager.GetOrCreateClient(responseEndpoint);
 
             var transactionInfo = new TransactionInfo(transaction, responseEndpoint.TransactionScopeOption);
-            // The reply send is started but not awaited or observed here.
-            senderClient.StartTransportMessage(response, transactionInfo);
+            // The reply send is waited for, so its failure surfaces through the parent task.
+            senderClient.StartTransportMessage(response, transactionInfo).Wait();
         }
 
     }

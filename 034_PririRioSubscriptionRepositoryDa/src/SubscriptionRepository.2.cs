@@ -96,9 +96,9 @@ namespace PririRio.SubscriptionRepository.Db
         }
 
         /// <summary>
-        /// Deletes only the Subscription_Filter rows of the matching subscription. The client
-        /// lookup limits it to this subscriber, so another subscriber's subscription with the same
-        /// Id keeps its filters.
+        /// Deletes the Subscription_Filter rows of the matching subscription, then the subscription.
+        /// The client lookup limits it to this subscriber, so another subscriber's subscription
+        /// with the same Id stays.
         /// </summary>
         private void RemoveSubscription(IDbConnection dbConn, string subscriberId, string subscriptionId)
         {
@@ -110,6 +110,8 @@ namespace PririRio.SubscriptionRepository.Db
                                                                                                                         where c.Id = @ClientId)) ";
 
             dbConn.Execute(queryDeleteFilters, new { ClientId = subscriberId, SubscriptionId = subscriptionId });
+            dbConn.Execute(@"delete Subscription where Id = @SubscriptionId and SubscriberDbId in (select c.DbId from Client c where c.Id = @ClientId) ",
+                           new { ClientId = subscriberId, SubscriptionId = subscriptionId });
 
         }
 

@@ -542,15 +542,15 @@ namespace PririRio.SubscriptionRepository.Db
         {
             const string sqlUpdate = @"update Filter
                                         set FilterData     = @FilterData
+                                        ,FilterTypeDbId = @FilterTypeDbId
                                         ,CustomTypeName = @CustomTypeName
                                         ,Filter1DbId    = @Filter1DbId
                                         ,Filter2DbId    = @Filter2DbId
                                         where Id         = @Id 
                                           and ClientDbId = @ClientDbId";
 
-            // FilterTypeDbId is sent here but is only used by the insert. The update leaves a
-            // stored filter's type as it was. Referenced filters are stored by their DbId from
-            // idMap. An empty or null reference Id is stored as null.
+            // Referenced filters are stored by their DbId from idMap. An empty or null reference
+            // Id is stored as null.
             object sqlUpdateParameters = new
             {
                 Id = fi.Id,

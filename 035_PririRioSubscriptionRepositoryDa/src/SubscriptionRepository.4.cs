@@ -30,7 +30,7 @@ from Endpoint e
 where e.ClientDbId = @ClientDbId
 ";
             // Passing true buffers every row before the loop starts.
-            var results = dbConn.Query(sql,
+            var results = dbConn.Query(sql.Replace("@", ":"),
                 new
                 {
                     ClientDbId = clientDbId

@@ -32,7 +32,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
                 @"select s.DbId       ,s.Id       ,s.Name       ,s.EndpointId       ,s.Persistent       ,s.Paused       ,s.ExpiryDateTimeUtc       ,s.MessageValidityDurationSecs       ,s.DeliveryAttemptIntervalSecs       ,s.MaxDeliveryAttemptCount       ,s.RequestPipelineId       ,s.ResponsePipelineId from Subscription s where s.SubscriberDbId = @SubscriberDbId " +
                 @" and (s.ExpiryDateTimeUtc is null " +
                 @"   or s.ExpiryDateTimeUtc > sysutcdatetime()) ";
-            var subscriptionsResult = dbConn.Query(getAllSubscriptionsSql, new {SubscriberDbId = subscriberDbId});
+            var subscriptionsResult = dbConn.Query(getAllSubscriptionsSql.Replace("@", ":"), new {SubscriberDbId = subscriberDbId});
             foreach (var subscriptionResult in subscriptionsResult)
             {
                 var subscriptionDbId = (long) subscriptionResult.DbId;
@@ -79,7 +79,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
             const string getFiltersSql =
                 @"select distinct f.Id from Filter f join Subscription_Filter sf on " +
                 @"     f.DbId = sf.FilterDbId where sf.SubscriptionDbId = @SubscriptionDbId ";
-            var filtersResult = dbConn.Query(getFiltersSql, new {SubscriptionDbId = subscriptionDbId});
+            var filtersResult = dbConn.Query(getFiltersSql.Replace("@", ":"), new {SubscriptionDbId = subscriptionDbId});
             foreach (var filterResult in filtersResult)
             {
                 var filterId = (string) filterResult.Id;

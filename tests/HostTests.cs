@@ -25,7 +25,7 @@ using Xunit;
 namespace PririRio.Tests
 {
     /// <summary>
-    /// Runs the built host (044) as a user would, from a copy of its output folder whose config
+    /// Runs the built host (PririRio.Host) as a user would, from a copy of its output folder whose config
     /// file gets free ports, and talks to it with plain WCF clients on 127.0.0.1.
     /// </summary>
     public class HostTests : IDisposable
@@ -53,7 +53,7 @@ namespace PririRio.Tests
         public HostTests()
         {
             var tests = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-            var host = Path.Combine(tests.Parent.Parent.Parent.Parent.FullName, "044_PririRioHost", "bin", tests.Parent.Name, tests.Name);
+            var host = Path.Combine(tests.Parent.Parent.Parent.Parent.FullName, "PririRio.Host", "bin", tests.Parent.Name, tests.Name);
             Directory.CreateDirectory(_folder);
             foreach (var file in Directory.GetFiles(host).Where(f => !f.EndsWith(".log")))
             {

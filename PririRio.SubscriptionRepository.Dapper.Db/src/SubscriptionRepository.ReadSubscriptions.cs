@@ -1,4 +1,4 @@
-// ReadSubscriptions and ReadSubscriptionFilters as PririRio.SubscriptionRepository.Dapper.Oracle.Db's SubscriptionRepository.5.cs holds them (PririRio.SubscriptionRepository.Dapper.Db calls them but lacked them).
+// ReadSubscriptions and ReadSubscriptionFilters, as the Oracle repository holds them (this repository calls them but lacked them).
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

@@ -100,11 +100,11 @@ namespace PririRio.Hosting
         /// </summary>
         private void ApplyConfigurationFromTemplateServiceElement()
         {
-            // Despite the variable name, the factory returns an absolute URI built from
-            // EndpointInfo and the template base addresses.
-            var relativeAddress = ServiceEndpointFactory.GetAbsoluteUri(EndpointInfo, ReceivePortBaseAddresses);
+            // The factory returns an absolute URI built from EndpointInfo and the template base
+            // addresses.
+            var absoluteAddress = ServiceEndpointFactory.GetAbsoluteUri(EndpointInfo, ReceivePortBaseAddresses);
 
-            var newEndpointElement = new ServiceEndpointElement() { Address = relativeAddress, Contract = ServiceEndpointFactory.GetContractType(EndpointInfo).FullName };
+            var newEndpointElement = new ServiceEndpointElement() { Address = absoluteAddress, Contract = ServiceEndpointFactory.GetContractType(EndpointInfo).FullName };
             // Matches a template endpoint by name, ignoring case, against EndpointInfo's
             // configured endpoint name.
             var templateEndpointElement =

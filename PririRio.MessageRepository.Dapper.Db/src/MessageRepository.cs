@@ -317,7 +317,7 @@ where m.MessageId = @messageId
             // attempt limit and not expired. readpast skips rows another dequeue has locked, so
             // concurrent workers never wait on each other or take the same row. Response entries
             // are only claimed by the process and app domain that are recorded as their receiver.
-            string deqStoreProcStatement = @"update top(@count) q with (updlock, rowlock, readpast)
+            string dequeueStatement = @"update top(@count) q with (updlock, rowlock, readpast)
 set q.StateId = 2
     ,q.MachineName =  @machineName
     ,q.ProcessId = @processId
@@ -380,7 +380,7 @@ order by q.Priority desc
             {
                 try
                 {
-                    var results = connection.Query(deqStoreProcStatement, 
+                    var results = connection.Query(dequeueStatement, 
                                     new 
                                     { 
                                         count = maxEntryCount, 

@@ -25,14 +25,14 @@ namespace PririRio.Routing.SendPorts
 									IMessageFactory                messageFactory,
 		                            IQueueManager                  queueManager,
 		                            ITransportManager              transportManager,
-			                        IPersistenceSendPortConfiguration staticSendPortConfiguration)
+			                        IPersistenceSendPortConfiguration persistenceSendPortConfiguration)
 		{
 			Logger = logger;
 			PerformanceCounterFactory = performanceCounterFactory;
 			MessageFactory = messageFactory;
 			QueueManager = queueManager; 
 			TransportManager = transportManager;
-			Configuration = staticSendPortConfiguration;
+			Configuration = persistenceSendPortConfiguration;
 		}
 
 		private ILogger                    Logger                    { get; set; }

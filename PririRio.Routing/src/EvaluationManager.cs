@@ -101,9 +101,9 @@ namespace PririRio.Routing
 		{
 			Logger.LogDebug(MethodBase.GetCurrentMethod(), "Action {0};", messageWrapper.Action);
 
-			foreach (var subscription in SubscriptionEvaluators)
+			foreach (var evaluator in SubscriptionEvaluators)
 			{
-				subscription.Evaluate(messageWrapper, result);
+				evaluator.Evaluate(messageWrapper, result);
 			}
 		}
         
@@ -140,9 +140,9 @@ namespace PririRio.Routing
 
 		private void InitializeSubscriptionEvaluators(SubscriberConfiguration sc)
 		{
-			foreach (var subscription in SubscriptionEvaluators)
+			foreach (var evaluator in SubscriptionEvaluators)
 			{
-				subscription.Initialize(sc);
+				evaluator.Initialize(sc);
 			}
 		}
 

@@ -36,9 +36,9 @@ namespace PririRio.Subscription.Evaluators
 
         private ConcurrentDictionary<string, MessageFilterTableEx<IList<TInfo>>> MessageFilterTableDictionary { get; set; }
 
-        public virtual void Initialize(TConfiguration publisherConfiguration)
+        public virtual void Initialize(TConfiguration configuration)
         {
-            Configuration = publisherConfiguration;
+            Configuration = configuration;
 
             RefreshMessageFilterTables();
         }

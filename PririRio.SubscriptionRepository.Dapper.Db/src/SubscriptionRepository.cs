@@ -80,10 +80,10 @@ namespace PririRio.SubscriptionRepository.Db
             // Publisher and Subscriber rows, and the Client row goes last. Each statement runs on
             // its own, so a failure partway leaves the rows that were not yet deleted.
             SubscriptionDeleteBySubscriberDbId(dbConn, clientDbId);
-            const string sqlDeleteResponse = @"delete ReceivePort
+            const string sqlDeleteReceivePorts = @"delete ReceivePort
                                                 where PublisherDbId = @PublisherDbId ";
 
-            dbConn.Execute(sqlDeleteResponse, new
+            dbConn.Execute(sqlDeleteReceivePorts, new
             {
                 PublisherDbId = clientDbId,
             });
@@ -252,7 +252,7 @@ namespace PririRio.SubscriptionRepository.Db
             return clientDbId;
         }
 
-        private long ClientInsertUpdate(IDbConnection dbConn, string subscriberId, long clientTypeDbId)
+        private long ClientInsertUpdate(IDbConnection dbConn, string clientId, long clientTypeDbId)
         {
             // This is an upsert keyed on Id: try the update first and insert only when no row
             // matched. Setting Id to itself only makes the statement touch the row, and the row
@@ -266,7 +266,7 @@ namespace PririRio.SubscriptionRepository.Db
 
             object sqlUpdateParameters = new
             {
-                Id = subscriberId,
+                Id = clientId,
                 ClientTypeDbId = clientTypeDbId,
             };
 
@@ -287,7 +287,7 @@ namespace PririRio.SubscriptionRepository.Db
                     sqlGetClientDbId,
                     new
                     {
-                        Id = subscriberId,
+                        Id = clientId,
                     }).Single();
             }
             else if (nbrAffectedRows == 0)
@@ -359,7 +359,7 @@ namespace PririRio.SubscriptionRepository.Db
 
             var nbrAffectedRows = dbConn.Execute(sqlUpdate, sqlUpdateParameters);
 
-            long clientDbId = 0;
+            long subscriptionDbId = 0;
 
             // The update matched an existing subscription by Id and subscriber. Its old filter
             // links are removed here, so that the links written afterwards by the caller are
@@ -381,13 +381,13 @@ namespace PririRio.SubscriptionRepository.Db
                     }
                 );
 
-                const string sqlGetClientDbId = @"select s.DbId
+                const string sqlGetSubscriptionDbId = @"select s.DbId
                                             from Subscription s
                                             where s.Id = @Id 
                                               and s.SubscriberDbId = @SubscriberDbId ";
 
-                clientDbId = dbConn.Query<long>(
-                    sqlGetClientDbId,
+                subscriptionDbId = dbConn.Query<long>(
+                    sqlGetSubscriptionDbId,
                     new
                     {
                         Id = subscriptionInfo.Detail.Id,
@@ -423,12 +423,12 @@ namespace PririRio.SubscriptionRepository.Db
 
                                             "select cast(scope_identity() as bigint)";
 
-                clientDbId = dbConn.Query<long>(
+                subscriptionDbId = dbConn.Query<long>(
                     sqlInsert,
                     sqlUpdateParameters).Single();
             }
 
-            return clientDbId;
+            return subscriptionDbId;
         }
 
         /// <summary>

@@ -303,7 +303,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 			string receivePortId)
 		{
 			// ReceivePort
-			const string sqlReceivePortDbId =
+			const string sqlDeleteReceivePort =
 				@"delete from ReceivePort r
 				where r.PublisherDbId in (select c.DbId from Client c where c.Id = @ClientId)
 				  and r.Id = @ReceivePortId ";
@@ -312,7 +312,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 			// only unique within one publisher.
 			var p = new {ClientId = publisherId, ReceivePortId = receivePortId};
 
-			dbConn.ExecuteOracleSafe(sqlReceivePortDbId, p);
+			dbConn.ExecuteOracleSafe(sqlDeleteReceivePort, p);
 		}
 
 	}

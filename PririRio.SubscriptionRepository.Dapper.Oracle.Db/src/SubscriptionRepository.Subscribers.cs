@@ -18,7 +18,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
     /// </summary>
     public long PipelineInsertUpdate(IDbConnection dbConn, long clientDbId, PipelineInfo pi, IDictionary<string, long> idMap)
     {
-      string @pipelineUpdateQ =
+      string pipelineUpdateQ =
                   @"update 
                       Pipeline 
                     set 
@@ -44,7 +44,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 
       if (numAffected == 1)
       {
-        string @retPipelineDbIdQ =
+        string retPipelineDbIdQ =
                    @"select 
                             p.DbId 
                        from 
@@ -56,7 +56,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
         // Only the ':' form binds on Oracle here, so '@' markers are rewritten; ExecuteOracleSafe
         // and QueryReturning get the '@' text as written. Single() throws if the updated row
         // cannot be read back.
-        dbId = dbConn.Query<long>(@retPipelineDbIdQ.Replace("@", ":"), new
+        dbId = dbConn.Query<long>(retPipelineDbIdQ.Replace("@", ":"), new
         {
           Id = pi.Id,
           ClientDbId = clientDbId
@@ -64,7 +64,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
       }
       else if (numAffected == 0)
       {
-        string @pipelineInsertQ =
+        string pipelineInsertQ =
                     @"insert into 
                         Pipeline 
                         (
@@ -83,7 +83,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 
         // The insert's RETURNING clause hands back the DbId the database assigned, so no second
         // select is needed.
-        dbId = dbConn.QueryReturning<long>(@pipelineInsertQ, pipelineParms, "DbId");
+        dbId = dbConn.QueryReturning<long>(pipelineInsertQ, pipelineParms, "DbId");
       }
 
       // Add throws on a duplicate key, so the same pipeline Id cannot be mapped twice in one

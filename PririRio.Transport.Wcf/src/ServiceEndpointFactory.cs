@@ -216,22 +216,22 @@ namespace PririRio.Transport.Wcf
     {
       // Must keep the same grouping as GetContractDescription so the contract type and its
       // description agree.
-      Type cd = null;
+      Type contractType = null;
 
       switch (endpointInfo.ExchangeType)
       {
         case ExchangeTypeEnum.OneWay:
         case ExchangeTypeEnum.OneWayRequestResponse:
-          cd = typeof(IOneWay);
+          contractType = typeof(IOneWay);
           break;
         case ExchangeTypeEnum.TwoWayAck:
         case ExchangeTypeEnum.TwoWayAckRequestResponse:
         case ExchangeTypeEnum.TwoWayRequestResponse:
-          cd = typeof(ITwoWay);
+          contractType = typeof(ITwoWay);
           break;
       }
 
-      return cd;
+      return contractType;
     }
 
     /// <summary>

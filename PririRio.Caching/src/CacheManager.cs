@@ -61,7 +61,7 @@ namespace PririRio.Caching
 			// type throws.
 			if (value == null)
 			{
-				return (T)null;
+				return null;
 			}
 
 			var castObject = value as T;
@@ -152,7 +152,7 @@ namespace PririRio.Caching
 
 			if (value == null)
 			{
-				return (T)null;
+				return null;
 			}
 
 			var castObject = value as T;
@@ -194,7 +194,7 @@ namespace PririRio.Caching
 
 			if (removedObject == null)
 			{
-				return (T)null;
+				return null;
 			}
 
 			var castObject = removedObject as T;

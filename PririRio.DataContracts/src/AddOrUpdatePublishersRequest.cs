@@ -32,7 +32,7 @@ namespace PririRio.DataContracts
         public AddOrUpdatePublishersRequest(PublisherConfiguration publisherConfiguration)
             : this()
         {
-            ((List<PublisherInfo>)this.Publishers).AddRange((IEnumerable<PublisherInfo>)publisherConfiguration.EvaluationElementDictionary.Values);
+            ((List<PublisherInfo>)this.Publishers).AddRange(publisherConfiguration.EvaluationElementDictionary.Values);
         }
 
         [MessageBodyMember]

@@ -32,7 +32,7 @@ namespace PririRio.DataContracts
         public AddOrUpdateSubscribersRequest(SubscriberConfiguration subscriberConfiguration)
             : this()
         {
-            ((List<SubscriberInfo>)this.Subscribers).AddRange((IEnumerable<SubscriberInfo>)subscriberConfiguration.EvaluationElementDictionary.Values);
+            ((List<SubscriberInfo>)this.Subscribers).AddRange(subscriberConfiguration.EvaluationElementDictionary.Values);
         }
 
         [MessageBodyMember]

@@ -59,7 +59,7 @@ namespace PririRio.Hosting.Web {
     private static readonly Lazy<UriSchemeKeyedCollection> _baseAddresses = new Lazy<UriSchemeKeyedCollection>(() => {
       var classType = Type.GetType("System.ServiceModel.Activation.HostedTransportConfigurationManager, System.ServiceModel.Activation, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
       var method = classType.GetMethod("GetBaseAddresses", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.InvokeMethod);
-      var result = method.Invoke(null, ((Object[]) new Object[]{ System.Web.Hosting.HostingEnvironment.ApplicationVirtualPath}));
+      var result = method.Invoke(null, new Object[]{ System.Web.Hosting.HostingEnvironment.ApplicationVirtualPath});
 
       return new UriSchemeKeyedCollection((Uri[]) result);
     });

@@ -261,7 +261,7 @@ from MessageFragment m with (nolock)
 where m.MessageId = @messageId
   and m.PartIndex = @partIndex; ";
 
-                    var result = (byte[])null;
+                    byte[] result = null;
 
                     var results = connection.Query<byte[]>(selectStatement, new { messageId = messageId, partIndex = partIndex });
                     // (PartIndex, MessageId) is expected to be unique. If several rows match, the
@@ -309,7 +309,7 @@ where m.MessageId = @messageId
             // A fresh Guid per call ties the claimed rows to this batch; the select half of the
             // statement finds them again only through this value.
             var batchId = Guid.NewGuid();
-            var deqResult = (int)0;
+            var deqResult = 0;
             var queueEntries = new List<QueueEntry>();
 
             SqlConnection connection = new SqlConnection(Configuration.ConnectionString);

@@ -468,8 +468,8 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
             {
                  FilterData      = fi.FilterData      
                 ,CustomTypeName  = fi.CustomTypeName  
-                ,Filter1DbId     = String.IsNullOrEmpty(fi.Filter1Id) ? (string)null : idMap[fi.Filter1Id].ToString()
-                ,Filter2DbId     = String.IsNullOrEmpty(fi.Filter2Id) ? (string)null : idMap[fi.Filter2Id].ToString()
+                ,Filter1DbId     = String.IsNullOrEmpty(fi.Filter1Id) ? null : idMap[fi.Filter1Id].ToString()
+                ,Filter2DbId     = String.IsNullOrEmpty(fi.Filter2Id) ? null : idMap[fi.Filter2Id].ToString()
                 ,Id              = fi.Id
                ,ClientDbId       = clientDbId   
                ,FilterTypeDbId   = (int)fi.FilterType

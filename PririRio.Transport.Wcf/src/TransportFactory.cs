@@ -58,7 +58,7 @@ namespace PririRio.Transport.Wcf
       var client = new OneWayClient(args);
 
       var transport =
-        new TransportOneWay(this.Logger, client as IOneWay, client.MessageVersion);
+        new TransportOneWay(this.Logger, client, client.MessageVersion);
 
       return transport;
     }
@@ -70,7 +70,7 @@ namespace PririRio.Transport.Wcf
       var client = new TwoWayClient(args);
 
       var transport =
-        new TransportTwoWay(this.Logger, client as ITwoWay, client.MessageVersion);
+        new TransportTwoWay(this.Logger, client, client.MessageVersion);
 
       return transport;
     }

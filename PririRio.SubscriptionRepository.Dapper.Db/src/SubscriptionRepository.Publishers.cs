@@ -48,7 +48,7 @@ namespace PririRio.SubscriptionRepository.Db
     /// </summary>
     private long PublisherInsertUpdate(IDbConnection dbConn, string publisherId)
     {
-      var publisherDbId = ClientInsertUpdate(dbConn, publisherId, 1L);
+      var publisherDbId = ClientInsertUpdate(dbConn, publisherId, (long)ClientTypeEnum.Publisher);
       
       // This update sets the key to its own value, so it changes no data. It only counts whether a
       // Publisher row already exists for this client key.

@@ -224,7 +224,7 @@ namespace PririRio.SubscriptionRepository.Db
 
         private long SubscriberInsertUpdate(IDbConnection dbConn, string subscriberId)
         {
-            long clientDbId = ClientInsertUpdate(dbConn, subscriberId, 0L);
+            long clientDbId = ClientInsertUpdate(dbConn, subscriberId, (long)ClientTypeEnum.Subscriber);
 
             // The update changes no values; it only checks whether a Subscriber row exists. A
             // count of 0 means the row is inserted, so calling this again for the same client adds

@@ -108,8 +108,7 @@ namespace PririRio.DataContracts
         {
             foreach (KeyValuePair<string, TEvaluationElement> kvp in EvaluationElementDictionary)
             {
-                TEvaluationElement templateElement = kvp.Value;
-                templateElement.ModificationDateTimeUtc = utcNow;
+                kvp.Value.ModificationDateTimeUtc = utcNow;
             }
         }
 

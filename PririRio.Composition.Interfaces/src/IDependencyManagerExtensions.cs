@@ -10,8 +10,8 @@ namespace PririRio.Composition.Interfaces
         /// </summary>
         public static void Initialize(this IDependencyManager dependencyManager)
         {
-            var initializationManaer = dependencyManager.Resolve<IInitializationManager>();
-            initializationManaer.Initialize();
+            var initializationManager = dependencyManager.Resolve<IInitializationManager>();
+            initializationManager.Initialize();
         }
     }
 }

@@ -1,4 +1,4 @@
-// ReadSubscriptions and ReadSubscriptionFilters, as the Oracle repository holds them (this repository calls them but lacked them).
+// ReadSubscriptions and ReadSubscriptionFilters, as the Oracle repository holds them.
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

@@ -68,7 +68,7 @@ namespace PririRio.Transport.Db
                 {
                     MessageRepositoryHelper.RollbackEntry(queueEntryId.Value, messageContext.Exception);
 
-                    // Dequeue no longer picks an entry whose attempts are used up: after the last
+                    // Dequeue does not pick an entry whose attempts are used up: after the last
                     // one the context takes the retry path of in-memory deliveries, which hands it
                     // to the error step.
                     object deliveryAttemptCount;

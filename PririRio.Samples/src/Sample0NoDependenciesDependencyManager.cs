@@ -215,12 +215,6 @@ namespace PririRio.Samples
                         .RegisterType<IEvaluator<SubscriberConfiguration>, SubscriptionEvaluator>(
                             SubscriptionEvaluator,
                             new ContainerControlledLifetimeManager())
-                        .RegisterType<IEvaluationResultProcessor, PerMessageProcessor>(
-                            PerMessageProcessor,
-                            new ContainerControlledLifetimeManager(),
-                            new InjectionConstructor(
-                                new ResolvedParameter<ILogger>(),
-                                new ResolvedParameter<ISendPort>(DynamicSendPort)))
 
                         // Registration of the dynamic send port.
                         .RegisterType<ISendPort, DynamicSendPort>(

@@ -37,6 +37,21 @@ namespace PririRio.Tests
             var validator = new AddOrUpdateSubscribersRequestValidator();
             Assert.True(validator.Validate(new AddOrUpdateSubscribersRequest(Subscriber("s1"))).IsValid);
             Assert.Contains("'Id' must not be empty.", Errors(validator, new AddOrUpdateSubscribersRequest(Subscriber(""))));
+            // A null dictionary, Detail or EndpointId is reported by its own rule instead of throwing.
+            var noEndpoints = Subscriber("s1");
+            noEndpoints.EndpointInfoDictionary = null;
+            Assert.Contains("'Endpoint Info Dictionary' must not be empty.", Errors(validator, new AddOrUpdateSubscribersRequest(noEndpoints)));
+            var noSubscriptions = Subscriber("s1");
+            noSubscriptions.InfoDictionary = null;
+            Assert.Contains("'Info Dictionary' must not be empty.", Errors(validator, new AddOrUpdateSubscribersRequest(noSubscriptions)));
+            var noDetail = Subscriber("s1");
+            noDetail.InfoDictionary["sub1"].Detail = null;
+            Assert.Contains("'Detail' must not be empty.", Errors(validator, new AddOrUpdateSubscribersRequest(noDetail)));
+            var noEndpointId = Subscriber("s1");
+            noEndpointId.InfoDictionary["sub1"].Detail.EndpointId = null;
+            Assert.Contains("'Endpoint Id' must not be empty.", Errors(validator, new AddOrUpdateSubscribersRequest(noEndpointId)));
+            var publisher = new PublisherInfo("p1") { InfoDictionary = null };
+            Assert.Contains("'Info Dictionary' must not be empty.", Errors(new AddOrUpdatePublishersRequestValidator(), new AddOrUpdatePublishersRequest(publisher)));
 
             var clientValidator = new AddOrUpdateClientSubscribersRequestValidator();
             Assert.True(clientValidator.Validate(ClientRequest("/order/id", "^orders\\..*")).IsValid);

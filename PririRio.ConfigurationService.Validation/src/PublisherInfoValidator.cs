@@ -20,9 +20,11 @@ namespace PririRio.ConfigurationService.Validation
             this.RuleFor(x => x.InfoDictionary)
                 .NotEmpty();
 
-            // Only the dictionary values are checked; the keys are not checked.
+            // Only the dictionary values are checked; the keys are not checked. A null dictionary
+            // is reported by the NotNull rule above.
             this.RuleForEach(x => x.InfoDictionary.Values)
-                .SetValidator(new ReceivePortInfoValidator());
+                .SetValidator(new ReceivePortInfoValidator())
+                .When(x => x.InfoDictionary != null);
         }
     }
 }

@@ -74,10 +74,12 @@ namespace PririRio.Threading
 
 		/// <summary>
 		/// End must run before Complete so the result or exception is stored before waiters wake or
-		/// the user callback reads it.
+		/// the user callback reads it. The wrapped result is kept first, because a begin call that
+		/// completes at once calls back before Begin has returned it.
 		/// </summary>
 		protected void Callback( IAsyncResult asyncResult )
 		{
+			m_wrappedAsyncResult = asyncResult;
 			End();
 			Complete();
 		}

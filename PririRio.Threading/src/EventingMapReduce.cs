@@ -99,13 +99,13 @@ namespace PririRio.Threading
 
 		/// <summary>
 		/// Tasks added while Reduce is waiting set the flag, making Reduce wait again over the
-		/// larger list. The list itself is not locked.
+		/// larger list. The list is locked, since a result handler may add from a pool thread.
 		/// </summary>
 		public virtual void AddTask( Task<TResult> mapFunc, TInput input )
 		{
 			_hasNewTasks = true;
 			var mapTask = CreateMapTask( mapFunc, input );
-			_mapTasks.Add( mapTask );
+			lock( _mapTasks ) _mapTasks.Add( mapTask );
 		}
 
 		private void Map()
@@ -113,7 +113,7 @@ namespace PririRio.Threading
 			foreach( var input in Inputs )
 			{
 				var mapTask = CreateMapTask( input );
-				_mapTasks.Add( mapTask );
+				lock( _mapTasks ) _mapTasks.Add( mapTask );
 			}
 		}
 
@@ -124,13 +124,20 @@ namespace PririRio.Threading
 			{
 				_hasNewTasks = false;
 				// Waits on a snapshot; the loop repeats if AddTask ran during the wait.
-				// ContinueWhenAll never faults, since the map tasks swallow failures into results.
-				await Task.Factory.ContinueWhenAll( _mapTasks.ToArray(), tasks => { } );
+				// ContinueWhenAll never faults, since the map tasks swallow failures into results,
+				// but it rejects an empty snapshot, which has nothing to wait for.
+				Task<MapReduceResult<TState, TInput, TResult>>[] mapTasks;
+				lock( _mapTasks ) mapTasks = _mapTasks.ToArray();
+				if( mapTasks.Length > 0 )
+					await Task.Factory.ContinueWhenAll( mapTasks, tasks => { } );
 			}
 			// Order follows _mapTasks: inputs first, then added tasks. With no tasks this gives an
 			// empty list.
-			var mrrl = new MapReduceResultList<TState, TInput, TResult>( _mapTasks.Select( mt => mt.Result ) );
-			return mrrl;
+			lock( _mapTasks )
+			{
+				var mrrl = new MapReduceResultList<TState, TInput, TResult>( _mapTasks.Select( mt => mt.Result ) );
+				return mrrl;
+			}
 		}
 
 		protected abstract Task<MapReduceResult<TState, TInput, TResult>> CreateMapTask( TInput input );
@@ -156,14 +163,15 @@ namespace PririRio.Threading
 				FireOnResult( mrr );
 			}, TaskContinuationOptions.OnlyOnRanToCompletion );
 
-			// The stored exception is the AggregateException of the failed task.
+			// The stored exception is the AggregateException of the failed task, or a
+			// TaskCanceledException for a cancelled one.
 			var tOnFaulted = mapTask.ContinueWith( antecedent => {
 				mrr = new MapReduceResult<TState, TInput, TResult>(
 					State,
 					input,
-					antecedent.Exception );
+					(Exception)antecedent.Exception ?? new TaskCanceledException( antecedent ) );
 				FireOnResult( mrr );
-			}, TaskContinuationOptions.OnlyOnFaulted );
+			}, TaskContinuationOptions.NotOnRanToCompletion );
 
 			return Task.Factory.ContinueWhenAll( new[] {
 				tOnResult,

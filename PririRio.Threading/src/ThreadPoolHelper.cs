@@ -85,14 +85,16 @@ namespace PririRio.Threading
 
         /// <summary>
         /// Copies the configured values once, so later changes to the configuration element do not
-        /// reach this instance.
+        /// reach this instance. A limit that the element leaves out reads as zero and keeps the
+        /// pool's current value.
         /// </summary>
         public ThreadPoolSettings(ThreadPoolConfiguration tpc)
         {
-            MinWorkerThreads = tpc.MinWorkerThreads;
-            MaxWorkerThreads = tpc.MaxWorkerThreads;
-            MinIoThreads = tpc.MinIoThreads;
-            MaxIoThreads = tpc.MaxIoThreads;
+            var current = ThreadPoolHelper.GetThreadPoolSettings();
+            MinWorkerThreads = tpc.MinWorkerThreads == 0 ? current.MinWorkerThreads : tpc.MinWorkerThreads;
+            MaxWorkerThreads = tpc.MaxWorkerThreads == 0 ? current.MaxWorkerThreads : tpc.MaxWorkerThreads;
+            MinIoThreads = tpc.MinIoThreads == 0 ? current.MinIoThreads : tpc.MinIoThreads;
+            MaxIoThreads = tpc.MaxIoThreads == 0 ? current.MaxIoThreads : tpc.MaxIoThreads;
         }
 
         public override string ToString()

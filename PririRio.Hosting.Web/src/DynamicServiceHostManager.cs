@@ -185,20 +185,23 @@ namespace PririRio.Hosting.Web {
       return Task.Factory.FromAsync(BeginOpen(serviceHost, Configuration.ServiceHostOpenTimeoutMs), EndOpen);
     }
 
+    // No callback: the end call is made once, by FromAsync.
     private IAsyncResult BeginOpen(ServiceHostBase serviceHost, int timeoutMs) {
-      return serviceHost.BeginOpen(TimeSpan.FromMilliseconds(timeoutMs), EndOpen, serviceHost);
+      return serviceHost.BeginOpen(TimeSpan.FromMilliseconds(timeoutMs), null, serviceHost);
     }
 
     private void EndOpen(IAsyncResult asyncResult) {
       var serviceHost = (ServiceHostBase)asyncResult.AsyncState;
+      serviceHost.EndOpen(asyncResult);
     }
 
     private IAsyncResult BeginClose(ServiceHostBase serviceHost, int timeoutMs) {
-      return serviceHost.BeginClose(TimeSpan.FromMilliseconds(timeoutMs), EndClose, serviceHost);
+      return serviceHost.BeginClose(TimeSpan.FromMilliseconds(timeoutMs), null, serviceHost);
     }
 
     private void EndClose(IAsyncResult asyncResult) {
       var serviceHost = (ServiceHostBase)asyncResult.AsyncState;
+      serviceHost.EndClose(asyncResult);
     }
 
     private void SubscriptionConfigurationManager_OnSubscriptionConfigurationChanged(object sender, SubscriptionConfigurationChangedEventArgs e) {

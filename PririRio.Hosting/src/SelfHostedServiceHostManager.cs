@@ -205,23 +205,25 @@ namespace PririRio.Hosting
 
         private IAsyncResult BeginOpen(ServiceHostBase serviceHost, int timeoutMs)
         {
-            // EndOpen is passed as the callback here and also to FromAsync.
-            return serviceHost.BeginOpen(TimeSpan.FromMilliseconds(timeoutMs), EndOpen, serviceHost);
+            // No callback: EndOpen is made once, by FromAsync.
+            return serviceHost.BeginOpen(TimeSpan.FromMilliseconds(timeoutMs), null, serviceHost);
         }
 
         private void EndOpen(IAsyncResult asyncResult)
         {
             var serviceHost = asyncResult.AsyncState as ServiceHostBase;
+            serviceHost.EndOpen(asyncResult);
         }
 
         private IAsyncResult BeginClose(ServiceHostBase serviceHost, int timeoutMs)
         {
-            return serviceHost.BeginClose(TimeSpan.FromMilliseconds(timeoutMs), EndClose, serviceHost);
+            return serviceHost.BeginClose(TimeSpan.FromMilliseconds(timeoutMs), null, serviceHost);
         }
 
         private void EndClose(IAsyncResult asyncResult)
         {
             var serviceHost = asyncResult.AsyncState as ServiceHostBase;
+            serviceHost.EndClose(asyncResult);
         }
 
         /// <summary>

@@ -86,11 +86,12 @@ namespace PririRio.Monitoring
 
         void CollectionTimerCallback(object state)
         {
-            // Uses local time, so CollectionTimestamp is local as well. An exception escaping a
-            // timer callback would end the process, so a failed collection is only logged.
+            // Uses UTC, so CollectionTimestamp is UTC as well and never falls back with the local
+            // clock. An exception escaping a timer callback would end the process, so a failed
+            // collection is only logged.
             try
             {
-                Collect(DateTime.Now);
+                Collect(DateTime.UtcNow);
             }
             catch (Exception ex)
             {

@@ -20,15 +20,15 @@ namespace PririRio.Routing.Interfaces
 
         public static IEnumerable<RoutingHeader> GetRoutingHeaders(this EvaluationResult ser)
         {
-            // One or more headers are produced per delivery info, in dictionary value order.
+            // At most one header is produced per delivery info, in dictionary value order.
             foreach (var deliveryInfo in ser.DeliveryInfoDictionary.Values)
             {
                 switch (deliveryInfo.SubscriptionDetail.DeliveryMode)
                 {
-                    // Anycast produces one header per endpoint. With three endpoints, that gives
-                    // three routed messages.
+                    // Anycast delivers to one endpoint only, so it produces a single header for
+                    // the first endpoint, whatever the number of endpoints.
                     case DeliveryModeEnum.Anycast:
-                        foreach (var endpointInfo in deliveryInfo.EndpointInfoCollection)
+                        foreach (var endpointInfo in deliveryInfo.EndpointInfoCollection.Take(1))
                         {
                             yield return
                                 new RoutingHeader(ser.CorrelationId, deliveryInfo.SubscriptionDetail, endpointInfo);

@@ -100,14 +100,14 @@ namespace PririRio.SubscriptionRepository.Db
       if (!String.IsNullOrEmpty(receivePortInfo.Detail.ResponsePipelineId))
         responsePipelineId = receivePortInfo.Detail.ResponsePipelineId;
       
-      // ResponseId is always written as NULL, on update as well as on insert.
+      // ResponseId is the Id of the port's response, on update as well as on insert.
       var parms = new { Id                       = receivePortInfo.Detail.Id, 
                           Name                     = receivePortInfo.Detail.Name,
                           PublisherDbId            = publisherDbId,
                           EndpointId               = endpointId,
                           Paused                   = receivePortInfo.Detail.Paused,
                           ExpiryDateTimeUtc        = receivePortInfo.Detail.ExpiryDateTimeUtc,
-                          ResponseId               = (string)null,
+                          ResponseId               = receivePortInfo.ResponseId,
                           GenerateDefaultResponse  = receivePortInfo.GenerateDefaultResponse,
                           RequestPipelineId        = requestPipelineId,
                           ResponsePipelineId       = responsePipelineId

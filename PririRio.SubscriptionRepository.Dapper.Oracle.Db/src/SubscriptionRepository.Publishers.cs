@@ -114,8 +114,8 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 				responsePipelineId = receivePortInfo.Detail.ResponsePipelineId;
 			}
 
-			// Booleans are sent as 0 or 1 through BooleanToInt32. ResponseId is always written as
-			// null here.
+			// Booleans are sent as 0 or 1 through BooleanToInt32. ResponseId is the Id of the
+			// port's response, as the ReceivePort row stores it.
 			object param = new
 			{
 				receivePortInfo.Detail.Id,
@@ -123,7 +123,7 @@ namespace PririRio.SubscriptionRepository.Dapper.Oracle.Db
 				Paused = receivePortInfo.Detail.Paused.BooleanToInt32(),
 				endpointId,
 				receivePortInfo.Detail.ExpiryDateTimeUtc,
-				ResponseId = (string)null,
+				receivePortInfo.ResponseId,
 				GenerateDefaultResponse = receivePortInfo.GenerateDefaultResponse.BooleanToInt32(),
 				requestPipelineId,
 				responsePipelineId,
